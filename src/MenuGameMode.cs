@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// Game mode list: refreshes its mode buttons, switches to the standard menu music and advances the

@@ -617,14 +617,14 @@ public class MenuGameModePartyMode : Menu
 			{
 				menuManager.StartGame(menuManager.CurrentMenu);
 			}
-			UnityCallSDK.U3dCallSDKGameProgress("PartyGameNum");
+			UnityCallSDK.U3dCallSDKGameProgress("PartyGameNum", null, null, null, null);
 			Debug.Log((object)"执行派对埋点 =PartyGameNum");
 			// The "PartyGame" progress event is sent only once per device, flagged in PlayerPrefs;
 			// "PartyGameNum" is sent on every start.
 			if (PlayerPrefs.GetInt("PartyGame") == 0)
 			{
 				PlayerPrefs.SetInt("PartyGame", 1);
-				UnityCallSDK.U3dCallSDKGameProgress("PartyGame");
+				UnityCallSDK.U3dCallSDKGameProgress("PartyGame", null, null, null, null);
 			}
 			SingleData<UnityCallSDK>.Instance.CloseBanner();
 			SingleData<UnityCallSDK>.Instance.banner = "126";

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using Game;
+using static Game;
 using UnityEngine.EventSystems;
 
 public class MenuGameModeSeason : Menu
@@ -179,7 +179,7 @@ public class MenuGameModeSeason : Menu
         List<TeamDefinition> teamList;
         if (EMSeason)
         {
-            teamList = GameEngineSingleton<SeasonManager>.Instance.sortSeasonEM(selectedSeason, selectedTeam, out roundOfCurrentMatch);
+            teamList = GameEngineSingleton<SeasonManager>.Instance.sortSeasonEM(selectedSeason, selectedTeam, ref roundOfCurrentMatch);
         }
         else
         {
@@ -296,7 +296,7 @@ public class MenuGameModeSeason : Menu
                 teamDefinitionRight = null;
                 if (isInKoPhase)
                 {
-                    seasonManager.loadSeasonKO(selectedSeason, round, index, out teamDefinitionLeft, out teamDefinitionRight, out scoreTeamLeft, out scoreTeamRight);
+                    seasonManager.loadSeasonKO(selectedSeason, round, index, ref teamDefinitionLeft, ref teamDefinitionRight, ref scoreTeamLeft, ref scoreTeamRight);
                     scoreString = seasonManager.loadSeasonKOscores(selectedSeason, round, index);
                 }
                 node.logoTeamLeft.enabled = false;
@@ -369,14 +369,14 @@ public class MenuGameModeSeason : Menu
         // and becomes selectedTeam1 for the rest of the build.
         this.selectedTeam = GameEngineSingleton<PlayerProfile>.Instance.GetTeamByUniqueId(GameEngineSingleton<PlayerProfile>.Instance.GetSeasonTeam(this.selectedSeason, GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition));
         GameEngineSingleton<PlayerProfile>.Instance.selectedTeam1 = this.selectedTeam;
-        GameEngineSingleton<PlayerProfile>.Instance.selectedTeam2 = GameEngineSingleton<SeasonManager>.Instance.getOpponent(this.selectedSeason, this.selectedTeam, out teamHome);
+        GameEngineSingleton<PlayerProfile>.Instance.selectedTeam2 = GameEngineSingleton<SeasonManager>.Instance.getOpponent(this.selectedSeason, this.selectedTeam, ref teamHome);
         // If a running season has no opponent for the player, one round is simulated without the
         // player's match and the opponent is looked up again, so the info panel below has two
         // teams.
         if(!GameEngineSingleton<SeasonManager>.Instance.isSeasonFinished(this.selectedSeason) && GameEngineSingleton<PlayerProfile>.Instance.selectedTeam2 == null)
         {
 		    GameEngineSingleton<SeasonManager>.Instance.simuRound(this.selectedSeason, GameEngineSingleton<PlayerProfile>.Instance.selectedTeam1, null, Team.NotSet, 0, 0);
-            GameEngineSingleton<PlayerProfile>.Instance.selectedTeam2 = GameEngineSingleton<SeasonManager>.Instance.getOpponent(this.selectedSeason, this.selectedTeam, out teamHome);
+            GameEngineSingleton<PlayerProfile>.Instance.selectedTeam2 = GameEngineSingleton<SeasonManager>.Instance.getOpponent(this.selectedSeason, this.selectedTeam, ref teamHome);
         }
         // teamHome holds the result of the last getOpponent call, so it matches the selectedTeam2
         // that is kept.
@@ -472,7 +472,7 @@ public class MenuGameModeSeason : Menu
                 buttonLabelNext.text = "完成";
                 string result = string.Empty;
                 // place is 1 to 3 for a trophy; any other value hides the trophy image.
-                int place = GameEngineSingleton<SeasonManager>.Instance.GetSeasonResult(this.selectedSeason, out result);
+                int place = GameEngineSingleton<SeasonManager>.Instance.GetSeasonResult(this.selectedSeason, ref result);
                 this.labelSeasonCompleteResult.text = result;
                 if(selectedSeasonNode != null)
                 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Prime31.ZestKit;
 
 public class PanelEditTeamNode : MonoBehaviour {
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using I2.Loc;
-using JamUtility;
 
 /// <summary>
 /// Holds UI references only and has no logic of its own.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Prime31.ZestKit;
 
 /// <summary>
 /// One league table row, made of fields only.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Rewired;
 
 public class PanelTeamSelectJoystick : MonoBehaviour {
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using AOT;
 
 /// <summary>
 /// Keeps the last Defs.recordFrames frames in parallel ring-buffer arrays indexed by writePos.
