@@ -479,7 +479,7 @@ public Menu menuGameModePartyMode;
 					UnityCallSDK.U3dCallSDKGameProgress("cup", null, null, null, null);
 				}
 			}
-			else if (GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.name == "GameModeSeason ") //埋点连赛模式
+			else if (GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.name == "GameModeSeason") //埋点连赛模式
 			{
 				UnityCallSDK.U3dCallSDKGameProgress("liansaiNum", null, null, null, null);
 				Debug.Log("执行冠军赛埋点 =liansaiNum");

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+// Plays the host's part: loads the scenes, runs the frames and reads the player's commands.
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		Scenes.Register();
+		Engine.LoadScene("Menu");
+		Engine.RunUntilIdle();
+		string line;
+		while (!Engine.quitRequested && (line = input.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+			{
+				continue;
+			}
+			Console.WriteLine("> " + line);
+			string[] words = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+			if (words[0] == "quit")
+			{
+				break;
+			}
+			Run(words);
+			Engine.RunUntilIdle();
+		}
+		return 0;
+	}
+
+	static void Run(string[] words)
+	{
+		switch (words[0])
+		{
+		case "call":
+			if (words.Length < 3)
+			{
+				Console.WriteLine("usage: call <object> <method> [arg]");
+				return;
+			}
+			Call(words[1], words[2], words.Length > 3 ? words[3] : null);
+			break;
+		case "key":
+			KeyCode key;
+			if (words.Length < 2 || !Enum.TryParse(words[1], out key))
+			{
+				Console.WriteLine("unknown key");
+				return;
+			}
+			Engine.TapKey(key);
+			Engine.RunFrame();
+			break;
+		case "frames":
+			int n;
+			Engine.RunFrames(words.Length > 1 && int.TryParse(words[1], out n) ? n : 1);
+			break;
+		case "show":
+			Show();
+			break;
+		default:
+			Console.WriteLine("unknown command: " + words[0]);
+			break;
+		}
+	}
+
+	// What a button's persistent call does: a public method by name on the object's components.
+	static void Call(string objectName, string methodName, string arg)
+	{
+		GameObject go = GameObject.Find(objectName);
+		if (go == null)
+		{
+			Console.WriteLine("no active object " + objectName);
+			return;
+		}
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+			{
+				ParameterInfo[] ps = m.GetParameters();
+				if (m.Name != methodName || ps.Length > 1 || (ps.Length == 0 && arg != null))
+				{
+					continue;
+				}
+				object[] values = ps.Length == 0 ? new object[0] : new object[] { Convert(arg, ps[0].ParameterType) };
+				m.Invoke(c, values);
+				return;
+			}
+		}
+		Console.WriteLine("no method " + methodName + " on " + objectName);
+	}
+
+	static object Convert(string arg, Type type)
+	{
+		if (arg == null)
+		{
+			return type.IsValueType ? Activator.CreateInstance(type) : null;
+		}
+		if (type == typeof(string))
+		{
+			return arg;
+		}
+		if (type.IsEnum)
+		{
+			return Enum.Parse(type, arg);
+		}
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+		{
+			GameObject go = GameObject.Find(arg);
+			return go == null ? null : (type == typeof(GameObject) ? (object)go : go.GetComponent(type));
+		}
+		return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+	}
+
+	static void Show()
+	{
+		foreach (GameEngineMenu menu in UnityEngine.Object.FindObjectsOfType<GameEngineMenu>())
+		{
+			if (!menu.gameObject.activeInHierarchy)
+			{
+				continue;
+			}
+			Console.WriteLine("[" + menu.name + "]");
+			Show(menu.transform, "  ");
+		}
+	}
+
+	static void Show(Transform t, string indent)
+	{
+		foreach (Transform child in t)
+		{
+			if (!child.gameObject.activeSelf || child.GetComponent<GameEngineMenu>() != null)
+			{
+				continue;
+			}
+			List<string> parts = new List<string>();
+			Text text = child.GetComponent<Text>();
+			if (text != null && !string.IsNullOrEmpty(text.text))
+			{
+				parts.Add("\"" + text.text + "\"");
+			}
+			Image image = child.GetComponent<Image>();
+			if (image != null && image.color != Color.white)
+			{
+				Color c = image.color;
+				parts.Add(string.Format(CultureInfo.InvariantCulture, "colour({0:0.##},{1:0.##},{2:0.##})", c.r, c.g, c.b));
+			}
+			Selectable selectable = child.GetComponent<Selectable>();
+			if (selectable != null)
+			{
+				parts.Add(selectable.interactable ? "button" : "button (off)");
+			}
+			if (parts.Count > 0)
+			{
+				Console.WriteLine(indent + child.name + ": " + string.Join(" ", parts));
+			}
+			Show(child, indent);
+		}
+	}
+}
