@@ -1,20 +1,53 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// The match overlay: the clock and the buttons that open the pause and replay menus.
+/// </summary>
 public class Hud : MonoBehaviour {
+
+	public Game game;
+	public GameEngineMenuManager menuManager;
+	public MenuPause menuPause;
+	public MenuRecord menuRecord;
 
 	public Button buttonPause;
 	public Button buttonRecord;
 	public Text timeText;
 
-	public void HideSeasonDoneMenu()
-	{
-		throw new NotImplementedException();
+	void Update () {
+		// During a replay the replay menu shows the recorded time here
+		if (!Game.playbackModeActive) {
+			int seconds = Mathf.CeilToInt (game.timeLeft);
+			timeText.text = string.Format ("{0}:{1:00}", seconds / 60, seconds % 60);
+		}
 	}
 
-	public void OnRecordClicked()
-	{
-		throw new NotImplementedException();
+	public void OnPauseClicked () {
+		GameEngineSingleton<GameEngineAudio> .Instance.Click ();
+		menuManager.ShowMenu (menuPause);
+	}
+
+	/// <summary>
+	/// Opens the replay, or closes it and lets the match go on.
+	/// </summary>
+	public void OnRecordClicked () {
+		GameEngineSingleton<GameEngineAudio> .Instance.Click ();
+		if (!Game.playbackModeActive) {
+			menuRecord.OnPlayback (true);
+			menuManager.ShowMenu (menuRecord);
+		} else {
+			menuRecord.OnPlayback (false);
+			Game.SetPause (false);
+			menuManager.PopMenu ();
+		}
+	}
+
+	/// <summary>
+	/// Leaves the season result for the end screen.
+	/// </summary>
+	public void HideSeasonDoneMenu () {
+		menuPause.HideResumeButtonAndDontPause ();
+		menuManager.ShowMenu (menuPause);
 	}
 }

@@ -73,6 +73,7 @@ public class MenuReward : Menu
 		GameEngineMisc.DestroyChildGameObjects(scrollRect.content.transform, true, true, true);
 
 		List<RewardItem> rewardItems = GameEngineSingleton<RewardManager>.Instance.rewardItems;
+		rewardItems.Sort(SortRewardItems);
 		
 		// for each item
 		bool firstItem = true;

@@ -1,14 +1,17 @@
 using System;
 using UnityEngine;
 
+/// <summary>
+/// One recorded transform: a ring buffer of Defs.recordFrames poses, and the pose saved while a
+/// replay shows.
+/// </summary>
 public class RecordObject {
 
 	[Flags]
 	public enum RecordFlags {
-		None = 0,
+		RecordDefaults = 0,
 		SavePhysics = 1,
-		RecordSpriteRendererActive = 2,
-		RecordDefaults = 0
+		RecordSpriteRendererActive = 2
 	}
 
 	public Transform transform;
@@ -22,8 +25,7 @@ public class RecordObject {
 	public Vector3 savedPhysicsVelocity;
 	public Vector3 savedPhysicsAngularVelocity;
 
-	public RecordObject()
-	{
+	public RecordObject () {
 		position = new Vector3[Defs.recordFrames];
 		rotation = new Quaternion[Defs.recordFrames];
 	}

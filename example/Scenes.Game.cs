@@ -1,0 +1,364 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+// The "Game" scene: the court with ball, baskets and figures, the match, the hud and the in-game menus.
+public static partial class Scenes
+{
+	static partial void BuildGame()
+	{
+		GameObject scene = new GameObject("GameScene");
+		Transform root = scene.transform;
+
+		Camera mainCamera = Node("Main Camera", root, typeof(Camera)).GetComponent<Camera>();
+		Camera cameraGoalLeft = ReplayCamera("CameraGoalLeft", root);
+		Camera cameraGoalRight = ReplayCamera("CameraGoalRight", root);
+		Camera cameraTop = ReplayCamera("CameraTop", root);
+
+		Game game = Node("Game", root, typeof(Recorder), typeof(Game)).GetComponent<Game>();
+		Recorder recorder = game.GetComponent<Recorder>();
+		game.mainCamera = mainCamera;
+		game.audioSourceSlomo = Node("AudioSlomo", game.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+		game.audioSourceSlomo.playOnAwake = false;
+		game.audioSourceShoe = Node("AudioShoe", game.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+		game.audioSourceShoe.playOnAwake = false;
+		game.audioClipShoe = AudioClip.Create("Shoe", 11025, 1, 44100, false);
+		game.tutorText = "Run with the arrow keys. Get to the basket and dunk!";
+
+		Ball ball = Node("Ball", root, typeof(Rigidbody), typeof(Collider), typeof(Ball)).GetComponent<Ball>();
+		ball.transform.position = new Vector3(0, 1, 0);
+		ball.game = game;
+		game.ball = ball;
+		game.basket1 = Basket("Basket1", root, -12.4f);
+		game.basket2 = Basket("Basket2", root, 12.4f);
+
+		// Figures: two players a side, a referee and a cheerleader for each team
+		Stick figure = FigurePrefab(game, ball);
+		Transform figures = Node("Figures", root).transform;
+		game.players = new Stick[] {
+			Figure(figure, "Player1", figures, new Vector3(-3, 0, 2)),
+			Figure(figure, "Player2", figures, new Vector3(-3, 0, -2)),
+			Figure(figure, "Player3", figures, new Vector3(3, 0, 2)),
+			Figure(figure, "Player4", figures, new Vector3(3, 0, -2))
+		};
+		game.referee = Figure(figure, "Referee", figures, new Vector3(0, 0, -6));
+		game.cheerleaders = new Stick[] {
+			Figure(figure, "Cheerleader1", figures, new Vector3(-6, 0, 9.5f)),
+			Figure(figure, "Cheerleader2", figures, new Vector3(6, 0, 9.5f))
+		};
+
+		Joypad joypad = Node("Joypad", root, typeof(Joypad)).GetComponent<Joypad>();
+		joypad.controls = Node("Controls", joypad.transform);
+		game.joypad = joypad;
+
+		// The hud and the in-game menus
+		Transform canvas = Node("Canvas", root, typeof(Canvas)).transform;
+		Hud hud = Node("Hud", canvas, typeof(Hud)).GetComponent<Hud>();
+		// Outside the filled scene: its first menu stays unset
+		MenuManager menuManager = Node("MenuManager", null, typeof(MenuManager)).GetComponent<MenuManager>();
+		MenuPause menuPause = InGameMenu<MenuPause>("MenuPause", menuManager.transform);
+		MenuRecord menuRecord = InGameMenu<MenuRecord>("MenuRecord", menuManager.transform);
+		MenuSeasonDone menuSeasonDone = InGameMenu<MenuSeasonDone>("MenuSeasonDone", menuManager.transform, typeof(AudioSource));
+		game.hud = hud;
+		game.menuManager = menuManager;
+		game.menuPause = menuPause;
+		game.menuSeasonDone = menuSeasonDone;
+		game.dialogTutorPrefab = DialogTutorPrefab();
+
+		hud.game = game;
+		hud.menuManager = menuManager;
+		hud.menuPause = menuPause;
+		hud.menuRecord = menuRecord;
+		hud.buttonPause = UIButton("ButtonPause", hud.transform, hud.OnPauseClicked);
+		hud.buttonRecord = UIButton("ButtonRecord", hud.transform, hud.OnRecordClicked);
+		hud.timeText = Node("TimeText", hud.transform, typeof(Text)).GetComponent<Text>();
+
+		menuPause.buttonResume = UIButton("ButtonResume", menuPause.transform, menuManager.PopMenu);
+		menuPause.initialSelectedGameObject = menuPause.buttonResume.gameObject;
+		menuPause.buttonBack = UIButton("ButtonBack", menuPause.transform, menuPause.OnBackToMenuClicked);
+		menuPause.buttonShowControls = UIButton("ButtonShowControls", menuPause.transform, menuPause.OnControlsClicked);
+		Node("Text", menuPause.buttonShowControls.transform, typeof(Text));
+		menuPause.points = StatTexts("Points", menuPause.transform);
+		menuPause.fieldgoals = StatTexts("FieldGoals", menuPause.transform);
+		menuPause.pointers3 = StatTexts("Pointers3", menuPause.transform);
+		menuPause.dunks = StatTexts("Dunks", menuPause.transform);
+		menuPause.rebounds = StatTexts("Rebounds", menuPause.transform);
+		menuPause.steals = StatTexts("Steals", menuPause.transform);
+		menuPause.blocks = StatTexts("Blocks", menuPause.transform);
+		menuPause.fouls = StatTexts("Fouls", menuPause.transform);
+		menuPause.possession = StatTexts("Possession", menuPause.transform);
+
+		menuRecord.hud = hud;
+		menuRecord.recorder = recorder;
+		menuRecord.game = game;
+		menuRecord.cameraGoalLeft = cameraGoalLeft;
+		menuRecord.cameraGoalRight = cameraGoalRight;
+		menuRecord.cameraTop = cameraTop;
+		menuRecord.buttonClose = UIButton("ButtonClose", menuRecord.transform, menuRecord.OnCloseClicked);
+		menuRecord.buttonPlayPause = UIButton("ButtonPlayPause", menuRecord.transform, menuRecord.Play);
+		menuRecord.initialSelectedGameObject = menuRecord.buttonPlayPause.gameObject;
+		menuRecord.buttonPrev = UIButton("ButtonPrev", menuRecord.transform, menuRecord.PlaybackPrev);
+		menuRecord.buttonNext = UIButton("ButtonNext", menuRecord.transform, menuRecord.PlaybackNext);
+		menuRecord.buttonRewind = UIButton("ButtonRewind", menuRecord.transform, menuRecord.PlayRewind);
+		menuRecord.buttonRecord = UIButton("ButtonRecord", menuRecord.transform, menuRecord.Record);
+		menuRecord.sliderPosition = Node("SliderPosition", menuRecord.transform, typeof(Slider)).GetComponent<Slider>();
+		menuRecord.sliderPosition.onValueChanged.AddPersistentListener(menuRecord.PlaybackSeek);
+
+		menuSeasonDone.hud = hud;
+		menuSeasonDone.GetComponent<AudioSource>().playOnAwake = false;
+		menuSeasonDone.buttonShare = UIButton("ButtonShare", menuSeasonDone.transform, menuSeasonDone.OnShareClicked);
+		menuSeasonDone.initialSelectedGameObject = UIButton("ButtonBack", menuSeasonDone.transform, menuSeasonDone.OnBackClicked).gameObject;
+
+		Fill(scene);
+		Fill(menuPause.gameObject);
+		Fill(menuRecord.gameObject);
+		Fill(menuSeasonDone.gameObject);
+	}
+
+	static Camera ReplayCamera(string name, Transform parent)
+	{
+		GameObject camera = Node(name, parent, typeof(Camera));
+		camera.SetActive(false);
+		return camera.GetComponent<Camera>();
+	}
+
+	static Basket Basket(string name, Transform parent, float x)
+	{
+		Basket basket = Node(name, parent, typeof(Basket)).GetComponent<Basket>();
+		basket.transform.position = new Vector3(x, 0, 0);
+		basket.ring = Node("Ring", basket.transform).transform;
+		basket.ring.position = new Vector3(x - Mathf.Sign(x) * 0.6f, 3.05f, 0);
+		return basket;
+	}
+
+	static T InGameMenu<T>(string name, Transform parent, params Type[] more) where T : GameEngineMenu
+	{
+		GameObject menu = Node(name, parent, typeof(Animator), typeof(CanvasGroup));
+		foreach (Type type in more)
+		{
+			menu.AddComponent(type);
+		}
+		menu.GetComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
+		menu.SetActive(false);
+		return menu.AddComponent<T>();
+	}
+
+	// With its image as the target graphic, as a new Unity button has
+	static Button UIButton(string name, Transform parent, UnityAction onClick)
+	{
+		Button button = Node(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
+		button.onClick.AddPersistentListener(onClick);
+		return button;
+	}
+
+	// One text per team, left then right
+	static Text[] StatTexts(string name, Transform parent)
+	{
+		return new Text[] {
+			Node(name + "Left", parent, typeof(Text)).GetComponent<Text>(),
+			Node(name + "Right", parent, typeof(Text)).GetComponent<Text>()
+		};
+	}
+
+	static DialogTutor DialogTutorPrefab()
+	{
+		GameObject dialog = Node("DialogTutor", null, typeof(Animator), typeof(CanvasGroup));
+		dialog.GetComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
+		DialogTutor dialogTutor = dialog.AddComponent<DialogTutor>();
+		dialogTutor.panelButtonLeft = Node("PanelButtonLeft", dialog.transform);
+		dialogTutor.panelButtonRight = Node("PanelButtonRight", dialog.transform);
+		dialogTutor.panelButtonMiddle = Node("PanelButtonMiddle", dialog.transform);
+		dialogTutor.initialSelectedGameObject = UIButton("ButtonLeft", dialogTutor.panelButtonLeft.transform, dialogTutor.OnLeftButtonClicked).gameObject;
+		UIButton("ButtonRight", dialogTutor.panelButtonRight.transform, dialogTutor.OnRightButtonClicked);
+		UIButton("ButtonMiddle", dialogTutor.panelButtonMiddle.transform, dialogTutor.OnMiddleButtonClicked);
+		Fill(dialog);
+		return Prefab(dialogTutor);
+	}
+
+	// A figure: the Stick with its animator, markers and body collider, and its character models
+	static Stick FigurePrefab(Game game, Ball ball)
+	{
+		GameObject figure = Node("Stick", null, typeof(Animator), typeof(Rigidbody));
+		figure.GetComponent<Animator>().runtimeAnimatorController = StickAnimatorController();
+		Stick stick = figure.AddComponent<Stick>();
+		stick.game = game;
+		stick.ball = ball;
+		stick.speed = 1;
+		stick.visualParts = Node("VisualParts", figure.transform).transform;
+		stick.shadow1 = Node("Shadow", stick.visualParts, typeof(SpriteRenderer)).transform;
+		stick.control = Node("Control", stick.visualParts, typeof(SpriteRenderer)).transform;
+		stick.arrow = Node("Arrow", stick.visualParts, typeof(SpriteRenderer)).transform;
+		stick.shotMeterBack = Node("ShotMeterBack", stick.visualParts, typeof(SpriteRenderer)).transform;
+		stick.shotMeterBar = Node("ShotMeterBar", stick.visualParts, typeof(SpriteRenderer)).transform;
+		stick.bodyCollider = Node("BodyCollider", figure.transform, typeof(Collider)).transform;
+		stick.animatedCharacterPlayer = Character("CharacterPlayer");
+		stick.animatedCharacterPlayerGirl = Character("CharacterPlayerGirl");
+		stick.animatedCharacterCheerleader = Character("CharacterCheerleader");
+		stick.animatedCharacterReferee1 = Character("CharacterReferee1");
+		stick.animatedCharacterReferee2 = Character("CharacterReferee2");
+		stick.animatedCharacterSkeleton = Character("CharacterSkeleton");
+		stick.animatedCharacter = stick.animatedCharacterPlayer;
+		Fill(figure);
+		return Prefab(stick);
+	}
+
+	static Stick Figure(Stick prefab, string name, Transform parent, Vector3 position)
+	{
+		Stick stick = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity, parent);
+		stick.name = name;
+		return stick;
+	}
+
+	// A character model: eleven ragdoll bodies (each with its collider), hands and feet
+	static GameEngineAnimatedCharacter Character(string name)
+	{
+		GameObject model = Node(name, null);
+		GameEngineAnimatedCharacter character = model.AddComponent<GameEngineAnimatedCharacter>();
+		model.AddComponent<GameEngineAnimatedCharacterMeshUVColorizer>();
+		character.bodyPelvis = Body("Pelvis", model.transform, new Vector3(0, 1.0f, 0));
+		character.bodyLeftHips = Body("LeftHips", character.bodyPelvis.transform, new Vector3(0, -0.1f, 0.12f));
+		character.bodyLeftKnee = Body("LeftKnee", character.bodyLeftHips.transform, new Vector3(0, -0.45f, 0));
+		character.bodyRightHips = Body("RightHips", character.bodyPelvis.transform, new Vector3(0, -0.1f, -0.12f));
+		character.bodyRightKnee = Body("RightKnee", character.bodyRightHips.transform, new Vector3(0, -0.45f, 0));
+		character.bodyMiddleSpine = Body("MiddleSpine", character.bodyPelvis.transform, new Vector3(0, 0.3f, 0));
+		character.bodyHead = Body("Head", character.bodyMiddleSpine.transform, new Vector3(0, 0.5f, 0));
+		character.bodyLeftArm = Body("LeftArm", character.bodyMiddleSpine.transform, new Vector3(0, 0.3f, 0.2f));
+		character.bodyLeftElbow = Body("LeftElbow", character.bodyLeftArm.transform, new Vector3(0, -0.3f, 0));
+		character.bodyRightArm = Body("RightArm", character.bodyMiddleSpine.transform, new Vector3(0, 0.3f, -0.2f));
+		character.bodyRightElbow = Body("RightElbow", character.bodyRightArm.transform, new Vector3(0, -0.3f, 0));
+		character.transformLeftHand = Limb("LeftHand", character.bodyLeftElbow.transform, new Vector3(0.1f, -0.25f, 0));
+		character.transformRightHand = Limb("RightHand", character.bodyRightElbow.transform, new Vector3(0.1f, -0.25f, 0));
+		character.transformLeftFoot = Limb("LeftFoot", character.bodyLeftKnee.transform, new Vector3(0, -0.4f, 0));
+		character.transformRightFoot = Limb("RightFoot", character.bodyRightKnee.transform, new Vector3(0, -0.4f, 0));
+		Fill(model);
+		return Prefab(character);
+	}
+
+	static Rigidbody Body(string name, Transform parent, Vector3 localPosition)
+	{
+		Rigidbody body = Node(name, parent, typeof(Rigidbody), typeof(Collider)).GetComponent<Rigidbody>();
+		body.transform.localPosition = localPosition;
+		return body;
+	}
+
+	static Transform Limb(string name, Transform parent, Vector3 localPosition)
+	{
+		Transform limb = Node(name, parent).transform;
+		limb.localPosition = localPosition;
+		return limb;
+	}
+
+	// The states the figures play: triggers and Play name them; the DanceAnimation and Dunk numbers lead
+	// to the dances and the dunks from any state; the clips' events go to the Stick.
+	static RuntimeAnimatorController StickAnimatorController()
+	{
+		RuntimeAnimatorController controller = new RuntimeAnimatorController();
+		controller.name = "StickAnimator";
+		controller.defaultState = "Stand";
+		AnyStateTransitions transitions = ScriptableObject.CreateInstance<AnyStateTransitions>();
+		for (int dance = 1; dance <= 4; dance++)
+		{
+			transitions.Add("DanceAnimation", dance, "Dancing" + dance);
+		}
+		foreach (DunkDefinition dunk in GameEngineSingleton<PlayerProfile>.Instance.dunkDefinitions)
+		{
+			transitions.Add("Dunk", dunk.dunkNo, dunk.animationClip.name);
+		}
+
+		AddState(controller, transitions, "Stand", 2.0f, "Stand", "IDLE3Event", 0.95f);
+		AddState(controller, transitions, "StandDribble", 0.5f, "StandDribble", "DribbleHoldEvent", 0.1f, "DribbleReleaseEvent", 0.5f);
+		AddState(controller, transitions, "Run", 0.6f, "Run", "DribbleHoldEvent", 0.1f, "DribbleReleaseFastEvent", 0.5f);
+		AddState(controller, transitions, "Walk", 1.0f, "Walk");
+		AddState(controller, transitions, "ShootJump", 0.9f, null);
+		AddState(controller, transitions, "ShootRelease", 0.4f, null);
+		AddState(controller, transitions, "ShootLand", 0.4f, "Stand");
+		AddState(controller, transitions, "StandUpBack", 1.2f, "Stand");
+		AddState(controller, transitions, "StandUpFront", 1.2f, "Stand");
+		AddState(controller, transitions, "Tackle", 0.8f, "Stand");
+		AddState(controller, transitions, "Stumble", 0.8f, "Stand");
+		AddState(controller, transitions, "ChearJump", 0.8f, "Stand");
+		AddState(controller, transitions, "RefThrowUp", 1.0f, "Stand");
+		AddState(controller, transitions, "Pass", 0.4f, "Stand");
+		AddState(controller, transitions, "ReceiveJump", 0.5f, "Stand");
+		AddState(controller, transitions, "Receive", 0.3f, "Stand");
+		for (int dance = 1; dance <= 4; dance++)
+		{
+			AddState(controller, transitions, "Dancing" + dance, 2.0f, "Stand");
+		}
+		string[] hands = { "DunkBallBothHandsEvent", "DunkBallRightHandEvent", "DunkBallLeftHandEvent" };
+		foreach (DunkDefinition dunk in GameEngineSingleton<PlayerProfile>.Instance.dunkDefinitions)
+		{
+			AddState(controller, transitions, dunk.animationClip.name, 1.3f, "Stand", hands[dunk.dunkNo % hands.Length], 0.1f);
+		}
+		return controller;
+	}
+
+	// events: pairs of the Stick's method and the normalized time it is called at
+	static void AddState(RuntimeAnimatorController controller, AnyStateTransitions transitions, string name, float length, string next, params object[] events)
+	{
+		AnimatorStateDefinition state = new AnimatorStateDefinition { name = name, length = length, next = next };
+		state.behaviours.Add(transitions);
+		if (events.Length > 0)
+		{
+			AnimationEvents animationEvents = ScriptableObject.CreateInstance<AnimationEvents>();
+			for (int i = 0; i < events.Length; i += 2)
+			{
+				animationEvents.functions.Add((string)events[i]);
+				animationEvents.times.Add((float)events[i + 1]);
+			}
+			state.behaviours.Add(animationEvents);
+		}
+		controller.states.Add(state);
+	}
+
+	// Transitions from any state: an integer parameter at a value moves to a state.
+	public class AnyStateTransitions : StateMachineBehaviour
+	{
+		public List<string> parameters = new List<string>();
+		public List<int> values = new List<int>();
+		public List<string> states = new List<string>();
+
+		public void Add(string parameter, int value, string state)
+		{
+			parameters.Add(parameter);
+			values.Add(value);
+			states.Add(state);
+		}
+
+		public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			for (int i = 0; i < parameters.Count; i++)
+			{
+				if (animator.GetInteger(parameters[i]) == values[i] && !stateInfo.IsName(states[i]))
+				{
+					animator.Play(states[i], 0);
+					return;
+				}
+			}
+		}
+	}
+
+	// A clip's animation events: each function is sent to the animator's object once per pass.
+	public class AnimationEvents : StateMachineBehaviour
+	{
+		public List<string> functions = new List<string>();
+		public List<float> times = new List<float>();
+		private int sent;
+
+		public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			sent = 0;
+		}
+
+		public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			while (sent < functions.Count && stateInfo.normalizedTime >= times[sent])
+			{
+				animator.SendMessage(functions[sent]);
+				sent++;
+			}
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Colours the parts of a figure through a colour texture shared by all figures: a column per part, a row
+/// per side. Each part of this figure reads the texel its uv points at.
+/// </summary>
+public class GameEngineAnimatedCharacterMeshUVColorizer : MonoBehaviour {
+	// the columns of colorTexture
+	public string[] parts = new string[] { "Pants", "Socks", "Shirt", "Headband" };
+	public Texture2D colorTexture;
+	// per part: the uv this figure's vertices of that part use
+	public Vector2[] partUVs = new Vector2[4];
+
+	public int GetPartIndex(string partName) {
+		return System.Array.IndexOf(parts, partName);
+	}
+
+	/// <summary>
+	/// Writes the colour of part for side 0 or 1; applyNow uploads the texture at once.
+	/// </summary>
+	public void ModifyColor(int part, int side, Color color, bool applyNow) {
+		colorTexture.SetPixel(part, side, color);
+		if (applyNow) {
+			ApplyTexture();
+		}
+	}
+
+	public void ApplyTexture() {
+		colorTexture.Apply();
+	}
+
+	/// <summary>
+	/// Makes this figure's part show the colour of side.
+	/// </summary>
+	public void Colorize(int part, int side) {
+		partUVs[part] = new Vector2((part + 0.5f) / colorTexture.width, (side + 0.5f) / colorTexture.height);
+	}
+}

@@ -1,0 +1,2 @@
+public class GameEngineMoreGamesMenu : Menu {
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IGameEngineAnimatedCharacter
+{
+	void EnableRagdollForBody(Rigidbody body, GameEngineAnimatedCharacter character);
+}

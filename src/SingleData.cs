@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class SingleData<T> : GameEngineSingleton<T> where T : MonoBehaviour
+{
+}

@@ -1,0 +1,4 @@
+public enum TutorialState {
+	GameModeTut = 1,
+	GameplayTut = 2
+}
