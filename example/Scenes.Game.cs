@@ -61,7 +61,6 @@ public static partial class Scenes
 		MenuPause menuPause = InGameMenu<MenuPause>("MenuPause", menuManager.transform);
 		MenuRecord menuRecord = InGameMenu<MenuRecord>("MenuRecord", menuManager.transform);
 		MenuSeasonDone menuSeasonDone = InGameMenu<MenuSeasonDone>("MenuSeasonDone", menuManager.transform, typeof(AudioSource));
-		game.hud = hud;
 		game.menuManager = menuManager;
 		game.menuPause = menuPause;
 		game.menuSeasonDone = menuSeasonDone;
@@ -140,9 +139,17 @@ public static partial class Scenes
 		{
 			menu.AddComponent(type);
 		}
-		menu.GetComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
+		MenuAnimator(menu);
 		menu.SetActive(false);
 		return menu.AddComponent<T>();
+	}
+
+	// In unscaled time: the menus also open and close while the match is paused
+	static void MenuAnimator(GameObject menu)
+	{
+		Animator animator = menu.GetComponent<Animator>();
+		animator.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
+		animator.updateMode = AnimatorUpdateMode.UnscaledTime;
 	}
 
 	// With its image as the target graphic, as a new Unity button has
@@ -165,7 +172,7 @@ public static partial class Scenes
 	static DialogTutor DialogTutorPrefab()
 	{
 		GameObject dialog = Node("DialogTutor", null, typeof(Animator), typeof(CanvasGroup));
-		dialog.GetComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
+		MenuAnimator(dialog);
 		DialogTutor dialogTutor = dialog.AddComponent<DialogTutor>();
 		dialogTutor.panelButtonLeft = Node("PanelButtonLeft", dialog.transform);
 		dialogTutor.panelButtonRight = Node("PanelButtonRight", dialog.transform);
@@ -216,7 +223,8 @@ public static partial class Scenes
 	{
 		GameObject model = Node(name, null);
 		GameEngineAnimatedCharacter character = model.AddComponent<GameEngineAnimatedCharacter>();
-		model.AddComponent<GameEngineAnimatedCharacterMeshUVColorizer>();
+		// a colour column per part, a row per side
+		model.AddComponent<GameEngineAnimatedCharacterMeshUVColorizer>().colorTexture = new Texture2D(4, 2);
 		character.bodyPelvis = Body("Pelvis", model.transform, new Vector3(0, 1.0f, 0));
 		character.bodyLeftHips = Body("LeftHips", character.bodyPelvis.transform, new Vector3(0, -0.1f, 0.12f));
 		character.bodyLeftKnee = Body("LeftKnee", character.bodyLeftHips.transform, new Vector3(0, -0.45f, 0));

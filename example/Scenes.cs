@@ -24,6 +24,8 @@ public static partial class Scenes
 	public static void Fill(GameObject root)
 	{
 		List<GameObject> placeholders = new List<GameObject>();
+		// placeholders share one placeholder per type among themselves, so menus linking each other end
+		Dictionary<Type, Component> made = new Dictionary<Type, Component>();
 		Queue<Component> todo = new Queue<Component>(root.GetComponentsInChildren<Component>(true));
 		while (todo.Count > 0)
 		{
@@ -35,7 +37,11 @@ public static partial class Scenes
 				{
 					continue;
 				}
-				if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+				if (made.ContainsKey(type) && placeholders.Contains(component.gameObject))
+				{
+					field.SetValue(component, made[type]);
+				}
+				else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 				{
 					// kept inactive until every placeholder is filled, so no Awake meets a null field
 					GameObject go = new GameObject(field.Name);
@@ -47,7 +53,8 @@ public static partial class Scenes
 						field.SetValue(component, go);
 						continue;
 					}
-					field.SetValue(component, go.AddComponent(type));
+					made[type] = go.AddComponent(type);
+					field.SetValue(component, made[type]);
 					foreach (Component c in go.GetComponents<Component>())
 					{
 						todo.Enqueue(c);

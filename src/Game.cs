@@ -22,8 +22,7 @@ public class Game : MonoBehaviour {
 	}
 
 	public enum GameMode {
-		SinglePlayer = 0,
-		MultiPlayer = 1
+		SinglePlayer = 0
 	}
 
 	// Game time of one fixed step, and that step relative to 60 steps a second
@@ -40,7 +39,6 @@ public class Game : MonoBehaviour {
 	public Basket basket1;
 	public Basket basket2;
 	public Joypad joypad;
-	public Hud hud;
 	public Camera mainCamera;
 	// The first half plays for Team1, the rest for Team2; cheerleaders likewise
 	public Stick[] players;
@@ -74,7 +72,6 @@ public class Game : MonoBehaviour {
 	public bool isGraveyard;
 	public bool isTutor;
 	public float timeLeft;
-	public float gameTime;
 	public float goalPause = 2f;
 
 	public int[] stat_score = new int[3];
@@ -91,6 +88,7 @@ public class Game : MonoBehaviour {
 	// The figure each team's control follows, by team
 	private int[] controlled = new int[3];
 	private float goalTimer;
+	private float gameTime;
 
 	void Awake () {
 		Time.fixedDeltaTime = 1.0f / 60.0f;
@@ -114,7 +112,6 @@ public class Game : MonoBehaviour {
 			if (i < players.Length) {
 				stick.team = i < players.Length / 2 ? Team.Team1 : Team.Team2;
 				stick.role = Role.Player;
-				stick.active = true;
 			} else if (stick == referee) {
 				stick.team = Team.NotSet;
 				stick.role = Role.Referee;
@@ -122,6 +119,7 @@ public class Game : MonoBehaviour {
 				stick.team = i - players.Length - 1 < cheerleaders.Length / 2 ? Team.Team1 : Team.Team2;
 				stick.role = Role.Chearleader;
 			}
+			stick.active = true;
 			stick.pos3d = stick.runTo = stick.transform.position;
 
 			recorder.AddObject (stick.transform);
@@ -201,7 +199,7 @@ public class Game : MonoBehaviour {
 	/// </summary>
 	void UpdateControl () {
 		for (int team = (int)Team.Team1; team <= (int)Team.Team2; team++) {
-			if (hasBallTeam == (Team)team) {
+			if (hasBall >= 0 && hasBallTeam == (Team)team) {
 				controlled [team] = hasBall;
 				continue;
 			}

@@ -132,6 +132,7 @@ public class GameEngineAppConfig: GameEngineSingleton<GameEngineAppConfig>
 
 		// Notify others that appconfig has been downloaded
 		GameEngineSingleton<GameEngineStorage>.Instance.OnAppConfigDownloaded();
+		if (_appConfigDownloadedEvent != null) _appConfigDownloadedEvent();
 
 	}
 

@@ -7,12 +7,11 @@ using UnityEngine.UI;
 /// OnMenuOpen, OnMenuOpened, OnMenuClose and OnMenuClosed.
 /// </summary>
 public class GameEngineMenu : MonoBehaviour {
-	// selected once the menu has opened; else the first usable of initialSelectables
-	public GameObject initialSelectedGameObject;
-	public List<Selectable> initialSelectables;
+	// set by the code that opens the menu: selected once it has opened, else the first usable of initialSelectables
+	[System.NonSerialized] public GameObject initialSelectedGameObject;
+	[System.NonSerialized] public List<Selectable> initialSelectables;
 
-	// kept by the manager
-	[System.NonSerialized] internal bool isShown;
+	// set by the manager
 	[System.NonSerialized] internal int popedFrame = -1;
 
 	/// <summary>
@@ -57,11 +56,9 @@ public class GameEngineMenu : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A closed menu is deactivated, unless it was shown again before its close animation ended.
+	/// A closed menu is deactivated.
 	/// </summary>
 	public virtual void OnMenuClosed() {
-		if (!isShown) {
-			gameObject.SetActive(false);
-		}
+		gameObject.SetActive(false);
 	}
 }

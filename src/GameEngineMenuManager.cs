@@ -57,9 +57,6 @@ public class GameEngineMenuManager : MonoBehaviour {
 	/// Closes the top menu; the one below becomes current and interactable again.
 	/// </summary>
 	public void PopMenu() {
-		if (CurrentMenu == null) {
-			return;
-		}
 		CloseMenu(CurrentMenu);
 		if (CurrentMenu != null) {
 			SetInteractable(CurrentMenu, true);
@@ -73,7 +70,6 @@ public class GameEngineMenuManager : MonoBehaviour {
 
 	private void OpenMenu(GameEngineMenu menu) {
 		menus.Add(menu);
-		menu.isShown = true;
 		menu.gameObject.SetActive(true);
 		SetInteractable(menu, true);
 		menu.OnMenuShow();
@@ -85,7 +81,6 @@ public class GameEngineMenuManager : MonoBehaviour {
 
 	private void CloseMenu(GameEngineMenu menu) {
 		menus.Remove(menu);
-		menu.isShown = false;
 		SetInteractable(menu, false);
 		// a menu already switched off (e.g. by StartGame) has nothing left to animate
 		if (menu.gameObject.activeInHierarchy) {

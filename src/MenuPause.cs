@@ -175,11 +175,11 @@ public class MenuPause : Menu
 		
 		if(GameEngineSingleton<GameEngineStorage>.Instance.plist.getBool("ShowControls", GameEngineSingleton<GameEngineInput>.Instance.hasTouch))
 		{
-			buttonShowControls.GetComponentInChildren<Text>().text = "隐藏控制";
+			buttonShowControls.GetComponentInChildren<Text>(true).text = "隐藏控制";
 		}
 		else
 		{
-			buttonShowControls.GetComponentInChildren<Text>().text = "显示控制";
+			buttonShowControls.GetComponentInChildren<Text>(true).text = "显示控制";
 		}
 		
 		game.joypad.UpdateControls();

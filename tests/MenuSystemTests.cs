@@ -204,11 +204,8 @@ public class MenuSystemTests : EngineTest
 		// under a dialog: not top-level; Escape closes the dialog, and no handler of this menu that
 		// comes after it in the frame takes the same key
 		Dialog dialog = Object.Instantiate(prefab.gameObject).GetComponent<Dialog>();
-		System.Console.WriteLine("DBG0 " + Selected);
 		manager.PushMenu(dialog);
-		System.Console.WriteLine("DBG1 " + Selected);
 		Engine.RunUntilIdle();
-		System.Console.WriteLine("DBG2 " + Selected);
 		menu.GetComponent<CanvasGroup>().interactable = true;
 		GameEngineKeyHandler later = Scenes.Node("Later", menu.transform, typeof(GameEngineKeyHandler)).GetComponent<GameEngineKeyHandler>();
 		later.keys = new string[] { "UICancel" };
@@ -220,11 +217,8 @@ public class MenuSystemTests : EngineTest
 		Assert.Same(menu, manager.CurrentMenu);
 		Assert.Equal(1, fired);
 		Assert.Equal(0, firedLater);
-		System.Console.WriteLine("DBG3 " + Selected);
 		Engine.RunUntilIdle();
-		System.Console.WriteLine("DBG4 " + Selected);
 		Press();
-		System.Console.WriteLine("DBG " + fired + " " + firedLater + " " + Selected + " " + manager.CurrentMenu + " " + menu.GetComponent<CanvasGroup>().interactable);
 		Assert.Equal(2, fired);
 		Assert.Equal(1, firedLater);
 	}

@@ -47,7 +47,6 @@ namespace UnityEngine
 
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string version { get { return "1.0"; } }
@@ -89,7 +88,6 @@ namespace UnityEngine
 		{
 			ReadDataFolder();
 			targetFrameRate = -1;
-			logMessageReceived = null;
 		}
 	}
 }

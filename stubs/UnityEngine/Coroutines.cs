@@ -48,10 +48,6 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal string sceneName;
@@ -61,15 +57,11 @@ namespace UnityEngine
 		public bool isDone { get { return done; } }
 		public float progress { get { return m_Progress; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-		public event Action<AsyncOperation> completed;
 
 		internal void Complete()
 		{
 			done = true;
 			m_Progress = 1f;
-			if (completed != null)
-				completed(this);
 		}
 	}
 

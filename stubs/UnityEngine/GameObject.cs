@@ -178,17 +178,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> found = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (includeInactive || t.m_GameObject.activeInHierarchy)
-					found.AddRange(t.m_GameObject.GetComponents<T>());
-			return found.ToArray();
-		}
-
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in Engine.objects)

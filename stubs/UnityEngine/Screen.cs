@@ -22,7 +22,6 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 1920;
 		public static int height { get; private set; } = 1080;
-		public static bool fullScreen { get; set; } = true;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static float dpi { get { return 160f; } }
@@ -31,7 +30,6 @@ namespace UnityEngine
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 
 		internal static void Reset()
