@@ -9,24 +9,21 @@ public class GameEngineSingleton<T> : MonoBehaviour where T : MonoBehaviour
 	{
 		get
 		{
-			// Unity null: an instance destroyed since is found again or made anew
-			if (_instance == null)
-			{
-				_instance = (T)FindObjectOfType(typeof(T));
-				if (_instance == null)
-				{
-					Create();
-				}
-			}
+			Initialize();
 			return _instance;
 		}
 	}
 
 	public static void Initialize()
 	{
-		if (Instance == null)
+		// Unity null: an instance destroyed since is found again or made anew
+		if (_instance == null)
 		{
-			Debug.LogError("GameEngineSingleton: Could not create " + typeof(T).Name);
+			_instance = (T)FindObjectOfType(typeof(T));
+			if (_instance == null)
+			{
+				Create();
+			}
 		}
 	}
 

@@ -4,9 +4,28 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// Purchases, quality, recording and the input actions.
+[SceneLoadShouldDestroyInstance]
+public class SceneOnlyService : GameEngineSingleton<SceneOnlyService>
+{
+}
+
+// Singletons, purchases, quality, recording and the input actions.
 public class GameEngineServicesTests : EngineTest
 {
+	[Fact]
+	public void SingletonsSurviveSceneLoadsUnlessMarked()
+	{
+		Engine.RegisterScene("Empty", () => { });
+		GameEngineAudio audio = GameEngineSingleton<GameEngineAudio>.Instance;
+		SceneOnlyService sceneOnly = SceneOnlyService.Instance;
+		Assert.NotNull(audio.audioSourceUI);
+
+		Engine.LoadScene("Empty");
+		Assert.Same(audio, GameEngineSingleton<GameEngineAudio>.Instance);
+		Assert.True(sceneOnly == null);
+		Assert.True(SceneOnlyService.Instance != null);
+	}
+
 	const string UnlockAll = "com.example.courtgame.unlockall";
 
 	[Fact]

@@ -86,6 +86,17 @@ public class MenuSceneModeTests : MenuSceneTest
 		Assert.NotNull(Profile.selectedTeam2);
 		Assert.Equal("继续", menu.buttonLabelNext.text);
 
+		// the next match is set up in the game settings; back there, the season is still running
+		Click("MenuGameModeSeason", "ButtonNext");
+		Assert.IsType<MenuGameSettings>(Current);
+		Assert.Equal(menu.selectedSeason, Profile.selectedGameModeDefinition.seasonDefinition);
+		Assert.Equal("MenuGameModeSeason", Profile.returnToMenuAfterGame);
+		Click("MenuGameSettings", "ButtonBack");
+		Assert.Same(menu, Current);
+		Assert.Equal("SBA League", menu.selectedSeason.seasonName);
+		Assert.Equal(team, menu.selectedTeam);
+		Assert.True(menu.pabelSeasonStat.gameObject.activeSelf);
+
 		// my matches won until the knockout rounds, then the bracket holds my team
 		Transform statPage = menu.pabelSeasonStat;
 		for (int i = 0; i < 30 && !seasons.isKOPhase(menu.selectedSeason, team); i++) {
@@ -193,6 +204,8 @@ public class MenuSceneModeTests : MenuSceneTest
 		Click("MenuGameModePartyMode", "ButtonNext");
 		Assert.Equal(menu.players[0].player.index, Profile.partyPlayer.index);
 		Assert.Contains("PartyGameNum", sdk.progress);
+		// the banner query is answered (no banner here) through ThreadGetState
+		Assert.Contains("updateInterval:0", log);
 		WaitForScene("Game", 2);
 	}
 
@@ -230,8 +243,10 @@ public class MenuSceneModeTests : MenuSceneTest
 		Restart();
 		OpenMode("ButtonEditTeams");
 		menu = Get<MenuEditTeams>("MenuEditTeams");
-		Assert.Equal("Night Owls", menu.leftTeamSelected.nameTeam);
+		Assert.Contains("Night Owls", Texts(menu.panelTeamNodesLeft, "labelTeamName"));
+		menu.scrollViewTeamsLeft.ScrollTo(Texts(menu.panelTeamNodesLeft, "labelTeamName").IndexOf("Night Owls"), true);
 		Assert.Equal("Night Owls", menu.inputTeamName.text);
+		Assert.Equal("NIO", menu.leftTeamSelected.nameShort);
 		Assert.Equal(35, menu.sliderShirtColor.value);
 
 		Click("MenuEditTeams", "ButtonRevert");
@@ -263,17 +278,56 @@ public class MenuSceneModeTests : MenuSceneTest
 		Assert.Equal(menu.colorActiveSettingsButton, menu.imageMatchTime8.color);
 
 		// the player steps the left kit twice
-		int kit = menu.changeColorLeft.colorIndex;
+		Assert.Equal(0, menu.changeColorLeft.colorIndex);
 		Click("MenuGameSettings", "ChangeColorLeft/ButtonNextColor");
 		Click("MenuGameSettings", "ChangeColorLeft/ButtonNextColor");
-		Assert.Equal((kit + 2) % 4, menu.changeColorLeft.colorIndex);
+		Assert.Equal(2, menu.changeColorLeft.colorIndex);
+		// the first alternative kit, shirt and pants swapped, on the left figure's side
+		GameEngineAnimatedCharacterMeshUVColorizer colorizer = menu.changeColorLeft.character.GetComponent<GameEngineAnimatedCharacterMeshUVColorizer>();
+		Assert.Equal((Color32)Profile.selectedTeam1.colPants1, (Color32)colorizer.colorTexture.GetPixel(colorizer.GetPartIndex("Shirt"), 0));
 
 		Click("MenuGameSettings", "ButtonNext");
-		Assert.Equal((kit + 2) % 4, Profile.teamColors[0]);
+		Assert.Equal(2, Profile.teamColors[0]);
 		Assert.Equal(1, Profile.players);
 		Assert.Equal(Game.Team.Team1, Profile.playersTeam[0]);
 		Assert.Contains("QuitGameNum", sdk.progress);
 		WaitForScene("Game", 2);
+	}
+
+	[Fact]
+	public void AdsDueButNotAvailableStillStartTheGame()
+	{
+		StartMenu();
+		OpenMode("ButtonQuickGame");
+		Click("MenuGameModeQuickGame", "ButtonNext");
+		UnityCallSDK.timeDone = true;
+		try {
+			Click("MenuGameSettings", "ButtonNext");
+		} finally {
+			UnityCallSDK.timeDone = false;
+		}
+
+		// no loading ad: the load goes on at once; the banner is closed and asked for again
+		Assert.DoesNotContain("113", sdk.calls);
+		Assert.Contains("112", sdk.calls);
+		Assert.Contains("updateInterval:0", log);
+		WaitForScene("Game", 2);
+	}
+
+	[Fact]
+	public void ReturningFromAGameReopensTheModeMenu()
+	{
+		StartMenu();
+		Profile.returnToMenuAfterGame = "MenuGameModeSeason";
+		Profile.selectedGameModeDefinition = Profile.gameModeDefinitions.Find(x => x.name == "GameModeSeason");
+
+		Engine.LoadScene("Menu");
+		Engine.RunUntilIdle();
+
+		Assert.IsType<MenuGameModeSeason>(Current);
+		Assert.True(GameObject.Find("MenuMain") == null);
+		Assert.True(Get<Background>("Background").background.gameObject.activeSelf);
+		Assert.Null(Profile.returnToMenuAfterGame);
 	}
 
 	[Fact]

@@ -18,6 +18,8 @@ namespace UnityEngine
 			RenderTexture.active = null;
 			Physics.gravity = new Vector3(0, -9.81f, 0);
 			Physics.ignored.Clear();
+			global::AppStore.Reset();
+			global::ScreenRecorder.Reset();
 		}
 	}
 }
