@@ -121,6 +121,7 @@ public static class Program
 
 	static void Show()
 	{
+		Console.WriteLine("scene " + Engine.activeSceneName);
 		foreach (GameEngineMenu menu in UnityEngine.Object.FindObjectsOfType<GameEngineMenu>())
 		{
 			if (!menu.gameObject.activeInHierarchy)
@@ -147,15 +148,24 @@ public static class Program
 				parts.Add("\"" + text.text + "\"");
 			}
 			Image image = child.GetComponent<Image>();
+			Selectable selectable = child.GetComponent<Selectable>();
 			if (image != null && image.color != Color.white)
 			{
 				Color c = image.color;
 				parts.Add(string.Format(CultureInfo.InvariantCulture, "colour({0:0.##},{1:0.##},{2:0.##})", c.r, c.g, c.b));
 			}
-			Selectable selectable = child.GetComponent<Selectable>();
+			else if (image != null && image.enabled && selectable == null)
+			{
+				parts.Add("image");
+			}
 			if (selectable != null)
 			{
 				parts.Add(selectable.interactable ? "button" : "button (off)");
+			}
+			Button button = child.GetComponent<Button>();
+			if (button != null && button.onClick.GetPersistentEventCount() > 0 && button.onClick.GetPersistentTarget(0) != null)
+			{
+				parts.Add("-> call " + button.onClick.GetPersistentTarget(0).name + " " + button.onClick.GetPersistentMethodName(0));
 			}
 			if (parts.Count > 0)
 			{

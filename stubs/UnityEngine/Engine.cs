@@ -177,6 +177,8 @@ namespace UnityEngine.StandIn
 			foreach (GameObject go in objects)
 				if (go.Live)
 					foreach (Component c in go.m_Components) {
+						if (c.m_OnEnabled && !c.m_Started)
+							return true;
 						Animator a = c as Animator;
 						if (a != null && a.m_OnEnabled && a.StandInBusy)
 							return true;
