@@ -31,7 +31,6 @@ public class Ball : MonoBehaviour {
 			if (transform.position.y < radius && body.velocity.y < 0) {
 				transform.position = new Vector3 (transform.position.x, radius, transform.position.z);
 				body.velocity = new Vector3 (body.velocity.x, -body.velocity.y * 0.6f, body.velocity.z);
-				Game.PlayRecordableAudioClip (!game.isGraveyard ? audioClipBallBounce : audioClipBallBounceGraveyard, Vector3.zero, Mathf.Clamp01 (body.velocity.y / 5.0f));
 			}
 		}
 		speed = (transform.position - lastPosition).magnitude / Game.deltaTime;

@@ -29,11 +29,4 @@ public class DialogMgr : MonoBehaviour
 	{
 		panelDialog.gameObject.SetActive(false);
 	}
-
-	void OnDestroy()
-	{
-		if (_Instance == this) {
-			_Instance = null;
-		}
-	}
 }

@@ -56,7 +56,6 @@ public class Game : MonoBehaviour {
 	public AudioSource audioSourceSlomo;
 	public AudioSource audioSourceShoe;
 	public AudioClip audioClipShoe;
-	public AudioClip audioClipRewardUnlocked;
 
 	[Header("State")]
 	public int start;
@@ -142,7 +141,6 @@ public class Game : MonoBehaviour {
 				rewardManager.AccountForReward (RewardConditionType.QuickgameStarted);
 			}
 		}
-		RewardManager.OnRewardItemUnlocked += OnRewardItemUnlocked;
 
 		timeLeft = matchMinutes [playerProfile.time] * 60f;
 		GiveBall (Team.Team1);
@@ -353,11 +351,6 @@ public class Game : MonoBehaviour {
 		return false;
 	}
 
-	void OnRewardItemUnlocked (RewardItem rewardItem) {
-		PlayRecordableAudioClip (audioClipRewardUnlocked, Vector3.zero, 1f);
-	}
-
 	public void RemoveDelegates () {
-		RewardManager.OnRewardItemUnlocked -= OnRewardItemUnlocked;
 	}
 }

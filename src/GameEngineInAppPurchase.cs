@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 public class GameEngineInAppPurchase : GameEngineSingleton<GameEngineInAppPurchase>
 {
@@ -22,7 +21,6 @@ public class GameEngineInAppPurchase : GameEngineSingleton<GameEngineInAppPurcha
 	public void RestorePurchases()
 	{
 		string[] owned = AppStore.RestorePurchases();
-		Debug.Log("GameEngineInAppPurchase: Restored " + owned.Length + " purchases");
 		foreach (string productIdentifier in owned)
 		{
 			if (productPurchasedEvent != null)

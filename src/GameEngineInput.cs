@@ -40,7 +40,7 @@ public class GameEngineInput : GameEngineSingleton<GameEngineInput>
 	}
 
 	// playerId -1 is any player; keys belong to every player
-	public bool GetButton(string buttonName, int playerId = -1)
+	public bool GetButton(string buttonName, int playerId)
 	{
 		KeyCode key;
 		return buttons.TryGetValue(buttonName, out key) && Input.GetKey(key);

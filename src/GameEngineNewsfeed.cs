@@ -13,11 +13,10 @@ public class GameEngineNewsfeed : GameEngineSingleton<GameEngineNewsfeed>
 	public void OnShowNewsfeed(string tag)
 	{
 		GameEngineAds ads = GameEngineSingleton<GameEngineAds>.Instance;
-		if (isShowing || !ads.adsActive || ads.gameEngineInterstitialCanvasPrefab == null)
+		if (isShowing || !ads.adsActive)
 		{
 			return;
 		}
-		Debug.Log("GameEngineNewsfeed: Show newsfeed for '" + tag + "'");
 		newsfeed = Instantiate(ads.gameEngineInterstitialCanvasPrefab);
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 public class GameEnginePatch : GameEngineSingleton<GameEnginePatch>
 {
@@ -11,11 +10,6 @@ public class GameEnginePatch : GameEngineSingleton<GameEnginePatch>
 	void Awake()
 	{
 		GameEngineAppConfig.appConfigDownloadedEvent += OnAppConfigDownloaded;
-	}
-
-	void OnDestroy()
-	{
-		GameEngineAppConfig.appConfigDownloadedEvent -= OnAppConfigDownloaded;
 	}
 
 	void OnAppConfigDownloaded()

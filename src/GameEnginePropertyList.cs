@@ -66,10 +66,9 @@ public class GameEnginePropertyList : Dictionary<string, object>
 		setInt(key, getInt(key, 0) + value);
 	}
 
-	public float getFloat(string key, float defaultValue = 0f)
+	public float getFloat(string key)
 	{
-		object value = GetValueForPath(key);
-		return value == null ? defaultValue : Convert.ToSingle(value, CultureInfo.InvariantCulture);
+		return Convert.ToSingle(GetValueForPath(key, 0f), CultureInfo.InvariantCulture);
 	}
 
 	public bool getBool(string key, bool defaultValue = false)

@@ -44,9 +44,9 @@ public class GameEngineStorage : GameEngineSingleton<GameEngineStorage>
 		plist = new GameEnginePropertyList();
 		Directory.CreateDirectory(GetAbsoluteStoragePath(string.Empty));
 		string path = GetAbsoluteStoragePath(StorageFileName);
-		if (File.Exists(path) && !plist.LoadFromBytes(File.ReadAllBytes(path)))
+		if (File.Exists(path))
 		{
-			Debug.LogWarning("GameEngineStorage: Can't read '" + path + "', starting empty");
+			plist.LoadFromBytes(File.ReadAllBytes(path));
 		}
 
 		appFirstInstallType = (InstallType)plist.getInt("AppFirstInstallType", (int)InstallType.FREE);

@@ -25,11 +25,4 @@ public class MaskMgr : MonoBehaviour
 	{
 		mask.gameObject.SetActive(false);
 	}
-
-	void OnDestroy()
-	{
-		if (_Instance == this) {
-			_Instance = null;
-		}
-	}
 }

@@ -15,9 +15,6 @@ public class AndroidSdkPlugin : IJavaClass
 	// every progress/analytics call: the event name
 	public readonly List<string> progress = new List<string>();
 
-	// purchases started and not paid
-	public readonly List<string> purchasesStarted = new List<string>();
-
 	public object CallStatic(string method, object[] args)
 	{
 		switch (method) {
@@ -46,18 +43,7 @@ public class AndroidSdkPlugin : IJavaClass
 		if (IsRewardedVideo(id)) {
 			// the video was watched to its end
 			Send("SDKCallU3D", id + "|0");
-		} else if (IsPurchase(id)) {
-			purchasesStarted.Add(id);
 		}
-	}
-
-	/// <summary>
-	/// A test's own call: the store reports purchase id as paid.
-	/// </summary>
-	public void CompletePurchase(string id)
-	{
-		purchasesStarted.Remove(id);
-		Send("SDKCallU3D", id + "|0");
 	}
 
 	private void Send(string message, string value)
@@ -74,10 +60,5 @@ public class AndroidSdkPlugin : IJavaClass
 	{
 		int n;
 		return int.TryParse(id, out n) && n >= 50 && n <= 56;
-	}
-
-	private static bool IsPurchase(string id)
-	{
-		return id == "1" || id == "2" || id == "3" || id == "4";
 	}
 }

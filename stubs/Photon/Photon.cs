@@ -69,12 +69,10 @@ public class PhotonPlayer
 
 public enum EventCaching : byte
 {
-	DoNotCache = 0
 }
 
 public enum ReceiverGroup : byte
 {
-	Others = 0
 }
 
 namespace ExitGames.Client.Photon

@@ -30,23 +30,18 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal int m_Hash;
-		internal float m_NormalizedTime, m_Length, m_Speed;
+		internal float m_NormalizedTime, m_Length;
 		public int shortNameHash => m_Hash;
-		public int fullPathHash => m_Hash;
 		public float normalizedTime => m_NormalizedTime;
 		public float length => m_Length;
-		public float speed => m_Speed;
 		public bool IsName(string name) => Animator.StringToHash(name) == m_Hash;
 	}
 
 	public class Avatar : Object { }
 	public class Motion : Object { }
-	public class AnimationClip : Motion
-	{
-		public float length;
-	}
+	public class AnimationClip : Motion { }
 
-	public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+	public enum AnimatorUpdateMode { UnscaledTime = 2 }
 
 	public class Animator : Behaviour
 	{
@@ -62,7 +57,6 @@ namespace UnityEngine
 		[NonSerialized] private float m_Time, m_PendingTime;
 		[NonSerialized] private Dictionary<string, bool> m_Bools;
 		[NonSerialized] private Dictionary<string, int> m_Ints;
-		[NonSerialized] private Dictionary<string, float> m_Floats;
 		[NonSerialized] private HashSet<string> m_Triggers;
 		[NonSerialized] private Dictionary<int, float> m_LayerWeights;
 
@@ -81,7 +75,6 @@ namespace UnityEngine
 			m_Behaviours = new Dictionary<AnimatorStateDefinition, List<StateMachineBehaviour>>();
 			m_Bools ??= new Dictionary<string, bool>();
 			m_Ints ??= new Dictionary<string, int>();
-			m_Floats ??= new Dictionary<string, float>();
 			m_Triggers ??= new HashSet<string>();
 			m_LayerWeights ??= new Dictionary<int, float>();
 			m_State = null;
@@ -107,7 +100,7 @@ namespace UnityEngine
 
 		private AnimatorStateInfo Info() => m_State == null ? default : new AnimatorStateInfo
 		{
-			m_Hash = StringToHash(m_State.name), m_NormalizedTime = m_Time, m_Length = m_State.length, m_Speed = speed
+			m_Hash = StringToHash(m_State.name), m_NormalizedTime = m_Time, m_Length = m_State.length
 		};
 
 		private void Send(int message)
@@ -195,7 +188,6 @@ namespace UnityEngine
 			m_Built = null;
 			m_Bools?.Clear();
 			m_Ints?.Clear();
-			m_Floats?.Clear();
 			m_Triggers?.Clear();
 			m_LayerWeights?.Clear();
 			Build();
@@ -210,11 +202,8 @@ namespace UnityEngine
 		public bool IsInTransition(int layerIndex) => false;
 
 		public void SetBool(string name, bool value) { Build(); m_Bools[name] = value; }
-		public bool GetBool(string name) { Build(); return m_Bools.TryGetValue(name, out bool v) ? v : m_Triggers.Contains(name); }
 		public void SetInteger(string name, int value) { Build(); m_Ints[name] = value; }
 		public int GetInteger(string name) { Build(); return m_Ints.TryGetValue(name, out int v) ? v : 0; }
-		public void SetFloat(string name, float value) { Build(); m_Floats[name] = value; }
-		public float GetFloat(string name) { Build(); return m_Floats.TryGetValue(name, out float v) ? v : 0; }
 		public void SetTrigger(string name) { Build(); m_Triggers.Add(name); }
 		public void ResetTrigger(string name) { Build(); m_Triggers.Remove(name); }
 		public void SetLayerWeight(int layerIndex, float weight) { Build(); m_LayerWeights[layerIndex] = weight; }

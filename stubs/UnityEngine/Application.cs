@@ -8,23 +8,9 @@ namespace UnityEngine
 	public enum LogType
 	{
 		Error = 0,
-		Assert = 1,
 		Warning = 2,
 		Log = 3,
 		Exception = 4
-	}
-
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17
 	}
 
 	public class Application
@@ -45,11 +31,8 @@ namespace UnityEngine
 			}
 		}
 
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static string version { get { return "1.0"; } }
 
 		public static void OpenURL(string url)
 		{

@@ -28,34 +28,27 @@ namespace UnityEngine
 		public float pitch = 1;
 		public bool loop;
 		public bool playOnAwake = true;
-		public bool mute;
 
-		[NonSerialized] private bool m_Playing, m_Paused, m_DestroyWhenDone;
+		[NonSerialized] private bool m_Playing, m_DestroyWhenDone;
 		[NonSerialized] private float m_Time;
 		[NonSerialized] private List<float> m_OneShots;
 
 		public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-		public bool isPlaying => m_Playing && !m_Paused || m_OneShots != null && m_OneShots.Count > 0;
-		public float time { get => m_Time; set => m_Time = Mathf.Max(0, value); }
+		public bool isPlaying => m_Playing || m_OneShots != null && m_OneShots.Count > 0;
 
 		public void Play()
 		{
 			if (clip == null) return;
 			m_Playing = true;
-			m_Paused = false;
 			m_Time = 0;
 		}
 
 		public void Stop()
 		{
 			m_Playing = false;
-			m_Paused = false;
 			m_Time = 0;
 			m_OneShots?.Clear();
 		}
-
-		public void Pause() { if (m_Playing) m_Paused = true; }
-		public void UnPause() { m_Paused = false; }
 
 		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
 		public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -92,7 +85,7 @@ namespace UnityEngine
 		{
 			if (AudioListener.pause) return;
 			float dt = Time.unscaledDeltaTime * Mathf.Abs(pitch);
-			if (m_Playing && !m_Paused)
+			if (m_Playing)
 			{
 				m_Time += dt;
 				float length = clip != null ? clip.length : 0;

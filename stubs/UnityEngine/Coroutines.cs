@@ -23,27 +23,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		public float waitTime { get; set; }
-		float waitUntil = -1f;
-
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (waitUntil < 0f)
-					waitUntil = Time.realtimeSinceStartup + waitTime;
-				if (Time.realtimeSinceStartup < waitUntil)
-					return true;
-				waitUntil = -1f;
-				return false;
-			}
-		}
-	}
-
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
 	}
@@ -68,19 +47,15 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator routine;
-		internal readonly string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal float resumeAt;
 		internal int lastStepFrame;
 		internal bool finished;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			this.routine = routine;
-			this.methodName = methodName;
 			stack.Push(routine);
 		}
 

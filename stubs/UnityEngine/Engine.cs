@@ -94,7 +94,6 @@ namespace UnityEngine.StandIn
 		}
 
 		internal static int SceneIndex(string name) { return scenes.FindIndex(s => s.Key == name); }
-		internal static string SceneName(int index) { return index >= 0 && index < scenes.Count ? scenes[index].Key : null; }
 
 		public static void LoadScene(string name)
 		{
@@ -196,7 +195,6 @@ namespace UnityEngine.StandIn
 				Time.unscaledDeltaTime = frameTime;
 				Time.deltaTime = frameTime * Time.timeScale;
 				Time.m_Time += Time.deltaTime;
-				Time.m_UnscaledTime += frameTime;
 				Time.m_Realtime += frameTime;
 				foreach (KeyCode k in tapRelease)
 					ReleaseKey(k);
@@ -225,7 +223,7 @@ namespace UnityEngine.StandIn
 						c.m_Started = true;
 						IEnumerator routine = Message(c, "Start") as IEnumerator;
 						if (routine != null && c is MonoBehaviour)
-							StartCoroutine((MonoBehaviour)c, routine, null);
+							StartCoroutine((MonoBehaviour)c, routine);
 					}
 				}
 
@@ -290,7 +288,7 @@ namespace UnityEngine.StandIn
 			}
 		}
 
-		// Sends message to every live component (OnApplicationQuit, OnApplicationPause).
+		// Sends message to every live component (OnApplicationQuit).
 		internal static void Broadcast(string message, object arg)
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -298,9 +296,6 @@ namespace UnityEngine.StandIn
 					foreach (Component c in go.m_Components.ToArray())
 						Call(c, message, arg);
 		}
-
-		// OnApplicationPause(pause) to every live component, as when the app goes to or comes from the background.
-		public static void SendApplicationPause(bool pause) { Broadcast("OnApplicationPause", pause); }
 
 		// Input
 
@@ -312,8 +307,7 @@ namespace UnityEngine.StandIn
 
 		public static void ReleaseKey(KeyCode k)
 		{
-			if (Input.held.Remove(k))
-				Input.releasedPending.Add(k);
+			Input.held.Remove(k);
 		}
 
 		public static void TapKey(KeyCode k)
@@ -500,7 +494,7 @@ namespace UnityEngine.StandIn
 
 		// Coroutines and invocations
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) {
 				Debug.LogError("Coroutine couldn't be started: the routine is null.");
@@ -510,7 +504,7 @@ namespace UnityEngine.StandIn
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine(owner, routine, methodName);
+			Coroutine c = new Coroutine(owner, routine);
 			coroutines.Add(c);
 			c.Step();
 			return c;

@@ -12,7 +12,6 @@ namespace UnityEngine.EventSystems
 		protected virtual void OnDestroy() { }
 		protected virtual void OnRectTransformDimensionsChange() { }
 		public virtual bool IsActive() => isActiveAndEnabled;
-		public bool IsDestroyed() => this == null;
 	}
 
 	public class EventSystem : UIBehaviour
@@ -75,35 +74,22 @@ namespace UnityEngine.EventSystems
 
 	public abstract class AbstractEventData
 	{
-		protected bool m_Used;
-		public virtual bool used => m_Used;
-		public virtual void Use() { m_Used = true; }
-		public virtual void Reset() { m_Used = false; }
 	}
 
 	public class BaseEventData : AbstractEventData
 	{
-		private readonly EventSystem m_EventSystem;
-		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-		public GameObject selectedObject
-		{
-			get => m_EventSystem.currentSelectedGameObject;
-			set => m_EventSystem.SetSelectedGameObject(value, this);
-		}
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public enum InputButton { Left = 0 }
 		public InputButton button;
-		public Vector2 position;
-		public int clickCount;
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
 
 	public interface IEventSystemHandler { }
 	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-	public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
@@ -113,8 +99,6 @@ namespace UnityEngine.EventSystems
 		public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
 		public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, e) => h.OnSubmit(e);
-		public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, e) => h.OnCancel(e);
-		public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, e) => h.OnPointerClick((PointerEventData)e);
 		public static EventFunction<ISelectHandler> selectHandler { get; } = (h, e) => h.OnSelect(e);
 		public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, e) => h.OnDeselect(e);
 

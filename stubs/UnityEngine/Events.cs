@@ -6,9 +6,8 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-	public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+	public enum UnityEventCallState { Off = 0, RuntimeOnly = 2 }
 
 	// One serialized call of a UnityEvent: what the scene wires in the inspector.
 	[Serializable]
@@ -31,11 +30,9 @@ namespace UnityEngine.Events
 		public string GetPersistentMethodName(int index) => Persistent[index].call?.Method.Name;
 		public Object GetPersistentTarget(int index) => Persistent[index].call?.Target as Object;
 		public void SetPersistentListenerState(int index, UnityEventCallState state) { Persistent[index].callState = state; }
-		public void RemoveAllListeners() { Runtime.Clear(); }
 
 		protected void AddPersistentCall(Delegate call) { Persistent.Add(new PersistentCall { call = call }); }
 		protected void AddCall(Delegate call) { Runtime.Add(call); }
-		protected void RemoveCall(Delegate call) { Runtime.Remove(call); }
 
 		// Persistent calls first (those switched Off are skipped), then the runtime listeners.
 		protected List<Delegate> Calls()
@@ -52,7 +49,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) => AddCall(call);
-		public void RemoveListener(UnityAction call) => RemoveCall(call);
 		public void AddPersistentListener(UnityAction call) => AddPersistentCall(call);
 		public void Invoke()
 		{
@@ -63,8 +59,6 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call) => AddCall(call);
-		public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
 		public void AddPersistentListener(UnityAction<T0> call) => AddPersistentCall(call);
 		public void Invoke(T0 arg0)
 		{

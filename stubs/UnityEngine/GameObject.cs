@@ -7,8 +7,7 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions
 	{
-		RequireReceiver = 0,
-		DontRequireReceiver = 1
+		RequireReceiver = 0
 	}
 
 	public sealed class GameObject : Object
@@ -124,9 +123,7 @@ namespace UnityEngine
 			return m_Components.FindAll(c => type.IsInstanceOfType(c)).ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
@@ -137,7 +134,6 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
@@ -188,7 +184,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public static class JsonUtility
 	{
 		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-		static readonly JsonSerializerOptions pretty = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
 		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
 
@@ -16,15 +15,6 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(json))
 				return null;
 			return JsonSerializer.Deserialize(json, type, options);
-		}
-
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-
-		public static string ToJson(object obj, bool prettyPrint)
-		{
-			if (obj == null)
-				return "";
-			return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
 		}
 	}
 }

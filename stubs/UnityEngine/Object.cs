@@ -21,8 +21,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return m_Name; }
 		internal virtual void SetName(string value) { m_Name = value; }
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		public override int GetHashCode() { return m_InstanceID; }
 
 		public override bool Equals(object other)
@@ -53,12 +51,10 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Clone(original, null, true, false, default(Vector3), default(Quaternion)); }
 		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, false, default(Vector3), default(Quaternion)); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, false, default(Vector3), default(Quaternion)); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, true, position, rotation); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
@@ -254,9 +250,6 @@ namespace UnityEngine
 
 		[Obsolete("use Object.Destroy instead.")]
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-
-		[Obsolete("use Object.Destroy instead.")]
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -16,8 +16,6 @@ namespace UnityEngine
 			if (ignore) { ignored.Add((collider1, collider2)); ignored.Add((collider2, collider1)); }
 			else { ignored.Remove((collider1, collider2)); ignored.Remove((collider2, collider1)); }
 		}
-
-		public static bool GetIgnoreCollision(Collider collider1, Collider collider2) => ignored.Contains((collider1, collider2));
 	}
 
 	// Moves by its velocity (and gravity and forces, unless kinematic) each fixed step; nothing collides.
@@ -32,10 +30,8 @@ namespace UnityEngine
 		[NonSerialized] public Vector3 velocity;
 		[NonSerialized] public Vector3 angularVelocity;
 		[NonSerialized] private Vector3 m_Force;
-		[NonSerialized] private Vector3? m_MoveTo;
 
 		public Vector3 position { get => transform.position; set => transform.position = value; }
-		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
@@ -49,16 +45,9 @@ namespace UnityEngine
 		}
 		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
 
-		public void MovePosition(Vector3 position) { m_MoveTo = position; }
-
 		internal override void StandInFixedUpdate()
 		{
 			float dt = Time.fixedDeltaTime;
-			if (m_MoveTo.HasValue)
-			{
-				transform.position = m_MoveTo.Value;
-				m_MoveTo = null;
-			}
 			if (isKinematic)
 			{
 				m_Force = Vector3.zero;
@@ -83,46 +72,23 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		[SerializeField] private bool m_Enabled = true;
-		public bool isTrigger;
 		[SerializeField] private PhysicMaterial m_Material;
 
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-		public PhysicMaterial sharedMaterial { get => m_Material; set => m_Material = value; }
 		// A collider always has a material; without one set it gets a default one.
 		public PhysicMaterial material
 		{
 			get => m_Material != null ? m_Material : (m_Material = new PhysicMaterial("Default (Instance)"));
 			set => m_Material = value;
 		}
-		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-	}
-
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		public float height = 2;
-		public int direction = 1;
-	}
+	public class CapsuleCollider : Collider { }
 
 	public class Collision
 	{
-		public Collision(Collider collider) { this.collider = collider; }
 		public Collider collider { get; }
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 }

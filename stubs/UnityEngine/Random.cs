@@ -34,17 +34,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				while (true) {
-					float x = Range(-1f, 1f), y = Range(-1f, 1f);
-					if (x * x + y * y <= 1f)
-						return new Vector2(x, y);
-				}
-			}
-		}
 	}
 }

@@ -6,8 +6,8 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, ARGB2101010 = 8, DefaultHDR = 9, ARGBFloat = 11 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum RenderTextureFormat { Default = 7 }
 
 	public class Texture : Object
 	{
@@ -46,18 +46,6 @@ namespace UnityEngine
 		{
 			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) m_Pixels[y * m_Width + x] = color;
 		}
-		public Color[] GetPixels() => Array.ConvertAll(m_Pixels, c => (Color)c);
-		public void SetPixels(Color[] colors)
-		{
-			if (colors.Length != m_Pixels.Length) throw new ArgumentException("Texture2D.SetPixels: size of data to be filled was larger than the size of the texture");
-			m_Pixels = Array.ConvertAll(colors, c => (Color32)c);
-		}
-		public Color32[] GetPixels32() => (Color32[])m_Pixels.Clone();
-		public void SetPixels32(Color32[] colors)
-		{
-			if (colors.Length != m_Pixels.Length) throw new ArgumentException("Texture2D.SetPixels32: size of data to be filled was larger than the size of the texture");
-			m_Pixels = (Color32[])colors.Clone();
-		}
 
 		// Copies the source rectangle of the active render texture (blank when none is active or created) to (destX, destY).
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -75,7 +63,6 @@ namespace UnityEngine
 
 		// Uploads to the graphics card in Unity; nothing to do here.
 		public void Apply() { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 	}
 
 	public static class ImageConversion
@@ -264,64 +251,27 @@ namespace UnityEngine
 			if (m_Pixels == null || m_Pixels.Length != m_Width * m_Height) m_Pixels = new Color32[m_Width * m_Height];
 			return true;
 		}
-		public bool IsCreated() => m_Pixels != null;
 		public void Release() { m_Pixels = null; }
 
 		internal Color32 Pixel(int x, int y) =>
 			m_Pixels == null || x < 0 || y < 0 || x >= m_Width || y >= m_Height ? default : m_Pixels[y * m_Width + x];
-
-		// What a camera draws: nothing is drawn here, so the texture is cleared.
-		internal void Clear()
-		{
-			Create();
-			Array.Clear(m_Pixels);
-		}
 	}
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60;
-		public bool orthographic;
-		public float orthographicSize = 5;
 		public RenderTexture targetTexture;
-
-		// The enabled camera named MainCamera, else the first enabled one.
-		public static Camera main
-		{
-			get
-			{
-				Camera first = null;
-				foreach (Camera c in FindObjectsOfType<Camera>())
-				{
-					if (!c.isActiveAndEnabled) continue;
-					if (c.name == "MainCamera" || c.name == "Main Camera") return c;
-					first ??= c;
-				}
-				return first;
-			}
-		}
-
-		public void Render()
-		{
-			if (targetTexture != null) targetTexture.Clear();
-		}
 	}
 
 	public class Sprite : Object
 	{
 		[SerializeField] private Texture2D m_Texture;
-		[SerializeField] private Rect m_Rect;
-		[SerializeField] private Vector2 m_Pivot;
-		[SerializeField] private float m_PixelsPerUnit = 100;
 
 		private Sprite() { }
 		public Texture2D texture => m_Texture;
-		public Rect rect => m_Rect;
-		public Vector2 pivot => m_Pivot;
-		public float pixelsPerUnit => m_PixelsPerUnit;
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
-			new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), m_PixelsPerUnit = pixelsPerUnit };
+			new Sprite { m_Texture = texture };
 	}
 
 	// The arrays are copied in and out, as Unity does.
@@ -329,12 +279,9 @@ namespace UnityEngine
 	{
 		[SerializeField] private Vector3[] m_Vertices = new Vector3[0];
 		[SerializeField] private Color[] m_Colors = new Color[0];
-		[SerializeField] private int[] m_Triangles = new int[0];
 
 		public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])value.Clone(); }
 		public Color[] colors { get => (Color[])m_Colors.Clone(); set => m_Colors = (Color[])value.Clone(); }
-		public int[] triangles { get => (int[])m_Triangles.Clone(); set => m_Triangles = (int[])value.Clone(); }
-		public int vertexCount => m_Vertices.Length;
 	}
 
 	public class MeshFilter : Component
@@ -362,16 +309,10 @@ namespace UnityEngine
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 	}
 
-	public class MeshRenderer : Renderer { }
-
-	public class SkinnedMeshRenderer : Renderer
-	{
-		public Mesh sharedMesh;
-	}
+	public class SkinnedMeshRenderer : Renderer { }
 
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite;
 		public Color color = Color.white;
 	}
 
@@ -417,18 +358,14 @@ namespace UnityEngine
 
 	public struct WebCamDevice
 	{
-		public string name { get; internal set; }
-		public bool isFrontFacing { get; internal set; }
 	}
 
 	public class WebCamTexture : Texture
 	{
-		[NonSerialized] private bool m_Playing;
 		public static WebCamDevice[] devices => new WebCamDevice[0];
-		public bool isPlaying => m_Playing;
 		// There is no camera here, so nothing starts.
-		public void Play() { m_Playing = devices.Length > 0; }
-		public void Stop() { m_Playing = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class Canvas : Behaviour
@@ -440,7 +377,6 @@ namespace UnityEngine
 	{
 		[SerializeField] private float m_Alpha = 1;
 		public bool interactable = true;
-		public bool blocksRaycasts = true;
 		public bool ignoreParentGroups;
 		public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
 	}

@@ -24,10 +24,6 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
 
-		public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(Engine.SceneName(sceneBuildIndex) ?? "#" + sceneBuildIndex); }
-
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.LoadSceneAsync(sceneName); }
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.LoadSceneAsync(Engine.SceneName(sceneBuildIndex) ?? "#" + sceneBuildIndex); }
 	}
 }

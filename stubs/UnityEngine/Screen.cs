@@ -3,13 +3,7 @@ namespace UnityEngine
 {
 	public enum ScreenOrientation
 	{
-		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		Landscape = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5
+		LandscapeLeft = 3
 	}
 
 	public sealed class SleepTimeout
@@ -24,7 +18,6 @@ namespace UnityEngine
 		public static int height { get; private set; } = 1080;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static float dpi { get { return 160f; } }
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{

@@ -32,11 +32,9 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -58,17 +56,6 @@ namespace UnityEngine
 		// Hierarchy
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.m_Parent != null)
-					t = t.m_Parent;
-				return t;
-			}
-		}
 
 		public int childCount { get { return m_Children.Count; } }
 
@@ -170,11 +157,7 @@ namespace UnityEngine
 		[SerializeField] Vector2 m_SizeDelta = new Vector2(100f, 100f);
 		[SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
-		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; Changed(); } }
-		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; Changed(); } }
-		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; Changed(); } }
-		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; Changed(); } }
 
 		public Rect rect
 		{

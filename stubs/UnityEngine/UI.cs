@@ -8,21 +8,16 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] private Color m_Color = Color.white;
-		public bool raycastTarget = true;
 		public virtual Color color { get => m_Color; set => m_Color = value; }
-		public RectTransform rectTransform => transform as RectTransform;
 	}
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		[SerializeField] private float m_FillAmount = 1;
-		public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
 	}
 
 	public class RawImage : MaskableGraphic
@@ -33,22 +28,16 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		[SerializeField] private string m_Text = "";
-		public int fontSize = 14;
 		public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
 	}
 
 	[Serializable]
 	public struct Navigation
 	{
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
-		[SerializeField] private Mode m_Mode;
-		[SerializeField] private Selectable m_SelectOnUp, m_SelectOnDown, m_SelectOnLeft, m_SelectOnRight;
-		public Mode mode { get => m_Mode; set => m_Mode = value; }
-		public Selectable selectOnUp { get => m_SelectOnUp; set => m_SelectOnUp = value; }
+		[SerializeField] private Selectable m_SelectOnDown, m_SelectOnRight;
 		public Selectable selectOnDown { get => m_SelectOnDown; set => m_SelectOnDown = value; }
-		public Selectable selectOnLeft { get => m_SelectOnLeft; set => m_SelectOnLeft = value; }
 		public Selectable selectOnRight { get => m_SelectOnRight; set => m_SelectOnRight = value; }
-		public static Navigation defaultNavigation => new Navigation { m_Mode = Mode.Automatic };
+		public static Navigation defaultNavigation => new Navigation();
 	}
 
 	public class Selectable : UIBehaviour
@@ -59,7 +48,6 @@ namespace UnityEngine.UI
 
 		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 		public Navigation navigation { get => m_Navigation; set => m_Navigation = value; }
-		public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
 		public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
 
 		// As the editor does when the component is added: the graphic on the same object is the target.
@@ -81,11 +69,6 @@ namespace UnityEngine.UI
 				if (group.ignoreParentGroups) break;
 			}
 			return true;
-		}
-
-		public virtual void Select()
-		{
-			EventSystem.current.SetSelectedGameObject(gameObject);
 		}
 	}
 
@@ -110,58 +93,24 @@ namespace UnityEngine.UI
 		public virtual void OnSubmit(BaseEventData eventData) => Press();
 	}
 
-	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
-	{
-		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
-
-		[SerializeField] private bool m_IsOn;
-		public ToggleEvent onValueChanged = new ToggleEvent();
-
-		public bool isOn
-		{
-			get => m_IsOn;
-			set
-			{
-				if (m_IsOn == value) return;
-				m_IsOn = value;
-				onValueChanged.Invoke(value);
-			}
-		}
-
-		private void InternalToggle()
-		{
-			if (IsActive() && IsInteractable()) isOn = !isOn;
-		}
-
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData.button == PointerEventData.InputButton.Left) InternalToggle();
-		}
-
-		public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
-	}
-
 	public class Slider : Selectable
 	{
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
 
 		[SerializeField] private float m_MinValue;
 		[SerializeField] private float m_MaxValue = 1;
-		[SerializeField] private bool m_WholeNumbers;
 		[SerializeField] private float m_Value;
 		[SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 		public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
-		public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
 		public virtual float value { get => m_Value; set => Set(value); }
 
-		// Clamped to min..max (rounded for whole numbers); listeners hear only a real change.
+		// Clamped to min..max; listeners hear only a real change.
 		protected virtual void Set(float input, bool sendCallback = true)
 		{
 			float v = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
-			if (m_WholeNumbers) v = Mathf.Round(v);
 			if (m_Value == v) return;
 			m_Value = v;
 			if (sendCallback) m_OnValueChanged.Invoke(v);
@@ -198,23 +147,14 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour
 	{
 		public RectTransform content;
-		public RectTransform viewport;
-		public bool horizontal = true;
-		public bool vertical = true;
 		[SerializeField] private Vector2 m_NormalizedPosition = new Vector2(0, 1);
 
-		public Vector2 normalizedPosition
-		{
-			get => m_NormalizedPosition;
-			set => m_NormalizedPosition = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
-		}
 		public float horizontalNormalizedPosition { get => m_NormalizedPosition.x; set => m_NormalizedPosition.x = Mathf.Clamp01(value); }
 		public float verticalNormalizedPosition { get => m_NormalizedPosition.y; set => m_NormalizedPosition.y = Mathf.Clamp01(value); }
 	}
 
 	public class LayoutElement : UIBehaviour
 	{
-		public bool ignoreLayout;
-		public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
+		public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1;
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			m_Task = Get(url);
 		}
 
@@ -36,9 +35,6 @@ namespace UnityEngine
 
 		private void Finish() => m_Task.Wait();
 
-		public string url { get; }
-		public bool isDone => m_Task.IsCompleted;
-		public byte[] bytes { get { Finish(); return m_Bytes; } }
 		public string text { get { Finish(); return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
 		public string error { get { Finish(); return m_Error; } }
 
