@@ -245,7 +245,6 @@ public class MatchSceneTests : MatchSceneTest
 	{
 		GameModeDefinition mode = Profile.gameModeDefinitions.Find(m => m.name == "GameModeSeason");
 		SeasonDefinition season = Profile.seasonDefinitions.Find(s => s.name == "Seasonmedium");
-		season.trophyTexture = new Texture2D(8, 8);
 		mode.seasonDefinition = season;
 		SeasonManager seasons = GameEngineSingleton<SeasonManager>.Instance;
 		TeamDefinition team = season.teams[0];
