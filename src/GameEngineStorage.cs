@@ -100,6 +100,20 @@ public class GameEngineStorage : GameEngineSingleton<GameEngineStorage>
 		Save();
 	}
 
+	// values set without a save are kept when the app goes to the background or quits
+	void OnApplicationPause(bool pauseStatus)
+	{
+		if (pauseStatus)
+		{
+			Save();
+		}
+	}
+
+	void OnApplicationQuit()
+	{
+		Save();
+	}
+
 	// adds the storage file to the cloud save
 	bool OnCloudStorageSave(GameEnginePropertyList cloudPlist)
 	{

@@ -47,9 +47,8 @@ public class MenuSceneMainTests : MenuSceneTest
 		Click("MenuOptions", "ButtonBack");
 		Assert.IsType<MenuMain>(Current);
 
-		// the flag lives in the storage, written by the next save (here: leaving the rewards menu)
-		OpenMode("ButtonRewards");
-		Click("MenuReward", "ButtonBack");
+		// the flag lives in the storage, written when the app quits
+		Application.Quit();
 		Restart();
 
 		Assert.True(GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio);
