@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 // The "Game" scene: the court with ball, baskets and figures, the match, the hud and the in-game menus.
@@ -70,14 +69,14 @@ public static partial class Scenes
 		hud.menuManager = menuManager;
 		hud.menuPause = menuPause;
 		hud.menuRecord = menuRecord;
-		hud.buttonPause = UIButton("ButtonPause", hud.transform, hud.OnPauseClicked);
-		hud.buttonRecord = UIButton("ButtonRecord", hud.transform, hud.OnRecordClicked);
-		hud.timeText = Node("TimeText", hud.transform, typeof(Text)).GetComponent<Text>();
+		hud.buttonPause = MenuButton("ButtonPause", hud.transform, hud.OnPauseClicked);
+		hud.buttonRecord = MenuButton("ButtonRecord", hud.transform, hud.OnRecordClicked);
+		hud.timeText = MenuText("TimeText", hud.transform);
 
-		menuPause.buttonResume = UIButton("ButtonResume", menuPause.transform, menuManager.PopMenu);
+		menuPause.buttonResume = MenuButton("ButtonResume", menuPause.transform, menuManager.PopMenu);
 		menuPause.initialSelectedGameObject = menuPause.buttonResume.gameObject;
-		menuPause.buttonBack = UIButton("ButtonBack", menuPause.transform, menuPause.OnBackToMenuClicked);
-		menuPause.buttonShowControls = UIButton("ButtonShowControls", menuPause.transform, menuPause.OnControlsClicked);
+		menuPause.buttonBack = MenuButton("ButtonBack", menuPause.transform, menuPause.OnBackToMenuClicked);
+		menuPause.buttonShowControls = MenuButton("ButtonShowControls", menuPause.transform, menuPause.OnControlsClicked);
 		Node("Text", menuPause.buttonShowControls.transform, typeof(Text));
 		menuPause.points = StatTexts("Points", menuPause.transform);
 		menuPause.fieldgoals = StatTexts("FieldGoals", menuPause.transform);
@@ -95,20 +94,20 @@ public static partial class Scenes
 		menuRecord.cameraGoalLeft = cameraGoalLeft;
 		menuRecord.cameraGoalRight = cameraGoalRight;
 		menuRecord.cameraTop = cameraTop;
-		menuRecord.buttonClose = UIButton("ButtonClose", menuRecord.transform, menuRecord.OnCloseClicked);
-		menuRecord.buttonPlayPause = UIButton("ButtonPlayPause", menuRecord.transform, menuRecord.Play);
+		menuRecord.buttonClose = MenuButton("ButtonClose", menuRecord.transform, menuRecord.OnCloseClicked);
+		menuRecord.buttonPlayPause = MenuButton("ButtonPlayPause", menuRecord.transform, menuRecord.Play);
 		menuRecord.initialSelectedGameObject = menuRecord.buttonPlayPause.gameObject;
-		menuRecord.buttonPrev = UIButton("ButtonPrev", menuRecord.transform, menuRecord.PlaybackPrev);
-		menuRecord.buttonNext = UIButton("ButtonNext", menuRecord.transform, menuRecord.PlaybackNext);
-		menuRecord.buttonRewind = UIButton("ButtonRewind", menuRecord.transform, menuRecord.PlayRewind);
-		menuRecord.buttonRecord = UIButton("ButtonRecord", menuRecord.transform, menuRecord.Record);
+		menuRecord.buttonPrev = MenuButton("ButtonPrev", menuRecord.transform, menuRecord.PlaybackPrev);
+		menuRecord.buttonNext = MenuButton("ButtonNext", menuRecord.transform, menuRecord.PlaybackNext);
+		menuRecord.buttonRewind = MenuButton("ButtonRewind", menuRecord.transform, menuRecord.PlayRewind);
+		menuRecord.buttonRecord = MenuButton("ButtonRecord", menuRecord.transform, menuRecord.Record);
 		menuRecord.sliderPosition = Node("SliderPosition", menuRecord.transform, typeof(Slider)).GetComponent<Slider>();
 		menuRecord.sliderPosition.onValueChanged.AddPersistentListener(menuRecord.PlaybackSeek);
 
 		menuSeasonDone.hud = hud;
 		menuSeasonDone.GetComponent<AudioSource>().playOnAwake = false;
-		menuSeasonDone.buttonShare = UIButton("ButtonShare", menuSeasonDone.transform, menuSeasonDone.OnShareClicked);
-		menuSeasonDone.initialSelectedGameObject = UIButton("ButtonBack", menuSeasonDone.transform, menuSeasonDone.OnBackClicked).gameObject;
+		menuSeasonDone.buttonShare = MenuButton("ButtonShare", menuSeasonDone.transform, menuSeasonDone.OnShareClicked);
+		menuSeasonDone.initialSelectedGameObject = MenuButton("ButtonBack", menuSeasonDone.transform, menuSeasonDone.OnBackClicked).gameObject;
 
 		Fill(scene);
 		Fill(menuPause.gameObject);
@@ -132,54 +131,36 @@ public static partial class Scenes
 		return basket;
 	}
 
+	// In unscaled time: the menus also open and close while the match is paused
 	static T InGameMenu<T>(string name, Transform parent, params Type[] more) where T : GameEngineMenu
 	{
-		GameObject menu = Node(name, parent, typeof(Animator), typeof(CanvasGroup));
-		foreach (Type type in more)
-		{
-			menu.AddComponent(type);
-		}
-		MenuAnimator(menu);
-		menu.SetActive(false);
-		return menu.AddComponent<T>();
-	}
-
-	// In unscaled time: the menus also open and close while the match is paused
-	static void MenuAnimator(GameObject menu)
-	{
-		Animator animator = menu.GetComponent<Animator>();
-		animator.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
-		animator.updateMode = AnimatorUpdateMode.UnscaledTime;
-	}
-
-	// With its image as the target graphic, as a new Unity button has
-	static Button UIButton(string name, Transform parent, UnityAction onClick)
-	{
-		Button button = Node(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
-		button.onClick.AddPersistentListener(onClick);
-		return button;
+		T menu = MenuCreate<T>(name, parent, more);
+		menu.GetComponent<Animator>().updateMode = AnimatorUpdateMode.UnscaledTime;
+		return menu;
 	}
 
 	// One text per team, left then right
 	static Text[] StatTexts(string name, Transform parent)
 	{
 		return new Text[] {
-			Node(name + "Left", parent, typeof(Text)).GetComponent<Text>(),
-			Node(name + "Right", parent, typeof(Text)).GetComponent<Text>()
+			MenuText(name + "Left", parent),
+			MenuText(name + "Right", parent)
 		};
 	}
 
 	static DialogTutor DialogTutorPrefab()
 	{
 		GameObject dialog = Node("DialogTutor", null, typeof(Animator), typeof(CanvasGroup));
-		MenuAnimator(dialog);
+		Animator animator = dialog.GetComponent<Animator>();
+		animator.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
+		animator.updateMode = AnimatorUpdateMode.UnscaledTime;
 		DialogTutor dialogTutor = dialog.AddComponent<DialogTutor>();
 		dialogTutor.panelButtonLeft = Node("PanelButtonLeft", dialog.transform);
 		dialogTutor.panelButtonRight = Node("PanelButtonRight", dialog.transform);
 		dialogTutor.panelButtonMiddle = Node("PanelButtonMiddle", dialog.transform);
-		dialogTutor.initialSelectedGameObject = UIButton("ButtonLeft", dialogTutor.panelButtonLeft.transform, dialogTutor.OnLeftButtonClicked).gameObject;
-		UIButton("ButtonRight", dialogTutor.panelButtonRight.transform, dialogTutor.OnRightButtonClicked);
-		UIButton("ButtonMiddle", dialogTutor.panelButtonMiddle.transform, dialogTutor.OnMiddleButtonClicked);
+		dialogTutor.initialSelectedGameObject = MenuButton("ButtonLeft", dialogTutor.panelButtonLeft.transform, dialogTutor.OnLeftButtonClicked).gameObject;
+		MenuButton("ButtonRight", dialogTutor.panelButtonRight.transform, dialogTutor.OnRightButtonClicked);
+		MenuButton("ButtonMiddle", dialogTutor.panelButtonMiddle.transform, dialogTutor.OnMiddleButtonClicked);
 		Fill(dialog);
 		return Prefab(dialogTutor);
 	}

@@ -9,7 +9,6 @@ using UnityEngine.UI;
 // The scenes "Loading" and "Menu".
 public static partial class Scenes
 {
-	static RuntimeAnimatorController menuAnimator;
 	static List<GameObject> menuRoots;
 
 	static partial void BuildLoading()
@@ -26,8 +25,6 @@ public static partial class Scenes
 
 	static partial void BuildMenu()
 	{
-		menuAnimator = Resources.Load("MenuAnimator") as RuntimeAnimatorController;
-
 		// prefabs
 		Dialog prefabDialog = BuildDialogPrefab();
 		PanelSeasonSmallPreviewNode prefabSeasonSmall = BuildSeasonSmallPreviewPrefab();
@@ -288,11 +285,7 @@ public static partial class Scenes
 		if (menuRoots == null) {
 			menuRoots = new List<GameObject>();
 		}
-		GameObject root = new GameObject(name);
-		root.SetActive(false);
-		foreach (Type type in components) {
-			root.AddComponent(type);
-		}
+		GameObject root = InactiveNode(name, components);
 		menuRoots.Add(root);
 		return root;
 	}
@@ -315,12 +308,18 @@ public static partial class Scenes
 	// a prefab asset: built inactive, filled, then made an active template
 	static T MenuPrefab<T>(string name, params Type[] components) where T : Component
 	{
-		GameObject root = new GameObject(name);
-		root.SetActive(false);
+		return InactiveNode(name, components).AddComponent<T>();
+	}
+
+	// inactive before its components come, so none of them wakes yet
+	static GameObject InactiveNode(string name, Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
 		foreach (Type type in components) {
-			root.AddComponent(type);
+			go.AddComponent(type);
 		}
-		return root.AddComponent<T>();
+		return go;
 	}
 
 	static T MenuPrefabDone<T>(T c) where T : Component
@@ -331,30 +330,9 @@ public static partial class Scenes
 		return c;
 	}
 
-	static T MenuCreate<T>(string name, Transform parent) where T : GameEngineMenu
-	{
-		GameObject go = Node(name, parent, typeof(CanvasGroup), typeof(Animator), typeof(T));
-		go.GetComponent<Animator>().runtimeAnimatorController = menuAnimator;
-		go.SetActive(false);
-		return go.GetComponent<T>();
-	}
-
 	static Image MenuImage(string name, Transform parent)
 	{
 		return Node(name, parent, typeof(Image)).GetComponent<Image>();
-	}
-
-	static Text MenuText(string name, Transform parent)
-	{
-		return Node(name, parent, typeof(Text)).GetComponent<Text>();
-	}
-
-	static Button MenuButton(string name, Transform parent, UnityAction onClick)
-	{
-		Button button = Node(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
-		button.image = button.GetComponent<Image>();
-		button.onClick.AddPersistentListener(onClick);
-		return button;
 	}
 
 	static InputField MenuInput(string name, Transform parent, UnityAction onEndEdit)
@@ -444,7 +422,7 @@ public static partial class Scenes
 	static Dialog BuildDialogPrefab()
 	{
 		Dialog dialog = MenuPrefab<Dialog>("Dialog", typeof(CanvasGroup), typeof(Animator));
-		dialog.GetComponent<Animator>().runtimeAnimatorController = menuAnimator;
+		dialog.GetComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
 		Button left = MenuButton("PanelButtonLeft", dialog.transform, dialog.OnLeftButtonClicked);
 		Button right = MenuButton("PanelButtonRight", dialog.transform, dialog.OnRightButtonClicked);
 		Button middle = MenuButton("PanelButtonMiddle", dialog.transform, dialog.OnMiddleButtonClicked);

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 // The scene builders the scripts load by name, and the helpers they are built with.
 public static partial class Scenes
@@ -110,5 +112,30 @@ public static partial class Scenes
 	{
 		Engine.MarkAsset(c.gameObject);
 		return c;
+	}
+
+	// a menu with the menu animator, inactive; its script comes last, so it wakes only when the scene opens it
+	static T MenuCreate<T>(string name, Transform parent, params Type[] more) where T : GameEngineMenu
+	{
+		List<Type> components = new List<Type> { typeof(CanvasGroup), typeof(Animator) };
+		components.AddRange(more);
+		GameObject go = Node(name, parent, components.ToArray());
+		go.GetComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	static Text MenuText(string name, Transform parent)
+	{
+		return Node(name, parent, typeof(Text)).GetComponent<Text>();
+	}
+
+	// its image as the target graphic already, as a new Unity button has
+	static Button MenuButton(string name, Transform parent, UnityAction onClick)
+	{
+		Button button = Node(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
+		button.image = button.GetComponent<Image>();
+		button.onClick.AddPersistentListener(onClick);
+		return button;
 	}
 }

@@ -23,19 +23,7 @@ public class ChangeCharacterColor : MonoBehaviour
 		Color colorSocks = Color.black;
 		Color colorShirt = Color.black;
 
-		if (colorIndex == 0) {
-			colorPants = teamDefinition.colPants1;
-			colorShirt = teamDefinition.colShirt1;
-			colorSocks = teamDefinition.colSocks1;
-		} else if (colorIndex == 1) {
-			colorPants = teamDefinition.colPants2;
-			colorShirt = teamDefinition.colShirt2;
-			colorSocks = teamDefinition.colSocks2;
-		} else if (colorIndex == 2) {
-			teamDefinition.CalcAlternativeColor1(ref colorPants, ref colorShirt, ref colorSocks);
-		} else if (colorIndex == 3) {
-			teamDefinition.CalcAlternativeColor2(ref colorPants, ref colorShirt, ref colorSocks);
-		}
+		teamDefinition.CalcColor(colorIndex, ref colorPants, ref colorShirt, ref colorSocks);
 
 		GameEngineAnimatedCharacterMeshUVColorizer colorizer = character.GetComponent<GameEngineAnimatedCharacterMeshUVColorizer>();
 		colorizer.ModifyColor(colorizer.GetPartIndex("Pants"), side, colorPants, false);

@@ -69,20 +69,7 @@ public class PlayerProfile : GameEngineSingleton<PlayerProfile> {
 		Color pants = Color.black;
 		Color shirt = Color.black;
 		Color socks = Color.black;
-		switch (teamColors[side == 0 ? 0 : 1]) {
-		case 0:
-			shirt = team.colShirt1;
-			break;
-		case 1:
-			shirt = team.colShirt2;
-			break;
-		case 2:
-			team.CalcAlternativeColor1(ref pants, ref shirt, ref socks);
-			break;
-		case 3:
-			team.CalcAlternativeColor2(ref pants, ref shirt, ref socks);
-			break;
-		}
+		team.CalcColor(teamColors[side == 0 ? 0 : 1], ref pants, ref shirt, ref socks);
 		return shirt;
 	}
 

@@ -135,6 +135,25 @@ public class TeamDefinition : ScriptableObject {
 		socks = colShirt2;
 	}
 
+	/// <summary>
+	/// The kit of a colour index: 0 and 1 kit 1 and 2, 2 and 3 the alternative kits; other indices leave the colours.
+	/// </summary>
+	public void CalcColor(int colorIndex, ref Color pants, ref Color shirt, ref Color socks) {
+		if (colorIndex == 0) {
+			pants = colPants1;
+			shirt = colShirt1;
+			socks = colSocks1;
+		} else if (colorIndex == 1) {
+			pants = colPants2;
+			shirt = colShirt2;
+			socks = colSocks2;
+		} else if (colorIndex == 2) {
+			CalcAlternativeColor1(ref pants, ref shirt, ref socks);
+		} else if (colorIndex == 3) {
+			CalcAlternativeColor2(ref pants, ref shirt, ref socks);
+		}
+	}
+
 	private int videosWatched {
 		get { return plist.getInt(name + ".VideosWatched", 0); }
 	}

@@ -16,8 +16,6 @@ public class GameDataTests : EngineTest
 		profile = GameEngineSingleton<PlayerProfile>.Instance;
 	}
 
-	GameModeDefinition Mode(string name) => profile.gameModeDefinitions.Find(m => m.name == name);
-
 	[Fact]
 	public void ProfileFindsSeasonsByNameAndTeamsByNumber()
 	{

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -24,36 +23,6 @@ public class GameEngineServicesTests : EngineTest
 		Assert.Same(audio, GameEngineSingleton<GameEngineAudio>.Instance);
 		Assert.True(sceneOnly == null);
 		Assert.True(SceneOnlyService.Instance != null);
-	}
-
-	const string UnlockAll = "com.example.courtgame.unlockall";
-
-	[Fact]
-	public void RestoreFindsOnlyWhatTheStoreOwns()
-	{
-		GameEngineSingleton<GameEngine>.Initialize();
-		RewardManager rewards = GameEngineSingleton<RewardManager>.Instance;
-		List<string> purchased = new List<string>();
-		Action<string> onPurchased = purchased.Add;
-		GameEngineInAppPurchase.productPurchasedEvent += onPurchased;
-		try
-		{
-			GameEngineSingleton<GameEngineInAppPurchase>.Instance.RestorePurchases();
-			Assert.Empty(purchased);
-			Assert.DoesNotContain(rewards.rewardItems, item => item.unlocked);
-
-			AppStore.MarkOwned(UnlockAll);
-			GameEngineSingleton<GameEngineInAppPurchase>.Instance.RestorePurchases();
-			Assert.Equal(new[] { UnlockAll }, purchased);
-			Assert.Equal(0, GameEngineSingleton<GameEngineInAppPurchase>.Instance.GetProductIndex(UnlockAll));
-			Assert.Equal(-1, GameEngineSingleton<GameEngineInAppPurchase>.Instance.GetProductIndex("other"));
-			Assert.Contains(rewards.rewardItems, item => item.unlocked);
-		}
-		finally
-		{
-			GameEngineInAppPurchase.productPurchasedEvent -= onPurchased;
-			AppStore.Reset();
-		}
 	}
 
 	[Fact]

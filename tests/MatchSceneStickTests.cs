@@ -186,10 +186,7 @@ public class MatchSceneStickTests : MatchSceneTest
 		spin.active = true;
 		standard.dunkUsedCount = 1;
 		Game game = StartMatch("GameModeQuickGame");
-		Stick dunker = game.players[0];
-		dunker.pos3d = new Vector3(9, 0, 0);
-		dunker.runTo = new Vector3(11.8f, 0, 0);
-		dunker.doDunk();
+		Stick dunker = Dunk(game);
 		Assert.Equal(2, dunker.dunk);
 		Assert.Equal(1, spin.dunkUsedCount);
 		Engine.RunFrames(3);

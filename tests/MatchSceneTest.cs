@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -6,16 +5,6 @@ using Xunit;
 // Starts the "Game" scene as the menus do and fails a test on any error the scene logs.
 public abstract class MatchSceneTest : EngineTest
 {
-	readonly List<string> errors = new List<string>();
-
-	protected MatchSceneTest()
-	{
-		Application.logMessageReceived += (message, stack, type) => {
-			if (type == LogType.Error || type == LogType.Exception)
-				errors.Add(message + "\n" + stack);
-		};
-	}
-
 	public override void Dispose()
 	{
 		string[] seen = errors.ToArray();
@@ -23,15 +12,22 @@ public abstract class MatchSceneTest : EngineTest
 		Assert.True(seen.Length == 0, string.Join("\n----\n", seen));
 	}
 
-	protected static PlayerProfile Profile => GameEngineSingleton<PlayerProfile>.Instance;
-	protected static GameEnginePropertyList Plist => GameEngineSingleton<GameEngineStorage>.Instance.plist;
-
 	protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+	// the first figure dunks at the right basket
+	protected static Stick Dunk(Game game)
+	{
+		Stick dunker = game.players[0];
+		dunker.pos3d = new Vector3(9, 0, 0);
+		dunker.runTo = new Vector3(11.8f, 0, 0);
+		dunker.doDunk();
+		return dunker;
+	}
 
 	protected static Game StartMatch(string gameMode, TeamDefinition team1 = null, TeamDefinition team2 = null)
 	{
 		Scenes.Register();
-		Profile.selectedGameModeDefinition = Profile.gameModeDefinitions.Find(m => m.name == gameMode);
+		Profile.selectedGameModeDefinition = Mode(gameMode);
 		Profile.selectedTeam1 = team1 ?? Profile.teamDefinitions[0];
 		Profile.selectedTeam2 = team2 ?? Profile.teamDefinitions[1];
 		Profile.players = 1;

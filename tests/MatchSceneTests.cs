@@ -184,10 +184,7 @@ public class MatchSceneTests : MatchSceneTest
 	{
 		Game game = StartMatch("GameModeQuickGame");
 		Engine.RunFrames(10);
-		Stick dunker = game.players[0];
-		dunker.pos3d = new Vector3(9, 0, 0);
-		dunker.runTo = new Vector3(11.8f, 0, 0);
-		dunker.doDunk();
+		Dunk(game);
 		Assert.Equal(0.5f, Time.timeScale);
 		Engine.RunSeconds(1.5f);
 
@@ -243,8 +240,8 @@ public class MatchSceneTests : MatchSceneTest
 	[Fact]
 	public void TheLastSeasonGameAdvancesTheSeasonAndOpensTheTrophyScreen()
 	{
-		GameModeDefinition mode = Profile.gameModeDefinitions.Find(m => m.name == "GameModeSeason");
-		SeasonDefinition season = Profile.seasonDefinitions.Find(s => s.name == "Seasonmedium");
+		GameModeDefinition mode = Mode("GameModeSeason");
+		SeasonDefinition season = Season("Seasonmedium");
 		mode.seasonDefinition = season;
 		SeasonManager seasons = GameEngineSingleton<SeasonManager>.Instance;
 		TeamDefinition team = season.teams[0];

@@ -101,25 +101,10 @@ public class MenuSceneMainTests : MenuSceneTest
 	}
 
 	[Fact]
-	public void CancelledResetKeepsProgress()
-	{
-		StartMenu();
-		Plist.setInt("GamesPlayed", 7);
-		Click("MenuHeader", "ButtonOptions");
-		Click("MenuOptions", "ButtonResetGameProgress");
-
-		Click(TopDialog().panelButtonLeft);
-		Engine.RunSeconds(5);
-
-		Assert.Equal("Menu", Engine.activeSceneName);
-		Assert.Equal(7, Plist.getInt("GamesPlayed", 0));
-	}
-
-	[Fact]
 	public void RestorePurchasesUnlocksOnlyWhatTheStoreOwns()
 	{
 		StartMenu();
-		GameModeDefinition party = Profile.gameModeDefinitions.Find(x => x.name == "GameModePartyMode");
+		GameModeDefinition party = Mode("GameModePartyMode");
 		// the player has seen the locked rewards
 		OpenMode("ButtonRewards");
 		Click("MenuReward", "ButtonBack");

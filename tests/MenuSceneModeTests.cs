@@ -156,7 +156,7 @@ public class MenuSceneModeTests : MenuSceneTest
 	public void PartyModeConfiguresPlaysRoundsAndResets()
 	{
 		StartMenu();
-		Profile.gameModeDefinitions.Find(x => x.name == "GameModePartyMode").unlocked = true;
+		Mode("GameModePartyMode").unlocked = true;
 		OpenMode("ButtonPartyMode");
 		MenuGameModePartyMode menu = Assert.IsType<MenuGameModePartyMode>(Current);
 		Assert.True(menu.panelInfo.activeSelf);
@@ -319,7 +319,7 @@ public class MenuSceneModeTests : MenuSceneTest
 	{
 		StartMenu();
 		Profile.returnToMenuAfterGame = "MenuGameModeSeason";
-		Profile.selectedGameModeDefinition = Profile.gameModeDefinitions.Find(x => x.name == "GameModeSeason");
+		Profile.selectedGameModeDefinition = Mode("GameModeSeason");
 
 		Engine.LoadScene("Menu");
 		Engine.RunUntilIdle();

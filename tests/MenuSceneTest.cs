@@ -9,23 +9,6 @@ using Xunit;
 public abstract class MenuSceneTest : EngineTest
 {
 	protected AndroidSdkPlugin sdk;
-	protected readonly List<string> log = new List<string>();
-
-	protected MenuSceneTest()
-	{
-		Application.logMessageReceived += OnLog;
-	}
-
-	public override void Dispose()
-	{
-		Application.logMessageReceived -= OnLog;
-		base.Dispose();
-	}
-
-	void OnLog(string condition, string stackTrace, LogType type)
-	{
-		log.Add(condition);
-	}
 
 	// starts the game at its menu (again after Restart)
 	protected void StartMenu()
@@ -51,14 +34,6 @@ public abstract class MenuSceneTest : EngineTest
 
 	protected GameEngineMenu Current {
 		get { return Manager.CurrentMenu; }
-	}
-
-	protected PlayerProfile Profile {
-		get { return GameEngineSingleton<PlayerProfile>.Instance; }
-	}
-
-	protected GameEnginePropertyList Plist {
-		get { return GameEngineSingleton<GameEngineStorage>.Instance.plist; }
 	}
 
 	protected T Get<T>(string name) where T : Component

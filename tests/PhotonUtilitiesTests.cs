@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Threading;
+using System.Reflection;
 using ExitGames.Client.DemoParticle;
 using ExitGames.Client.GUI;
 using UnityEngine;
@@ -87,9 +87,10 @@ public class PhotonUtilitiesTests : EngineTest
 	[Fact]
 	public void TimeKeeperFiresAfterItsIntervalOrWhenForcedUnlessDisabled()
 	{
-		TimeKeeper keeper = new TimeKeeper(40);
+		TimeKeeper keeper = new TimeKeeper(10000);
 		Assert.False(keeper.ShouldExecute);
-		Thread.Sleep(80);
+		// the interval has passed: its clock started 20 s ago
+		typeof(TimeKeeper).GetField("lastExecutionTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(keeper, System.Environment.TickCount - 20000);
 		Assert.True(keeper.ShouldExecute);
 		keeper.Reset();
 		Assert.False(keeper.ShouldExecute);
@@ -131,16 +132,12 @@ public class PhotonUtilitiesTests : EngineTest
 		Assert.True(built);
 		Assert.Equal("Level", SceneManagerHelper.ActiveSceneName);
 
-		List<string> log = new List<string>();
-		Application.LogCallback record = (message, stack, type) => log.Add(message);
-		Application.logMessageReceived += record;
 		loader = new GameObject("Link").AddComponent<OnClickLoadSomething>();
 		loader.ResourceTypeToLoad = OnClickLoadSomething.ResourceTypeOption.Web;
 		loader.ResourceToLoad = "http://127.0.0.1/page";
 		loader.OnClick();
 		Assert.Contains(log, message => message.Contains("http://127.0.0.1/page"));
 		Assert.Equal("Level", SceneManagerHelper.ActiveSceneName);
-		Application.logMessageReceived -= record;
 	}
 
 	[Fact]

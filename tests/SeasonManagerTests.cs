@@ -16,8 +16,6 @@ public class SeasonManagerTests : EngineTest
 		manager = GameEngineSingleton<SeasonManager>.Instance;
 	}
 
-	SeasonDefinition Season(string name) => profile.seasonDefinitions.Find(s => s.name == name);
-
 	TeamDefinition Team(int no) => profile.GetTeamByUniqueId(no);
 
 	// With every winFactor 0 the first team of a pairing wins league games and the second KO games.
@@ -236,7 +234,7 @@ public class SeasonManagerTests : EngineTest
 	[Fact]
 	public void TrophiesKeepTheBestThreeAndCountEveryOne()
 	{
-		GameModeDefinition mode = profile.gameModeDefinitions.Find(m => m.name == "GameModeQuickGame");
+		GameModeDefinition mode = Mode("GameModeQuickGame");
 		TeamDefinition team = Team(1);
 		foreach (SeasonManager.Trophy trophy in new[] { SeasonManager.Trophy.Gold, SeasonManager.Trophy.Bronze, SeasonManager.Trophy.Silver, SeasonManager.Trophy.Bronze })
 			manager.saveTrophy(mode, team, trophy);
@@ -263,21 +261,11 @@ public class SeasonManagerTests : EngineTest
 	[Fact]
 	public void GameProgressCountsTutorialQuickGameAndSeasons()
 	{
-		var logs = new List<string>();
-		Application.LogCallback log = (text, trace, type) => logs.Add(text);
-		Application.logMessageReceived += log;
-		try
-		{
-			manager.saveProgress(profile.gameModeDefinitions.Find(m => m.name == "GameModeTutorial"));
-			manager.saveProgress(Season("SeasonNationsCup"));
-			manager.submitGameProgress();
-		}
-		finally
-		{
-			Application.logMessageReceived -= log;
-		}
+		manager.saveProgress(Mode("GameModeTutorial"));
+		manager.saveProgress(Season("SeasonNationsCup"));
+		manager.submitGameProgress();
 		// 10 for the tutorial, 80 / 3 for one of three seasons
-		Assert.Contains(logs, l => l.StartsWith("### GameProgress: 36.66"));
+		Assert.Contains(log, l => l.StartsWith("### GameProgress: 36.66"));
 	}
 
 	[Fact]

@@ -24,12 +24,7 @@ namespace UnityEngine
 
 		internal AndroidJavaObject(string className) { this.className = className; }
 
-		private object Call(string methodName, object[] args)
-		{
-			if (!AndroidJavaClass.registry.TryGetValue(className, out StandIn.IJavaClass impl))
-				throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
-			return impl.CallStatic(methodName, args);
-		}
+		private object Call(string methodName, object[] args) => AndroidJavaClass.Find(className).CallStatic(methodName, args);
 
 		public void CallStatic(string methodName, params object[] args) => Call(methodName, args);
 
@@ -51,7 +46,14 @@ namespace UnityEngine
 		// Unity throws when the class is not found; here a class is found when a stand-in is registered for it.
 		public AndroidJavaClass(string className) : base(className)
 		{
-			if (!registry.ContainsKey(className)) throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
+			Find(className);
+		}
+
+		internal static StandIn.IJavaClass Find(string className)
+		{
+			if (!registry.TryGetValue(className, out StandIn.IJavaClass impl))
+				throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
+			return impl;
 		}
 
 		public static void Register(string javaClassName, StandIn.IJavaClass impl) { registry[javaClassName] = impl; }

@@ -129,7 +129,6 @@ namespace UnityEngine
 		{
 			Build();
 			if (m_State == null) return;
-			float step = m_State.length > 0 ? (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed / m_State.length : float.PositiveInfinity;
 			foreach (string trigger in m_Triggers)
 			{
 				AnimatorStateDefinition target = Find(trigger);
@@ -151,7 +150,7 @@ namespace UnityEngine
 				Send(0);
 				return;
 			}
-			m_Time += step;
+			m_Time += m_State.length > 0 ? (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed / m_State.length : float.PositiveInfinity;
 			Send(1);
 			if (m_State.next != null && m_Time >= 1)
 			{
@@ -160,12 +159,12 @@ namespace UnityEngine
 			}
 		}
 
-		// True while the animator will change or call its behaviours by itself.
+		// True while the animator will change or call its behaviours by itself (Engine asks only while it is active and enabled).
 		internal bool StandInBusy
 		{
 			get
 			{
-				if (!enabled || !gameObject.activeInHierarchy || m_Controller == null) return false;
+				if (m_Controller == null) return false;
 				Build();
 				if (m_State == null) return false;
 				if (m_Pending != null || !m_Entered) return true;

@@ -38,11 +38,8 @@ namespace UnityEngine.StandIn
 
 		public static void Reset()
 		{
-			foreach (GameObject go in objects) {
-				go.m_Destroyed = true;
-				foreach (Component c in go.m_Components)
-					c.m_Destroyed = true;
-			}
+			foreach (GameObject go in objects)
+				MarkDestroyed(go);
 			objects.Clear();
 			scenes.Clear();
 			coroutines.Clear();
@@ -72,9 +69,7 @@ namespace UnityEngine.StandIn
 
 		public static void MarkAsset(Object o)
 		{
-			GameObject go = o as GameObject;
-			if (go == null && o is Component)
-				go = ((Component)o).m_GameObject;
+			GameObject go = Object.GameObjectOf(o);
 			if (go == null)
 				return;
 			go.m_Transform.Attach(null);
@@ -232,15 +227,11 @@ namespace UnityEngine.StandIn
 					Time.m_FixedTime += Time.fixedDeltaTime;
 					Time.deltaTime = Time.fixedDeltaTime;
 					Each(live, "FixedUpdate");
-					foreach (Component c in live)
-						if (c.m_OnEnabled && !c.m_Destroyed)
-							Guard(c, c.StandInFixedUpdate);
+					Hooks(live, true);
 				}
 				Time.deltaTime = delta;
 
-				foreach (Component c in live)
-					if (c.m_OnEnabled && !c.m_Destroyed)
-						Guard(c, c.StandInUpdate);
+				Hooks(live, false);
 				Each(live, "Update");
 				RunCoroutines(false);
 				RunInvocations();
@@ -279,12 +270,20 @@ namespace UnityEngine.StandIn
 					Message(c, message);
 		}
 
-		static void Guard(Component c, Action a)
+		// The built-in components' own work for this frame or fixed step.
+		static void Hooks(List<Component> live, bool fixedStep)
 		{
-			try {
-				a();
-			} catch (Exception e) {
-				Debug.LogException(e, c);
+			foreach (Component c in live) {
+				if (!c.m_OnEnabled || c.m_Destroyed)
+					continue;
+				try {
+					if (fixedStep)
+						c.StandInFixedUpdate();
+					else
+						c.StandInUpdate();
+				} catch (Exception e) {
+					Debug.LogException(e, c);
+				}
 			}
 		}
 
@@ -460,11 +459,8 @@ namespace UnityEngine.StandIn
 								Message(c, "OnDestroy");
 				}
 				go.m_Transform.Attach(null);
-				foreach (GameObject g in tree) {
-					g.m_Destroyed = true;
-					foreach (Component c in g.m_Components)
-						c.m_Destroyed = true;
-				}
+				foreach (GameObject g in tree)
+					MarkDestroyed(g);
 			} else if (component != null) {
 				if (component is Transform) {
 					Debug.LogError("Destroying the transform component is not allowed.");
@@ -483,6 +479,13 @@ namespace UnityEngine.StandIn
 					Message(o, "OnDestroy");
 				o.m_Destroyed = true;
 			}
+		}
+
+		static void MarkDestroyed(GameObject go)
+		{
+			go.m_Destroyed = true;
+			foreach (Component c in go.m_Components)
+				c.m_Destroyed = true;
 		}
 
 		static void CollectTree(GameObject go, List<GameObject> tree)

@@ -25,10 +25,9 @@ namespace UnityEngine
 
 		public override bool Equals(object other)
 		{
-			Object o = other as Object;
-			if (o == null && other != null && !(other is Object))
+			if (other != null && !(other is Object))
 				return false;
-			return this == o;
+			return this == (Object)other;
 		}
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -63,9 +62,7 @@ namespace UnityEngine
 			if (IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			GameObject source = original as GameObject;
-			if (source == null && original is Component)
-				source = ((Component)original).m_GameObject;
+			GameObject source = GameObjectOf(original);
 			if (source == null) {
 				Object copy = (Object)Create(original.GetType());
 				map[original] = copy;
@@ -118,6 +115,13 @@ namespace UnityEngine
 			return go;
 		}
 
+		// The object itself, or the object a component is on; null for other objects.
+		internal static GameObject GameObjectOf(Object o)
+		{
+			Component c = o as Component;
+			return c != null ? c.m_GameObject : o as GameObject;
+		}
+
 		internal static object Create(Type type)
 		{
 			try {
@@ -161,7 +165,7 @@ namespace UnityEngine
 			}
 		}
 
-		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
+		internal static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 
 		static object CopyValue(object value, Dictionary<object, object> map)
 		{
@@ -253,9 +257,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject;
-			if (go == null && target is Component)
-				go = ((Component)target).m_GameObject;
+			GameObject go = GameObjectOf(target);
 			if (go == null)
 				return;
 			if (go.m_Transform.m_Parent != null) {

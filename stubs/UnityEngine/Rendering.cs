@@ -42,7 +42,10 @@ namespace UnityEngine
 		internal void SetFormat(TextureFormat f) => m_Format = f;
 
 		public Color GetPixel(int x, int y) => m_Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)];
-		public void SetPixel(int x, int y, Color color)
+		public void SetPixel(int x, int y, Color color) => Put(x, y, color);
+
+		// Points outside the texture are left out.
+		private void Put(int x, int y, Color32 color)
 		{
 			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) m_Pixels[y * m_Width + x] = color;
 		}
@@ -54,11 +57,7 @@ namespace UnityEngine
 			int sx = (int)source.x, sy = (int)source.y;
 			for (int y = 0; y < (int)source.height; y++)
 				for (int x = 0; x < (int)source.width; x++)
-				{
-					int dx = destX + x, dy = destY + y;
-					if (dx >= m_Width || dy >= m_Height || dx < 0 || dy < 0) continue;
-					m_Pixels[dy * m_Width + dx] = rt != null ? rt.Pixel(sx + x, sy + y) : default;
-				}
+					Put(destX + x, destY + y, rt != null ? rt.Pixel(sx + x, sy + y) : default);
 		}
 
 		// Uploads to the graphics card in Unity; nothing to do here.

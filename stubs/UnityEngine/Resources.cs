@@ -71,10 +71,8 @@ namespace UnityEngine
 				cache[cachePath] = asset;
 			if (e.TryGetProperty("fields", out value))
 				SetFields(asset, value, null);
-			if (asset is ScriptableObject) {
-				Engine.Message(asset, "Awake");
-				Engine.Message(asset, "OnEnable");
-			}
+			if (asset is ScriptableObject)
+				((ScriptableObject)asset).StandInWake();
 			return asset;
 		}
 
@@ -104,12 +102,12 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Sets each JSON member on the field of that name (public or [SerializeField]), else on a settable property.
+		// Sets each JSON member on the serialized field of that name, else on a settable property.
 		static void SetFields(object target, JsonElement fields, GameObject root)
 		{
 			Type type = target.GetType();
 			foreach (JsonProperty p in fields.EnumerateObject()) {
-				FieldInfo field = FindField(type, p.Name);
+				FieldInfo field = Object.SerializedFields(type).Find(f => f.Name == p.Name);
 				if (field != null) {
 					field.SetValue(target, Convert(p.Value, field.FieldType, root));
 					continue;
@@ -122,16 +120,6 @@ namespace UnityEngine
 					}
 				}
 			}
-		}
-
-		static FieldInfo FindField(Type type, string name)
-		{
-			for (Type t = type; t != null; t = t.BaseType) {
-				FieldInfo f = t.GetField(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
-					return f;
-			}
-			return null;
 		}
 
 		static object Convert(JsonElement v, Type t, GameObject root)
@@ -153,7 +141,7 @@ namespace UnityEngine
 					array.SetValue(Convert(item, t.GetElementType(), root), i++);
 				return array;
 			}
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
+			if (Object.IsList(t)) {
 				IList list = (IList)Activator.CreateInstance(t);
 				foreach (JsonElement item in v.EnumerateArray())
 					list.Add(Convert(item, t.GetGenericArguments()[0], root));

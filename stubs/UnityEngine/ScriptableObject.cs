@@ -10,9 +10,15 @@ namespace UnityEngine
 		{
 			ScriptableObject o = (ScriptableObject)Create(type);
 			o.name = "";
-			Engine.Message(o, "Awake");
-			Engine.Message(o, "OnEnable");
+			o.StandInWake();
 			return o;
+		}
+
+		// A new asset (made or loaded) hears Awake, then OnEnable.
+		internal void StandInWake()
+		{
+			Engine.Message(this, "Awake");
+			Engine.Message(this, "OnEnable");
 		}
 
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }

@@ -45,9 +45,11 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = Quaternion.Inverse(m_LocalRotation) * ((m_Parent == null ? p : m_Parent.InverseTransformPoint(p)) - m_LocalPosition);
-			return new Vector3(Divide(v.x, m_LocalScale.x), Divide(v.y, m_LocalScale.y), Divide(v.z, m_LocalScale.z));
+			return Divide(v, m_LocalScale);
 		}
 
+		// Component by component; a zero scale gives 0.
+		static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(Divide(a.x, b.x), Divide(a.y, b.y), Divide(a.z, b.z)); }
 		static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
 		public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
@@ -71,8 +73,7 @@ namespace UnityEngine
 			if (worldPositionStays) {
 				position = worldPosition;
 				rotation = worldRotation;
-				Vector3 parentScale = p == null ? Vector3.one : p.lossyScale;
-				m_LocalScale = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
+				m_LocalScale = Divide(scale, p == null ? Vector3.one : p.lossyScale);
 			}
 			Engine.Activate(m_GameObject);
 		}
