@@ -13,6 +13,10 @@ public class GameEngineStorageTests : EngineTest
 	{
 		GameEngineSingleton<GameEngine>.Initialize();
 		DateTime installDate = Storage.installDate;
+		// the first run stores its install date; a later run reads the stored one
+		Assert.Equal(installDate, Plist.getDate("InstallDate", DateTime.MinValue));
+		installDate = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Local);
+		Plist.setDate("InstallDate", installDate);
 		Assert.Equal(GameEngineStorage.InstallType.FREE, Storage.appFirstInstallType);
 		Storage.plist.setInt("SeasonRound", 4);
 		Engine.RunSeconds(3.5f);

@@ -299,6 +299,21 @@ public class MenuSystemTests : EngineTest
 		Engine.RunFrame();
 		Assert.Equal("5: Count 3/5", test.labelActivePage.text);
 
+		// a page that goes keeps the page in range: the next turn left shows the page before the last
+		test.ScrollToPage(3);
+		view.content.GetChild(4).gameObject.SetActive(false);
+		view.RebuildContent();
+		Engine.RunFrame();
+		Engine.TapKey(KeyCode.LeftArrow);
+		Engine.RunFrame();
+		Assert.Equal("7: Count 3/5", test.labelActivePage.text);
+
+		// EnsureVisible brings the node's page into view without announcing it
+		view.EnsureVisible(view.content.GetChild(1), false, false);
+		Engine.RunSeconds(1f);
+		Assert.Equal(0f, view.horizontalNormalizedPosition, 3);
+		Assert.Equal("7: Count 3/5", test.labelActivePage.text);
+
 		// no pages: the page is null
 		List<Transform> pages = new List<Transform>();
 		view.onPageChange -= test.OnPageChanged;
