@@ -31,7 +31,8 @@ public static class Program
 				break;
 			}
 			Run(words);
-			Engine.RunUntilIdle();
+			// the match's figures never rest
+			Engine.RunUntilIdle(600, a => a.GetComponent<Stick>() == null);
 		}
 		return 0;
 	}

@@ -50,6 +50,8 @@ public static partial class Scenes
 
 		Joypad joypad = Node("Joypad", root, typeof(Joypad)).GetComponent<Joypad>();
 		joypad.controls = Node("Controls", joypad.transform);
+		MenuButton("ButtonShoot", joypad.controls.transform, joypad.OnShootClicked);
+		MenuButton("ButtonPass", joypad.controls.transform, joypad.OnPassClicked);
 		game.joypad = joypad;
 
 		// The hud and the in-game menus

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Held: follows fixedPos (set by the holder every step). Free: flies with its rigidbody and
-/// bounces on the floor.
+/// bounces on the floor, which slows it down.
 /// </summary>
 public class Ball : MonoBehaviour {
 
@@ -30,7 +30,7 @@ public class Ball : MonoBehaviour {
 			body.isKinematic = false;
 			if (transform.position.y < radius && body.velocity.y < 0) {
 				transform.position = new Vector3 (transform.position.x, radius, transform.position.z);
-				body.velocity = new Vector3 (body.velocity.x, -body.velocity.y * 0.6f, body.velocity.z);
+				body.velocity = new Vector3 (body.velocity.x * 0.8f, -body.velocity.y * 0.6f, body.velocity.z * 0.8f);
 			}
 		}
 		speed = (transform.position - lastPosition).magnitude / Game.deltaTime;

@@ -33,6 +33,17 @@ public class Game : MonoBehaviour {
 
 	// 0..4 = 4, 6, 8, 16, 2 minutes
 	private static readonly int[] matchMinutes = new int[] { 4, 6, 8, 16, 2 };
+	// Distances to a ring over the floor
+	private const float dunkDistance = 4f;
+	private const float threePointDistance = 6.75f;
+	private const float freethrowDistance = 4.6f;
+	private const float stealDistance = 1.5f;
+	// By level 0..3 (easy, normal, hard, pro): seconds between two decisions of a computer figure,
+	// the farthest open shot it takes, and its chances that a try is a steal and that a steal is a foul
+	private static readonly float[] reactionTime = new float[] { 0.6f, 0.45f, 0.3f, 0.2f };
+	private static readonly float[] shotRange = new float[] { 9f, 7.5f, 6.5f, 6f };
+	private static readonly float[] stealChance = new float[] { 0.03f, 0.05f, 0.08f, 0.1f };
+	private static readonly float[] foulChance = new float[] { 0.5f, 0.35f, 0.2f, 0.1f };
 
 	[Header("Assembling")]
 	public Ball ball;
@@ -88,6 +99,19 @@ public class Game : MonoBehaviour {
 	private int[] controlled = new int[3];
 	private float goalTimer;
 	private float gameTime;
+	// A throw-in or the free throws follow the pause
+	private int restart;
+	private int freethrows;
+	private int freethrower = -1;
+	// The shot in the air: who shot it, for how many points, and whether it goes in
+	private int shooter = -1;
+	private int shotPoints;
+	private bool shotMade;
+	private float flightTime;
+	// The next catch of the loose ball is a rebound
+	private bool rebound;
+	private float possession;
+	private float[] thinkTimer;
 
 	void Awake () {
 		Time.fixedDeltaTime = 1.0f / 60.0f;
@@ -143,8 +167,17 @@ public class Game : MonoBehaviour {
 		}
 
 		timeLeft = matchMinutes [playerProfile.time] * 60f;
-		GiveBall (Team.Team1);
+		thinkTimer = new float[sticks.Count];
 		start = 1;
+
+		// The referee throws the ball up between the two centre figures
+		kickoff = 1;
+		Place (players [0], new Vector3 (-1, 0, 0));
+		Place (players [players.Length / 2], new Vector3 (1, 0, 0));
+		Place (referee, new Vector3 (0, 0, -1));
+		referee.doRefThrowUp ();
+		ball.transform.position = new Vector3 (0, 2, 0);
+		Launch (new Vector3 (0, 2, 0), 1.2f);
 
 		if (isTutor) {
 			DialogTutor dialog = Instantiate (dialogTutorPrefab.gameObject).GetComponent<DialogTutor> ();
@@ -172,15 +205,17 @@ public class Game : MonoBehaviour {
 				stat_ball [(int)hasBallTeam] += deltaTime;
 			}
 
-			if (goal != 0) {
+			if (restart != 0) {
 				goalTimer += deltaTime;
-				if (goalTimer >= goalPause) {
-					goal = 0;
-					GiveBall (hasBallTeam == Team.Team1 ? Team.Team2 : Team.Team1);
+				// the fouled figure first gets up
+				if (goalTimer >= goalPause && (freethrows == 0 || !sticks [freethrower].isPhysics () && sticks [freethrower].standup == 0)) {
+					Restart ();
 				}
 			}
 
 			UpdateControl ();
+			Rules ();
+			Computer ();
 			if (timeLeft <= 0) {
 				EndMatch ();
 			}
@@ -201,50 +236,469 @@ public class Game : MonoBehaviour {
 				controlled [team] = hasBall;
 				continue;
 			}
-			float nearest = float.MaxValue;
-			foreach (Stick stick in players) {
-				if ((int)stick.team == team && distToBall (stick) < nearest) {
-					nearest = distToBall (stick);
-					controlled [team] = stick.KI;
-				}
-			}
+			controlled [team] = Nearest ((Team)team, ball.transform.position).KI;
 		}
+
+		// The joypad's actions are used up each step, by a figure or not
+		bool shoot = joypad.shoot;
+		bool pass = joypad.pass;
+		joypad.shoot = joypad.pass = false;
 
 		PlayerProfile playerProfile = GameEngineSingleton<PlayerProfile> .Instance;
 		if (joypad.currentJoypad < playerProfile.players && endMatch == 0) {
 			Team team = playerProfile.playersTeam [joypad.currentJoypad];
 			Stick stick = team != Team.NotSet ? sticks [controlled [(int)team]] : null;
-			if (stick != null && stick.canRun () && joypad.joy != Vector2.zero) {
+			if (stick == null) {
+				return;
+			}
+			// With automatic running the computer moves the figure
+			if (!playerProfile.autoRun && stick.canRun () && !stick.holdingBall && freethrow == 0 && joypad.joy != Vector2.zero) {
 				stick.runTo = stick.pos3d + new Vector3 (joypad.joy.x, 0, joypad.joy.y);
+			}
+			if (shoot) {
+				Shoot (stick);
+			}
+			if (pass) {
+				Pass (stick);
 			}
 		}
 	}
 
-	void GiveBall (Team team) {
-		hasBallTeam = team;
-		hasBall = sticks [team == Team.Team1 ? 0 : players.Length / 2].KI;
-		UpdateControl ();
+	/// <summary>
+	/// The shoot action: with the ball a dunk near the ring the team attacks, else a shot (also the
+	/// free throw); without it a block jump.
+	/// </summary>
+	void Shoot (Stick stick) {
+		if (!stick.canRun () || throwin != 0 || kickoff != 0) {
+			return;
+		}
+		if (hasBall != stick.KI) {
+			stick.doBlockJump ();
+			return;
+		}
+		Vector3 ring = Ring (stick.team);
+		if (freethrow == 0 && Distance (stick.pos3d, ring) < dunkDistance) {
+			stick.runTo = new Vector3 (ring.x, 0, ring.z);
+			stick.doDunk ();
+		} else {
+			stick.doShot ();
+		}
+	}
+
+	/// <summary>
+	/// The pass action: with the ball a pass (or the throw-in) to the team-mate; without it a steal
+	/// at the holder.
+	/// </summary>
+	void Pass (Stick stick) {
+		if (hasBall == stick.KI) {
+			if (freethrow == 0 && stick.canRun ()) {
+				if (throwin != 0) {
+					stick.doThrowin ();
+				} else {
+					stick.doPass ();
+				}
+				Stick mate = Mate (stick);
+				mate.runTo = mate.pos3d;
+				stick.holdingBall = false;
+				hasBall = -1;
+				passTarget = mate.KI;
+				Launch (new Vector3 (mate.pos3d.x, 1.2f, mate.pos3d.z), 0.2f + Distance (stick.pos3d, mate.pos3d) / 14f);
+			}
+		} else if (hasBall >= 0 && hasBallTeam != stick.team && stick.canRun () && kickoff == 0) {
+			Steal (stick, sticks [hasBall]);
+		}
+	}
+
+	/// <summary>
+	/// Near the holder a steal takes the ball, or by chance it is a foul; a holder in the air is
+	/// always fouled. A dunk can't be stopped.
+	/// </summary>
+	void Steal (Stick stick, Stick holder) {
+		stick.runTo = holder.pos3d;
+		stick.doSteal ();
+		if (Distance (stick.pos3d, holder.pos3d) > stealDistance || holder.dunk != 0 || throwin != 0 || freethrow != 0) {
+			return;
+		}
+		if (holder.pos3d.y > 0.125f || Random.value < foulChance [Level (stick)]) {
+			Foul (stick, holder);
+		} else {
+			stat_steal [(int)stick.team]++;
+			Catch (stick);
+		}
+	}
+
+	void Foul (Stick stick, Stick fouled) {
+		stat_foul [(int)stick.team]++;
+		if (IsHumanTeam (stick.team)) {
+			GameEngineSingleton<RewardManager> .Instance.AccountForReward (RewardConditionType.FoulsPerformed);
+		}
+		if (IsHumanTeam (fouled.team)) {
+			GameEngineSingleton<RewardManager> .Instance.AccountForReward (RewardConditionType.FoulsReceived);
+		}
+		fouled.holdingBall = false;
+		if (fouled.pos3d.y > 0.125f) {
+			fouled.doFaint ();
+		} else {
+			fouled.doTrip ();
+		}
+		ball.fixedPos = Vector3.zero;
+		hasBall = passTarget = -1;
+		hasBallTeam = fouled.team;
+		freethrows = 2;
+		freethrower = fouled.KI;
+		restart = 1;
+		goalTimer = 0;
+	}
+
+	/// <summary>
+	/// The play of the step: the kickoff's jump and tap, the shot's release at the top of the jump and
+	/// its flight to the ring, blocks, and the catch of a loose or passed ball.
+	/// </summary>
+	void Rules () {
+		Rigidbody body = ball.GetComponent<Rigidbody> ();
+		if (kickoff == 1) {
+			Stick jumper1 = players [0];
+			Stick jumper2 = players [players.Length / 2];
+			if (jumper1.kickoffJump == 0 && body.velocity.y < 0) {
+				jumper1.doKickoffJump ();
+				jumper2.doKickoffJump ();
+			} else if (jumper1.kickoffJump != 0 && jumper1.timer >= 0.35f) {
+				// the winner taps the ball to its team-mate
+				Stick winner = Random.value < 0.5f ? jumper1 : jumper2;
+				Stick mate = Mate (winner);
+				kickoff = 2;
+				hasBallTeam = winner.team;
+				passTarget = mate.KI;
+				Launch (new Vector3 (mate.pos3d.x, 1.2f, mate.pos3d.z), 0.8f);
+			}
+			return;
+		}
+
+		if (hasBall >= 0) {
+			possession += deltaTime;
+			Stick holder = sticks [hasBall];
+			if (holder.shot == 1 && holder.timer >= 0.625f) {
+				Release (holder);
+			}
+			return;
+		}
+
+		if (shooter >= 0) {
+			flightTime -= deltaTime;
+			Stick stick = sticks [shooter];
+			foreach (Stick defender in players) {
+				if (freethrow == 0 && defender.team != stick.team && defender.blockJump != 0 && defender.pos3d.y > 0.5f && distToBall (defender) < 1.2f) {
+					stat_block [(int)defender.team]++;
+					shooter = -1;
+					Loose (new Vector3 (Mathf.Sign (stick.pos3d.x - defender.pos3d.x) * 3f, 1f, 0));
+					return;
+				}
+			}
+			if (flightTime <= 0) {
+				shooter = -1;
+				if (freethrow != 0) {
+					freethrows--;
+				}
+				if (shotMade) {
+					ball.transform.position = Ring (stick.team);
+					body.velocity = new Vector3 (0, -3.0f, 0);
+					Score (stick.team, shotPoints);
+				} else {
+					// off the ring, back into the court
+					Loose (new Vector3 (-Mathf.Sign (ball.transform.position.x) * 2.5f, 2.5f, Random.Range (-2f, 2f)));
+					if (freethrows > 0) {
+						restart = 1;
+						goalTimer = 0;
+					} else {
+						freethrow = 0;
+					}
+				}
+			}
+			return;
+		}
+
+		if (restart != 0) {
+			return;
+		}
+		foreach (Stick stick in players) {
+			if (stick.receive != 0 && stick.holdingBall) {
+				Catch (stick);
+				return;
+			}
+		}
+		// A pass is for its target until it drops
+		if (ball.transform.position.y < 0.3f) {
+			passTarget = -1;
+		}
+		foreach (Stick stick in players) {
+			if (stick.canRun () && (passTarget < 0 || passTarget == stick.KI) && distToBall (stick) < 1.2f && ball.transform.position.y < 2.6f) {
+				stick.doReceive (ball.transform.position.y > 1.6f);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The shot leaves the hand: in or out by a chance that falls with the distance; beyond the
+	/// three-point distance it counts three.
+	/// </summary>
+	void Release (Stick stick) {
+		stick.doShotRelease ();
+		Vector3 ring = Ring (stick.team);
+		float distance = Distance (stick.pos3d, ring);
+		shotPoints = freethrow != 0 ? 1 : (distance > threePointDistance ? 3 : 2);
+		shotMade = Random.value < Mathf.Clamp (1.1f - distance * 0.08f, 0.1f, 0.9f);
+		flightTime = 0.6f + distance * 0.05f;
+		shooter = stick.KI;
+		hasBall = passTarget = -1;
+		Launch (shotMade ? ring : ring + new Vector3 (-Mathf.Sign (ring.x) * 0.4f, 0.1f, 0), flightTime);
+
+		if (IsHumanTeam (stick.team)) {
+			GameEngineSingleton<RewardManager> .Instance.AccountForReward (freethrow != 0 ? RewardConditionType.FreeThrowsTries : RewardConditionType.ThrowsOnBasket);
+		}
 	}
 
 	/// <summary>
 	/// Called by the ball when a dunk puts it through the ring: two points for the team that had it.
 	/// </summary>
 	public void OnDunk () {
-		Team team = hasBallTeam;
-		stat_score [(int)team] += 2;
-		stat_fieldgoals [(int)team]++;
-		stat_dunk [(int)team]++;
+		stat_dunk [(int)hasBallTeam]++;
+		if (IsHumanTeam (hasBallTeam)) {
+			GameEngineSingleton<RewardManager> .Instance.AccountForReward (RewardConditionType.Dunks);
+		}
+		Score (hasBallTeam, 2);
+	}
 
+	void Score (Team team, int points) {
+		stat_score [(int)team] += points;
+		if (freethrow == 0) {
+			stat_fieldgoals [(int)team]++;
+		}
+		if (points == 3) {
+			stat_3points [(int)team]++;
+		}
 		if (IsHumanTeam (team)) {
 			RewardManager rewardManager = GameEngineSingleton<RewardManager> .Instance;
-			rewardManager.AccountForReward (RewardConditionType.Dunks);
-			rewardManager.AccountForReward (RewardConditionType.Points);
-			rewardManager.AccountForReward (RewardConditionType.Points);
+			for (int i = 0; i < points; i++) {
+				rewardManager.AccountForReward (RewardConditionType.Points);
+			}
+			if (points == 3) {
+				rewardManager.AccountForReward (RewardConditionType.ThreePointers);
+			} else if (freethrow != 0) {
+				rewardManager.AccountForReward (RewardConditionType.FreeThrowsCompleted);
+			}
+		}
+		foreach (Stick cheerleader in cheerleaders) {
+			if (cheerleader.team == team) {
+				cheerleader.doChear (rnd (0, 4));
+			}
 		}
 
 		goal = 1;
+		restart = 1;
 		goalTimer = 0;
-		hasBall = -1;
+		hasBall = passTarget = -1;
+		hasBallTeam = team;
+	}
+
+	/// <summary>
+	/// After the pause: the next free throw, else the other team throws in from behind the basket it
+	/// defends. Cheering ends.
+	/// </summary>
+	void Restart () {
+		restart = 0;
+		goal = 0;
+		foreach (Stick stick in sticks) {
+			if (stick.chearJump != 0 || stick.dance != 0) {
+				stick.doStand ();
+			}
+		}
+
+		if (freethrows > 0) {
+			Stick stick = sticks [freethrower];
+			Vector3 ring = Ring (stick.team);
+			float side = Mathf.Sign (ring.x);
+			freethrow = (int)stick.team;
+			Place (stick, new Vector3 (ring.x - side * freethrowDistance, 0, 0));
+			// the others line up beside the lane
+			int lane = 0;
+			foreach (Stick other in players) {
+				if (other != stick) {
+					Place (other, new Vector3 (ring.x - side * (1.5f + lane), 0, lane % 2 == 0 ? 2.5f : -2.5f));
+					lane++;
+				}
+			}
+			Hold (stick);
+		} else {
+			Team team = Other (hasBallTeam);
+			Stick thrower = System.Array.Find (players, x => x.team == team);
+			float side = Mathf.Sign (Ring (team).x);
+			freethrow = 0;
+			Place (thrower, new Vector3 (-side * 14.5f, 0, 0));
+			Place (Mate (thrower), new Vector3 (-side * 10f, 0, 3f));
+			Hold (thrower);
+			throwin = 1;
+		}
+	}
+
+	/// <summary>
+	/// The figure holds the ball in its hands for a throw-in or free throw.
+	/// </summary>
+	void Hold (Stick stick) {
+		rebound = false;
+		Catch (stick);
+		stick.holdingBall = true;
+		thinkTimer [stick.KI] = 1f;
+	}
+
+	void Catch (Stick stick) {
+		if (rebound) {
+			stat_rebound [(int)stick.team]++;
+		}
+		rebound = false;
+		kickoff = throwin = 0;
+		possession = 0;
+		hasBall = stick.KI;
+		hasBallTeam = stick.team;
+		passTarget = Mate (stick).KI;
+		foreach (Stick other in players) {
+			if (other != stick) {
+				other.holdingBall = false;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The ball flies free from the ring or a blocking hand; whoever catches it has a rebound.
+	/// </summary>
+	void Loose (Vector3 velocity) {
+		rebound = true;
+		hasBallTeam = Team.NotSet;
+		ball.GetComponent<Rigidbody> ().velocity = velocity;
+	}
+
+	/// <summary>
+	/// The ball leaves any hand and flies to the target in that many seconds.
+	/// </summary>
+	void Launch (Vector3 target, float time) {
+		ball.fixedPos = Vector3.zero;
+		Rigidbody body = ball.GetComponent<Rigidbody> ();
+		body.isKinematic = false;
+		body.velocity = (target - ball.transform.position) / time - Physics.gravity * (time * 0.5f);
+	}
+
+	/// <summary>
+	/// The figures no human moves: the team with the ball attacks the ring, the other guards, both go
+	/// for a loose ball; each decides again after its level's reaction time. With automatic running
+	/// the human's figure moves by the same rules and the human only acts.
+	/// </summary>
+	void Computer () {
+		if (kickoff == 0) {
+			// the referee stays clear of play, on the side line
+			referee.runTo = new Vector3 (ball.transform.position.x * 0.5f, 0, -8.5f);
+		}
+		if (kickoff == 1 || restart != 0) {
+			return;
+		}
+		PlayerProfile playerProfile = GameEngineSingleton<PlayerProfile> .Instance;
+		foreach (Stick stick in players) {
+			bool human = HasCtrl (stick.KI, true);
+			thinkTimer [stick.KI] -= deltaTime;
+			if ((human && !playerProfile.autoRun) || thinkTimer [stick.KI] > 0 || !stick.canRun ()) {
+				continue;
+			}
+			thinkTimer [stick.KI] = reactionTime [Level (stick)];
+			Think (stick, !human);
+		}
+	}
+
+	void Think (Stick stick, bool acts) {
+		Vector3 ring = Ring (stick.team);
+		if (hasBall == stick.KI) {
+			if (acts && freethrow != 0) {
+				Shoot (stick);
+			} else if (acts && throwin != 0) {
+				Pass (stick);
+			} else if (throwin == 0 && freethrow == 0) {
+				float distance = Distance (stick.pos3d, ring);
+				Stick defender = Nearest (Other (stick.team), stick.pos3d);
+				bool open = Open (stick);
+				bool blocked = !open && Distance (defender.pos3d, ring) < distance;
+				if (acts && (distance < dunkDistance || open && distance < shotRange [Level (stick)] || possession > 8f || timeLeft < 2f)) {
+					Shoot (stick);
+				} else if (acts && blocked && Open (Mate (stick))) {
+					Pass (stick);
+				} else {
+					// toward the ring, around a defender in the way
+					stick.runTo = new Vector3 (ring.x, 0, blocked ? (stick.pos3d.z >= defender.pos3d.z ? 3f : -3f) : ring.z);
+				}
+			}
+		} else if (hasBall >= 0 && hasBallTeam == stick.team) {
+			if (throwin != 0) {
+				return;
+			}
+			// an open place on the other side from the holder
+			stick.runTo = new Vector3 (ring.x - Mathf.Sign (ring.x) * 5f, 0, sticks [hasBall].pos3d.z > 0 ? -4f : 4f);
+		} else if (hasBall >= 0) {
+			// each guards the opponent in its own place, between it and the ring it defends, the holder
+			// closely
+			Stick opponent = players [(System.Array.IndexOf (players, stick) + players.Length / 2) % players.Length];
+			Stick holder = sticks [hasBall];
+			Vector3 way = Ring (opponent.team) - opponent.pos3d;
+			way.y = 0;
+			stick.runTo = opponent.pos3d + way.normalized * (opponent == holder ? 1f : 1.8f);
+			if (acts && holder.shot == 1 && Distance (stick.pos3d, holder.pos3d) < 2f) {
+				Shoot (stick);
+			} else if (acts && Distance (stick.pos3d, holder.pos3d) < stealDistance && Random.value < stealChance [Level (stick)]) {
+				Pass (stick);
+			}
+		} else if ((passTarget < 0 || hasBallTeam != stick.team) && Nearest (stick.team, ball.transform.position) == stick) {
+			stick.runTo = new Vector3 (ball.transform.position.x, 0, ball.transform.position.z);
+		}
+	}
+
+	/// <summary>
+	/// A computer team plays at the chosen level, a human's team-mates at normal.
+	/// </summary>
+	int Level (Stick stick) {
+		return IsHumanTeam (stick.team) ? 1 : GameEngineSingleton<PlayerProfile> .Instance.level;
+	}
+
+	bool Open (Stick stick) {
+		return Distance (Nearest (Other (stick.team), stick.pos3d).pos3d, stick.pos3d) > 2.5f;
+	}
+
+	Stick Nearest (Team team, Vector3 position) {
+		Stick nearest = null;
+		foreach (Stick stick in players) {
+			if (stick.team == team && (nearest == null || Distance (stick.pos3d, position) < Distance (nearest.pos3d, position))) {
+				nearest = stick;
+			}
+		}
+		return nearest;
+	}
+
+	static Team Other (Team team) {
+		return team == Team.Team1 ? Team.Team2 : Team.Team1;
+	}
+
+	void Place (Stick stick, Vector3 position) {
+		stick.pos3d = stick.runTo = position;
+		stick.doStand ();
+	}
+
+	Stick Mate (Stick stick) {
+		return System.Array.Find (players, x => x.team == stick.team && x != stick);
+	}
+
+	/// <summary>
+	/// The ring a team attacks: Team1 the one at +x.
+	/// </summary>
+	Vector3 Ring (Team team) {
+		return (team == Team.Team1 ? basket2 : basket1).ring.position;
+	}
+
+	static float Distance (Vector3 a, Vector3 b) {
+		return new Vector2 (a.x - b.x, a.z - b.z).magnitude;
 	}
 
 	void EndMatch () {

@@ -12,7 +12,9 @@ public class GameEngineInput : GameEngineSingleton<GameEngineInput>
 		{ "UIScrollUp", KeyCode.UpArrow },
 		{ "UIScrollDown", KeyCode.DownArrow },
 		{ "UICancel", KeyCode.Escape },
-		{ "UISubmit", KeyCode.Return }
+		{ "UISubmit", KeyCode.Return },
+		{ "Shoot", KeyCode.Space },
+		{ "Pass", KeyCode.C }
 	};
 
 	public GameObject selectedGameObject

@@ -13,8 +13,8 @@ public class MatchSceneStickTests : MatchSceneTest
 	public void AFigureRunsToItsTargetAndStands()
 	{
 		Game game = StartMatch("GameModeQuickGame");
-		Stick stick = game.players[2];
-		stick.runTo = stick.pos3d + new Vector3(3, 0, 1);
+		Stick stick = game.cheerleaders[0];
+		stick.runTo = stick.pos3d + new Vector3(3, 0, -1);
 		Engine.RunFrames(5);
 		Assert.Equal(1, stick.run);
 		Assert.True(In(stick, "Run"));
@@ -32,11 +32,12 @@ public class MatchSceneStickTests : MatchSceneTest
 		Game game = StartMatch("GameModeQuickGame");
 		Stick stick = game.players[0];
 		float x = stick.pos3d.x;
+		float other = game.players[1].pos3d.x;
 		Engine.PressKey(KeyCode.RightArrow);
 		Engine.RunFrames(30);
 		Assert.Equal(new Vector2(1, 0), game.joypad.joy);
 		Assert.True(stick.pos3d.x > x + 1);
-		Assert.Equal(x, game.players[1].pos3d.x);
+		Assert.Equal(other, game.players[1].pos3d.x);
 		Engine.ReleaseKey(KeyCode.RightArrow);
 		Engine.RunFrame();
 		Assert.Equal(Vector2.zero, game.joypad.joy);
@@ -167,7 +168,7 @@ public class MatchSceneStickTests : MatchSceneTest
 	public void TheDribbleFollowsTheAnimationEvents()
 	{
 		Game game = StartMatch("GameModeQuickGame");
-		Stick holder = game.players[0];
+		Stick holder = HumanHasTheBall(game);
 		Engine.RunFrames(12);
 		Assert.True(In(holder, "StandDribble"));
 		Assert.Equal(1, holder.dribbleState);

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -22,6 +23,32 @@ public abstract class MatchSceneTest : EngineTest
 		dunker.runTo = new Vector3(11.8f, 0, 0);
 		dunker.doDunk();
 		return dunker;
+	}
+
+	protected static void RunUntil(Func<bool> done, float seconds = 10)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++)
+			Engine.RunFrame();
+	}
+
+	protected static void Stand(Stick stick, float x, float z)
+	{
+		stick.pos3d = stick.runTo = new Vector3(x, 0, z);
+	}
+
+	// the kickoff with the seed that taps the ball to the human's team: its second figure catches it
+	protected static Stick HumanHasTheBall(Game game)
+	{
+		UnityEngine.Random.InitState(1);
+		RunUntil(() => game.hasBall >= 0 && game.players[1].canRun());
+		return game.players[1];
+	}
+
+	// the computer's figures far away at the human's end
+	protected static void DefendersAway(Game game)
+	{
+		Stand(game.players[2], -12, 6);
+		Stand(game.players[3], -12, -6);
 	}
 
 	protected static Game StartMatch(string gameMode, TeamDefinition team1 = null, TeamDefinition team2 = null)

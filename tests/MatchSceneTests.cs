@@ -180,28 +180,6 @@ public class MatchSceneTests : MatchSceneTest
 	}
 
 	[Fact]
-	public void ADunkScoresTwoPointsAndTheOtherTeamGetsTheBall()
-	{
-		Game game = StartMatch("GameModeQuickGame");
-		Engine.RunFrames(10);
-		Dunk(game);
-		Assert.Equal(0.5f, Time.timeScale);
-		Engine.RunSeconds(1.5f);
-
-		Assert.Equal(2, game.stat_score[(int)Game.Team.Team1]);
-		Assert.Equal(1, game.stat_dunk[(int)Game.Team.Team1]);
-		Assert.Equal(1, game.stat_fieldgoals[(int)Game.Team.Team1]);
-		Assert.Equal(1, Plist.getInt("Dunks", 0));
-		Assert.Equal(2, Plist.getInt("Points", 0));
-		Assert.Equal(1, game.goal);
-		Assert.Equal(-1, game.hasBall);
-		Engine.RunSeconds(2.5f);
-		Assert.Equal(0, game.goal);
-		Assert.Equal(Game.Team.Team2, game.hasBallTeam);
-		Assert.Equal(game.players[2].KI, game.hasBall);
-	}
-
-	[Fact]
 	public void TheClockEndsAWonMatchWithTheEndScreenAndTheResult()
 	{
 		Profile.time = 4;

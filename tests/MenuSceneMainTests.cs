@@ -170,7 +170,7 @@ public class MenuSceneMainTests : MenuSceneTest
 	}
 
 	[Fact]
-	public void DemoGameStartsAComputerMatch()
+	public void TheDemoIsAComputerMatchThatPlaysToTheEnd()
 	{
 		StartMenu();
 
@@ -181,6 +181,10 @@ public class MenuSceneMainTests : MenuSceneTest
 		Assert.Equal("GameModeQuickGame", Profile.selectedGameModeDefinition.name);
 		Assert.NotNull(Profile.selectedTeam1);
 		WaitForScene("Game", 2);
+		Game game = Get<Game>("Game");
+		while (game.endMatch == 0)
+			Engine.RunSeconds(10);
+		Assert.True(game.stat_score[1] > 0 && game.stat_score[2] > 0, game.stat_score[1] + ":" + game.stat_score[2]);
 	}
 
 	[Fact]

@@ -151,17 +151,18 @@ namespace UnityEngine.StandIn
 
 		public static void RunSeconds(float s) { RunFrames((int)Math.Ceiling(s / frameTime - 1e-4)); }
 
-		public static int RunUntilIdle(int maxFrames = 600)
+		// counts: which animators are waited for (all by default)
+		public static int RunUntilIdle(int maxFrames = 600, Func<Animator, bool> counts = null)
 		{
 			int n = 0;
 			do {
 				RunFrame();
 				n++;
-			} while (n < maxFrames && Busy());
+			} while (n < maxFrames && Busy(counts));
 			return n;
 		}
 
-		static bool Busy()
+		static bool Busy(Func<Animator, bool> counts)
 		{
 			if (posts.Count > 0 || pendingLoad != null)
 				return true;
@@ -174,7 +175,7 @@ namespace UnityEngine.StandIn
 						if (c.m_OnEnabled && !c.m_Started)
 							return true;
 						Animator a = c as Animator;
-						if (a != null && a.m_OnEnabled && a.StandInBusy)
+						if (a != null && a.m_OnEnabled && a.StandInBusy && (counts == null || counts(a)))
 							return true;
 					}
 			return false;

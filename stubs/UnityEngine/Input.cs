@@ -7,7 +7,9 @@ namespace UnityEngine
 	{
 		Return = 13,
 		Escape = 27,
+		Space = 32,
 		B = 98,
+		C = 99,
 		H = 104,
 		J = 106,
 		K = 107,

@@ -1,0 +1,208 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The match rules as the human plays them with the shoot (Space) and pass (C) keys; Team1 is the human's and
+// attacks the ring at +11.8.
+public class MatchSceneRulesTests : MatchSceneTest
+{
+	[Fact]
+	public void TheMatchOpensWithTheThrowUpAndTheKickoffJump()
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		Assert.Equal(1, game.kickoff);
+		Assert.Equal(1, game.referee.refthrowup);
+		Assert.Equal(-1, game.hasBall);
+		Assert.Equal(-1, game.players[0].pos3d.x, 2);
+		Assert.Equal(1, game.players[2].pos3d.x, 2);
+
+		UnityEngine.Random.InitState(1);
+		RunUntil(() => game.players[0].kickoffJump != 0);
+		Assert.Equal(1, game.players[2].kickoffJump);
+		Assert.True(game.ball.transform.position.y > 3);
+		RunUntil(() => game.hasBall >= 0);
+		Assert.Equal(0, game.kickoff);
+		Assert.Equal(game.players[1].KI, game.hasBall);
+		Assert.Equal(Game.Team.Team1, game.hasBallTeam);
+		Assert.Equal(game.players[0].KI, game.passTarget);
+	}
+
+	[Theory]
+	[InlineData(7f, 2, 0)]
+	[InlineData(4.5f, 3, 1)]
+	public void AMadeShotCountsTwoAndFromBeyondTheLineThree(float x, int points, int threes)
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		Stick shooter = HumanHasTheBall(game);
+		DefendersAway(game);
+		Stand(shooter, x, 0);
+		UnityEngine.Random.InitState(1);
+		Engine.TapKey(KeyCode.Space);
+		Engine.RunFrames(2);
+		Assert.Equal(1, shooter.shot);
+		RunUntil(() => shooter.shot == 2);
+		Assert.Equal(-1, game.hasBall);
+		Assert.Equal(Vector3.zero, game.ball.fixedPos);
+
+		RunUntil(() => game.goal != 0, 2);
+		Assert.Equal(points, game.stat_score[1]);
+		Assert.Equal(1, game.stat_fieldgoals[1]);
+		Assert.Equal(threes, game.stat_3points[1]);
+		Assert.Equal(points, Plist.getInt("Points", 0));
+		Assert.Equal(threes, Plist.getInt("ThreePointers", 0));
+		Assert.Equal(1, Plist.getInt("ThrowsOnBasket", 0));
+	}
+
+	[Fact]
+	public void AMissedShotDropsOffTheRingAndItsCatchIsARebound()
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		Stick shooter = HumanHasTheBall(game);
+		DefendersAway(game);
+		Stand(shooter, -2, 0);
+		UnityEngine.Random.InitState(0);
+		Engine.TapKey(KeyCode.Space);
+		RunUntil(() => shooter.shot == 2);
+		RunUntil(() => game.hasBall >= 0, 5);
+
+		Assert.Equal(0, game.stat_score[1]);
+		Assert.Equal(0, game.goal);
+		Assert.Equal(1, Plist.getInt("ThrowsOnBasket", 0));
+		Assert.Equal(1, game.stat_rebound[(int)game.hasBallTeam]);
+		Assert.Equal(0, game.stat_rebound[3 - (int)game.hasBallTeam]);
+	}
+
+	[Fact]
+	public void ADunkScoresTwoAndTheOtherTeamThrowsIn()
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		Stick dunker = HumanHasTheBall(game);
+		Stand(dunker, 9, 0);
+		Engine.TapKey(KeyCode.Space);
+		Engine.RunFrames(2);
+		Assert.Equal(11.8f, dunker.runTo.x, 3);
+		Assert.NotEqual(0, dunker.dunk);
+		Assert.Equal(0.5f, Time.timeScale);
+		Engine.RunSeconds(1.5f);
+
+		Assert.Equal(2, game.stat_score[1]);
+		Assert.Equal(1, game.stat_dunk[1]);
+		Assert.Equal(1, game.stat_fieldgoals[1]);
+		Assert.Equal(1, Plist.getInt("Dunks", 0));
+		Assert.Equal(2, Plist.getInt("Points", 0));
+		Assert.Equal(1, game.goal);
+		Assert.Equal(-1, game.hasBall);
+		Assert.True(game.cheerleaders[0].chearJump != 0 || game.cheerleaders[0].dance != 0);
+		Assert.Equal(0, game.cheerleaders[1].chearJump + game.cheerleaders[1].dance);
+
+		Engine.RunSeconds(2.5f);
+		Stick thrower = game.players[2];
+		Assert.Equal(0, game.goal);
+		Assert.Equal(1, game.throwin);
+		Assert.Equal(thrower.KI, game.hasBall);
+		Assert.Equal(14.5f, thrower.pos3d.x);
+		Assert.True(thrower.holdingBall);
+		Assert.Equal(0, game.cheerleaders[0].chearJump + game.cheerleaders[0].dance);
+		RunUntil(() => thrower.pass != 0, 2);
+		Assert.Equal(-1, game.hasBall);
+		RunUntil(() => game.hasBall >= 0, 2);
+		Assert.Equal(game.players[3].KI, game.hasBall);
+		Assert.Equal(0, game.throwin);
+	}
+
+	[Fact]
+	public void APassGoesToTheTeamMateWhoCatchesIt()
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		Stick holder = HumanHasTheBall(game);
+		Stick mate = game.players[0];
+		DefendersAway(game);
+		Stand(holder, 0, 0);
+		Stand(mate, 5, 3);
+		Engine.TapKey(KeyCode.C);
+		Engine.RunFrames(2);
+		Assert.NotEqual(0, holder.pass);
+		Assert.Equal(mate.KI, game.passTarget);
+		Assert.Equal(-1, game.hasBall);
+
+		RunUntil(() => game.hasBall >= 0, 2);
+		Assert.Equal(mate.KI, game.hasBall);
+		Assert.Equal(1, mate.receive);
+		Assert.Equal(holder.KI, game.passTarget);
+	}
+
+	[Fact]
+	public void AStealNearTheHolderTakesTheBall()
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		RunUntil(() => game.hasBall >= 0);
+		Stick holder = game.players[game.hasBall];
+		Stick stealer = game.players[0];
+		Assert.Equal(Game.Team.Team2, holder.team);
+		Stand(game.players[1], 12, 6);
+		Stand(stealer, holder.pos3d.x - 3, holder.pos3d.z);
+		Engine.TapKey(KeyCode.C);
+		Engine.RunFrames(2);
+		Assert.Equal(1, stealer.steal);
+		Assert.Equal(holder.KI, game.hasBall);
+
+		Engine.RunSeconds(0.5f);
+		Stand(stealer, holder.pos3d.x - 1, holder.pos3d.z);
+		UnityEngine.Random.InitState(0);
+		Engine.TapKey(KeyCode.C);
+		Engine.RunFrames(2);
+		Assert.Equal(stealer.KI, game.hasBall);
+		Assert.Equal(Game.Team.Team1, game.hasBallTeam);
+		Assert.Equal(1, game.stat_steal[1]);
+		Assert.Equal(0, game.stat_foul[1]);
+	}
+
+	[Fact]
+	public void AFoulGivesTheFouledTeamTwoFreeThrows()
+	{
+		Profile.level = 0;
+		Game game = StartMatch("GameModeQuickGame");
+		Stick holder = HumanHasTheBall(game);
+		Stand(holder, 0, 0);
+		UnityEngine.Random.InitState(4);
+		RunUntil(() => game.stat_foul[2] > 0, 5);
+
+		Assert.Equal(1, game.stat_foul[2]);
+		Assert.Equal(1, Plist.getInt("FoulsReceived", 0));
+		Assert.NotEqual(0, holder.trip);
+		RunUntil(() => game.freethrow != 0, 3);
+		Assert.Equal(1, game.freethrow);
+		Assert.Equal(7.2f, holder.pos3d.x, 3);
+		Assert.Equal(holder.KI, game.hasBall);
+		Engine.TapKey(KeyCode.Space);
+		RunUntil(() => game.hasBall < 0);
+		RunUntil(() => game.hasBall == holder.KI, 5);
+		Engine.TapKey(KeyCode.Space);
+		RunUntil(() => game.freethrow == 0, 5);
+
+		Assert.Equal(2, Plist.getInt("FreeThrowsTries", 0));
+		Assert.InRange(game.stat_score[1], 1, 2);
+		Assert.Equal(game.stat_score[1], Plist.getInt("FreeThrowsCompleted", 0));
+		Assert.Equal(0, game.stat_fieldgoals[1]);
+	}
+
+	[Fact]
+	public void AJumpingDefenderBlocksTheShot()
+	{
+		Profile.level = 3;
+		Game game = StartMatch("GameModeQuickGame");
+		Stick shooter = HumanHasTheBall(game);
+		Stand(shooter, 5, 0);
+		Stand(game.players[2], 6.2f, 0);
+		Engine.TapKey(KeyCode.Space);
+		RunUntil(() => game.stat_block[2] > 0, 2);
+
+		Assert.Equal(1, game.stat_block[2]);
+		Assert.NotEqual(0, game.players[2].blockJump);
+		Assert.Equal(-1, game.hasBall);
+		Assert.Equal(Game.Team.NotSet, game.hasBallTeam);
+		RunUntil(() => game.hasBall >= 0, 5);
+		Assert.Equal(0, game.stat_score[1]);
+		Assert.Equal(1, game.stat_rebound[(int)game.hasBallTeam]);
+	}
+}
