@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The match: gives the figures their teams and roles, runs the clock, counts the stats, records
-/// every fixed step for the replay and sends the result where the menus expect it.
+/// The match: gives the figures their teams and roles, runs the clock, decides the play by its
+/// rules for the human's actions and the computer's figures, counts the stats, records every fixed
+/// step for the replay and sends the result where the menus expect it.
 /// </summary>
 public class Game : MonoBehaviour {
 
