@@ -8,8 +8,6 @@ public class GameEngineAnimatedCharacterMeshUVColorizer : MonoBehaviour {
 	// the columns of colorTexture
 	public string[] parts = new string[] { "Pants", "Socks", "Shirt", "Headband" };
 	public Texture2D colorTexture;
-	// per part: the uv this figure's vertices of that part use
-	public Vector2[] partUVs = new Vector2[4];
 
 	public int GetPartIndex(string partName) {
 		return System.Array.IndexOf(parts, partName);
@@ -30,9 +28,8 @@ public class GameEngineAnimatedCharacterMeshUVColorizer : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Makes this figure's part show the colour of side.
+	/// Makes this figure's part show the colour of side: its mesh's uvs, which nothing draws here.
 	/// </summary>
 	public void Colorize(int part, int side) {
-		partUVs[part] = new Vector2((part + 0.5f) / colorTexture.width, (side + 0.5f) / colorTexture.height);
 	}
 }

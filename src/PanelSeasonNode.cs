@@ -1,25 +1,14 @@
 using UnityEngine;
-using UnityEngine.UI;
 
-public class PanelSeasonNode : MonoBehaviour {
-
-	public Image imageLogo;
-
-	public Text labelSeasonName;
+public class PanelSeasonNode : PanelSeasonSmallPreviewNode {
 
 	public PanelTrophies panelTrophies;
 
-	private SeasonDefinition seasonDefinition_;
-
-	public SeasonDefinition seasonDefinition {
-		get { return seasonDefinition_; }
+	public override SeasonDefinition seasonDefinition {
+		get { return base.seasonDefinition; }
 		set {
-			seasonDefinition_ = value;
-			if (seasonDefinition_.spriteLogo != null) {
-				imageLogo.sprite = seasonDefinition_.spriteLogo;
-			}
-			labelSeasonName.text = seasonDefinition_.seasonName;
-			panelTrophies.SetTrophiesForSeason(seasonDefinition_);
+			base.seasonDefinition = value;
+			panelTrophies.SetTrophiesForSeason(value);
 		}
 	}
 }

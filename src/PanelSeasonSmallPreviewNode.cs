@@ -13,7 +13,7 @@ public class PanelSeasonSmallPreviewNode : MonoBehaviour {
 
 	private SeasonDefinition seasonDefinition_;
 
-	public SeasonDefinition seasonDefinition {
+	public virtual SeasonDefinition seasonDefinition {
 		get { return seasonDefinition_; }
 		set {
 			seasonDefinition_ = value;

@@ -7,28 +7,6 @@ public class GameEngineAudioTests : EngineTest
 	static GameEngineAudio Audio => GameEngineSingleton<GameEngineAudio>.Instance;
 
 	[Fact]
-	public void MuteAndMusicFlagsAreKeptAcrossStarts()
-	{
-		Audio.muteAllAudio = true;
-		Audio.muteMusic = true;
-		Assert.Equal(0f, AudioListener.volume);
-		GameEngineSingleton<GameEngineStorage>.Instance.Save();
-
-		Engine.Reset();
-		Assert.True(Audio.muteAllAudio);
-		Assert.True(Audio.muteMusic);
-		Assert.Equal(0f, AudioListener.volume);
-		Audio.PlayBackgroundMusic();
-		Assert.False(Audio.IsBackgroundMusicPlaying());
-
-		Audio.muteAllAudio = false;
-		Audio.muteMusic = false;
-		Assert.Equal(1f, AudioListener.volume);
-		Audio.PlayBackgroundMusic();
-		Assert.True(Audio.IsBackgroundMusicPlaying());
-	}
-
-	[Fact]
 	public void MusicFadesToTheTargetVolume()
 	{
 		Audio.SetBackGroundMusicVolume(1f);

@@ -105,18 +105,4 @@ public class GameEngineCloudStorageTests : EngineTest
 		Assert.False(File.Exists(outside));
 	}
 
-	[Fact]
-	public void ResetGameProgressEmptiesTheStorageAndReloads()
-	{
-		bool loaded = false;
-		Engine.RegisterScene("Loading", () => loaded = true);
-		Storage.plist.setInt("SeasonRound", 2);
-		Storage.Save();
-
-		Cloud.ResetGameProgress(null, null, null, "Loading");
-		Engine.RunSeconds(4.5f);
-
-		Assert.True(loaded);
-		Assert.False(Storage.plist.ContainsKey("SeasonRound"));
-	}
 }

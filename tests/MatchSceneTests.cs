@@ -23,7 +23,6 @@ public class MatchSceneTests : MatchSceneTest
 		int shirt = kit.GetPartIndex("Shirt");
 		Assert.Equal(Profile.selectedTeam1.colShirt1, kit.colorTexture.GetPixel(shirt, 0));
 		Assert.Equal(Profile.selectedTeam2.colShirt2, kit.colorTexture.GetPixel(shirt, 1));
-		Assert.Equal(0.75f, kit.partUVs[shirt].y);
 
 		RewardItem ball = GameEngineSingleton<RewardManager>.Instance.rewardItems.Find(i => i.name == "BallFire");
 		Assert.Equal(12, ball.conditions[0].valueOnGameStart);

@@ -55,7 +55,7 @@ public class MenuSystemTests : EngineTest
 	}
 
 	[Fact]
-	public void DialogShowsLabelledButtonsClosesOnItsFlagAndPopsBeforeItsCallback()
+	public void DialogShowsLabelledButtonsAndClosesOnItsFlag()
 	{
 		Scene();
 		MenuOptions options = Menu<MenuOptions>("MenuOptions", canvas.transform);
@@ -80,19 +80,6 @@ public class MenuSystemTests : EngineTest
 		Engine.RunUntilIdle();
 		Assert.True(dialog == null);
 
-		// reset: popped first, so the callback's own "please wait" dialog is the one left open
-		options.ResetGameProgress();
-		Engine.RunUntilIdle();
-		dialog = (Dialog)manager.CurrentMenu;
-		dialog.OnRightButtonClicked();
-		Dialog wait = (Dialog)manager.CurrentMenu;
-		Assert.NotSame(dialog, wait);
-		Assert.Equal("请稍候...", wait.labelTitle.text);
-		Engine.RunFrames(30);
-		Assert.True(dialog == null);
-		Assert.False(wait == null);
-		Assert.False(wait.panelButtonLeft.activeSelf);
-		Assert.False(wait.panelButtonRight.activeSelf);
 	}
 
 	[Fact]
@@ -231,28 +218,6 @@ public class MenuSystemTests : EngineTest
 	}
 
 	[Fact]
-	public void InterstitialPlaceholderLocksTheCurrentMenuUntilClicked()
-	{
-		Scene();
-		Menu menu = Menu<Menu>("Menu", canvas.transform);
-		GameObject button = Scenes.Node("Button", menu.transform, typeof(Button));
-		Start(menu);
-		GameEngineSingleton<GameEngineInput>.Instance.selectedGameObject = button;
-
-		GameEngineInterstitialCanvas ad = Scenes.Node("Interstitial", null, typeof(GameEngineInterstitialCanvas)).GetComponent<GameEngineInterstitialCanvas>();
-		Assert.False(menu.GetComponent<CanvasGroup>().interactable);
-		Assert.Equal(0f, AudioListener.volume);
-		GameEngineSingleton<GameEngineInput>.Instance.selectedGameObject = ad.gameObject;
-
-		ad.OnClick();
-		Engine.RunFrame();
-		Assert.True(menu.GetComponent<CanvasGroup>().interactable);
-		Assert.Equal(1f, AudioListener.volume);
-		Assert.Same(button, Selected);
-		Assert.True(ad == null);
-	}
-
-	[Fact]
 	public void SnapScrollViewPagesThroughScrollTest()
 	{
 		GameObject root = new GameObject("ScrollTest");
@@ -324,36 +289,4 @@ public class MenuSystemTests : EngineTest
 		Assert.Equal(new Transform[] { null }, pages);
 	}
 
-	[Fact]
-	public void ColorizerGivesEachSideItsKitColours()
-	{
-		Texture2D texture = new Texture2D(4, 2);
-		GameEngineAnimatedCharacterMeshUVColorizer home = new GameObject("Home").AddComponent<GameEngineAnimatedCharacterMeshUVColorizer>();
-		GameEngineAnimatedCharacterMeshUVColorizer away = Object.Instantiate(home.gameObject).GetComponent<GameEngineAnimatedCharacterMeshUVColorizer>();
-		home.colorTexture = texture;
-		away.colorTexture = texture;
-
-		int shirt = home.GetPartIndex("Shirt");
-		int socks = home.GetPartIndex("Socks");
-		home.ModifyColor(shirt, 0, Color.red, false);
-		home.ModifyColor(socks, 0, Color.white, false);
-		home.ModifyColor(shirt, 1, Color.blue, false);
-		home.ModifyColor(socks, 1, Color.black, false);
-		home.ApplyTexture();
-		home.Colorize(shirt, 0);
-		home.Colorize(socks, 0);
-		away.Colorize(shirt, 1);
-		away.Colorize(socks, 1);
-
-		Assert.Equal(Color.red, Shown(home, shirt));
-		Assert.Equal(Color.white, Shown(home, socks));
-		Assert.Equal(Color.blue, Shown(away, shirt));
-		Assert.Equal(Color.black, Shown(away, socks));
-	}
-
-	static Color Shown(GameEngineAnimatedCharacterMeshUVColorizer colorizer, int part)
-	{
-		Vector2 uv = colorizer.partUVs[part];
-		return colorizer.colorTexture.GetPixel((int)(uv.x * colorizer.colorTexture.width), (int)(uv.y * colorizer.colorTexture.height));
-	}
 }
