@@ -4,16 +4,21 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 
 // Plays the host's part: loads the scenes, runs the frames and reads the player's commands.
 public static class Program
 {
+	// The keys the game's controls map
+	static readonly ICollection<KeyCode> keys = ((Dictionary<string, KeyCode>)typeof(GameEngineInput).GetField("buttons", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Values;
+
 	public static int Main(string[] args)
 	{
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		Scenes.Register();
+		LoadCloudSave();
 		Engine.LoadScene("Menu");
 		Engine.RunUntilIdle();
 		string line;
@@ -31,10 +36,40 @@ public static class Program
 				break;
 			}
 			Run(words);
-			// the match's figures never rest
-			Engine.RunUntilIdle(600, a => a.GetComponent<Stick>() == null);
+			// until no menu animation runs (the match's figures never rest) and no download is under way
+			for (int i = 0; i < 600 && (Engine.Busy(a => a.GetComponent<Stick>() == null) || WWW.downloads > 0); i++)
+			{
+				System.Threading.Thread.Sleep(WWW.downloads > 0 ? 5 : 0);
+				Engine.RunFrame();
+			}
+		}
+		if (!Engine.quitRequested)
+		{
+			Application.Quit();
 		}
 		return 0;
+	}
+
+	// As the platform does at the app's start: hands the cloud save in, and a storage that got files back reads
+	// them anew; after each cloud save it keeps the game's save data.
+	static void LoadCloudSave()
+	{
+		GameEngineCloudStorage cloud = GameEngineSingleton<GameEngineCloudStorage>.Instance;
+		cloud.LoadSavedGame((loaded, save) =>
+		{
+			if (save != null && save.getInt("RestoredFiles", 0) > 0)
+			{
+				UnityEngine.Object.DestroyImmediate(GameEngineSingleton<GameEngineStorage>.Instance.gameObject);
+			}
+		});
+		byte[] data = CloudSave.Load();
+		cloud.OnCloudStorageLoaded(data != null, data);
+		GameEngineSingleton<GameEngineStorage>.Initialize();
+		cloud.onCloudStorageSave += plist =>
+		{
+			CloudSave.Store(cloud.GetSaveData());
+			return true;
+		};
 	}
 
 	static void Run(string[] words)
@@ -51,7 +86,7 @@ public static class Program
 			break;
 		case "key":
 			KeyCode key;
-			if (words.Length < 2 || !Enum.TryParse(words[1], out key))
+			if (words.Length < 2 || !Enum.TryParse(words[1], out key) || !keys.Contains(key))
 			{
 				Console.WriteLine("unknown key");
 				return;
@@ -66,19 +101,52 @@ public static class Program
 		case "show":
 			Show();
 			break;
+		case "select":
+			GameObject selected = words.Length > 1 ? Tapped(words[1]) : null;
+			if (selected != null)
+			{
+				EventSystem.current.SetSelectedGameObject(selected);
+			}
+			break;
 		default:
 			Console.WriteLine("unknown command: " + words[0]);
 			break;
 		}
 	}
 
+	// What a tap reaches: an active object under a Canvas, or one that a button calls
+	static GameObject Tapped(string objectName)
+	{
+		GameObject go = GameObject.Find(objectName);
+		if (go != null && go.GetComponentInParent<Canvas>() == null && !Array.Exists(UnityEngine.Object.FindObjectsOfType<Button>(), b => Calls(b, go)))
+		{
+			go = null;
+		}
+		if (go == null)
+		{
+			Console.WriteLine("no object " + objectName + " to tap");
+		}
+		return go;
+	}
+
+	static bool Calls(Button button, GameObject go)
+	{
+		for (int i = 0; i < button.onClick.GetPersistentEventCount(); i++)
+		{
+			if (button.onClick.GetPersistentTarget(i) is Component target && target.gameObject == go)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
 	// What a button's persistent call does: a public method by name on the object's components.
 	static void Call(string objectName, string methodName, string arg)
 	{
-		GameObject go = GameObject.Find(objectName);
+		GameObject go = Tapped(objectName);
 		if (go == null)
 		{
-			Console.WriteLine("no active object " + objectName);
 			return;
 		}
 		foreach (Component c in go.GetComponents<Component>())

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -6,7 +7,7 @@ using System.Threading;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The app config comes from an HTTP server on 127.0.0.1 that the test starts.
+// The app config comes through the proxy that http_proxy names: an HTTP server on 127.0.0.1 that the test starts.
 public class GameEngineAppConfigTests : EngineTest
 {
 	const string Config = @"<?xml version=""1.0"" encoding=""UTF-8""?>
@@ -36,20 +37,15 @@ public class GameEngineAppConfigTests : EngineTest
 </dict>
 </plist>";
 
-	readonly HttpListener server = new HttpListener();
-	readonly string url;
+	// answers every request, also one for another host sent to it as the proxy
+	readonly TcpListener server = new TcpListener(IPAddress.Loopback, 0);
 	int status = 200;
 	int requests;
 
 	public GameEngineAppConfigTests()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		url = "http://127.0.0.1:" + port + "/";
-		server.Prefixes.Add(url);
 		server.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
 		new Thread(Serve) { IsBackground = true }.Start();
 	}
 
@@ -59,12 +55,14 @@ public class GameEngineAppConfigTests : EngineTest
 		{
 			while (true)
 			{
-				HttpListenerContext context = server.GetContext();
+				using TcpClient client = server.AcceptTcpClient();
+				StreamReader reader = new StreamReader(client.GetStream());
+				while (reader.ReadLine().Length > 0) { }
 				Interlocked.Increment(ref requests);
-				context.Response.StatusCode = status;
 				byte[] body = Encoding.UTF8.GetBytes(status == 200 ? Config : "missing");
-				context.Response.OutputStream.Write(body, 0, body.Length);
-				context.Response.Close();
+				byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + " X\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+				client.GetStream().Write(head, 0, head.Length);
+				client.GetStream().Write(body, 0, body.Length);
 			}
 		}
 		catch (Exception)
@@ -75,7 +73,8 @@ public class GameEngineAppConfigTests : EngineTest
 
 	public override void Dispose()
 	{
-		server.Close();
+		server.Stop();
+		Environment.SetEnvironmentVariable("http_proxy", null);
 		base.Dispose();
 	}
 
@@ -92,20 +91,9 @@ public class GameEngineAppConfigTests : EngineTest
 		Assert.False(AppConfig.isDownloading);
 	}
 
-	void Download()
-	{
-		// the start-up download from the configured bucket fails first
-		WaitForDownload();
-		AppConfig.appConfigFile = url + "appconfig_v1.android.plist";
-		AppConfig.CheckForDownload("Test");
-		WaitForDownload();
-	}
-
 	[Fact]
 	public void DownloadedConfigReachesAdsAndPatchableValues()
 	{
-		GameEngineSingleton<GameEngine>.Initialize();
-		GameEngineSingleton<GameEnginePatch>.Initialize();
 		GameEngineSerializablePatchableBool replay = new GameEngineSerializablePatchableBool { defaultValue = false, patchString = "Features/Replay" };
 		GameEngineSerializablePatchableInt rounds = new GameEngineSerializablePatchableInt { defaultValue = 4, patchString = "Features/Rounds" };
 		GameEngineSerializablePatchableInt missing = new GameEngineSerializablePatchableInt { defaultValue = 6, patchString = "Features/Missing" };
@@ -116,7 +104,9 @@ public class GameEngineAppConfigTests : EngineTest
 		GameEngineAppConfig.appConfigDownloadedEvent += onDownloaded;
 		try
 		{
-			Download();
+			// the start's download from the configured bucket, through the proxy
+			GameEngineSingleton<GameEngine>.Initialize();
+			WaitForDownload();
 		}
 		finally
 		{
@@ -143,7 +133,7 @@ public class GameEngineAppConfigTests : EngineTest
 	public void BannerShowsOnlyInTheConfiguredLocations()
 	{
 		GameEngineSingleton<GameEngine>.Initialize();
-		Download();
+		WaitForDownload();
 
 		GameEngineSingleton<GameEngine>.Instance.location = "MenuOptions";
 		Assert.True(Ads.bannerShouldBeVisible);
@@ -160,14 +150,14 @@ public class GameEngineAppConfigTests : EngineTest
 	[Fact]
 	public void FailedDownloadKeepsTheDefaultsAndMayRetry()
 	{
-		GameEngineSingleton<GameEngine>.Initialize();
 		int heard = 0;
 		GameEngineAppConfig.AppConfigDownloadedDelegate onDownloaded = () => heard++;
 		GameEngineAppConfig.appConfigDownloadedEvent += onDownloaded;
 		try
 		{
 			status = 404;
-			Download();
+			GameEngineSingleton<GameEngine>.Initialize();
+			WaitForDownload();
 			Assert.False(AppConfig.hasDownloaded);
 			Assert.Equal(0, heard);
 			Assert.Equal(3, Ads.adsRemoveVideosToWatchLeft);
@@ -175,7 +165,8 @@ public class GameEngineAppConfigTests : EngineTest
 
 			// not downloaded yet, so the next check asks again at once
 			status = 200;
-			Download();
+			AppConfig.CheckForDownload("Test");
+			WaitForDownload();
 			Assert.Equal(1, heard);
 			Assert.Equal(2, requests);
 		}

@@ -151,18 +151,18 @@ namespace UnityEngine.StandIn
 
 		public static void RunSeconds(float s) { RunFrames((int)Math.Ceiling(s / frameTime - 1e-4)); }
 
-		// counts: which animators are waited for (all by default)
-		public static int RunUntilIdle(int maxFrames = 600, Func<Animator, bool> counts = null)
+		public static int RunUntilIdle(int maxFrames = 600)
 		{
 			int n = 0;
 			do {
 				RunFrame();
 				n++;
-			} while (n < maxFrames && Busy(counts));
+			} while (n < maxFrames && Busy());
 			return n;
 		}
 
-		static bool Busy(Func<Animator, bool> counts)
+		// Scripts or a scene still to start, or an animation running; counts: the animators that count (all by default)
+		public static bool Busy(Func<Animator, bool> counts = null)
 		{
 			if (posts.Count > 0 || pendingLoad != null)
 				return true;

@@ -1,14 +1,18 @@
 // Stand-in for Unity's WWW download (UnityEngine.WWW), for running the game's scripts outside Unity.
 using System;
+using System.Net;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	// A real HTTP GET, started at construction. A coroutine that yields it resumes once it has finished.
+	// A real HTTP GET, started at construction, through the proxy that http_proxy names when set. A coroutine
+	// that yields it resumes on a frame after it has finished.
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient client = new HttpClient();
+		// Stand-in only: the downloads under way, which the start waits for
+		public static int downloads;
 
 		private readonly Task m_Task;
 		private byte[] m_Bytes = new byte[0];
@@ -16,6 +20,7 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
+			Interlocked.Increment(ref downloads);
 			m_Task = Get(url);
 		}
 
@@ -23,6 +28,8 @@ namespace UnityEngine
 		{
 			try
 			{
+				string proxy = Environment.GetEnvironmentVariable("http_proxy");
+				using HttpClient client = new HttpClient(new HttpClientHandler { Proxy = proxy == null ? null : new WebProxy(proxy), UseProxy = proxy != null });
 				using HttpResponseMessage response = await client.GetAsync(url).ConfigureAwait(false);
 				m_Bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 				if (!response.IsSuccessStatusCode) m_Error = $"{(int)response.StatusCode} {response.ReasonPhrase}";
@@ -31,6 +38,10 @@ namespace UnityEngine
 			{
 				m_Error = e.Message;
 			}
+			finally
+			{
+				Interlocked.Decrement(ref downloads);
+			}
 		}
 
 		private void Finish() => m_Task.Wait();
@@ -38,8 +49,7 @@ namespace UnityEngine
 		public string text { get { Finish(); return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
 		public string error { get { Finish(); return m_Error; } }
 
-		// The frame loop waits here for the download, so it is done when the coroutine goes on.
-		public override bool keepWaiting { get { Finish(); return false; } }
+		public override bool keepWaiting { get { return !m_Task.IsCompleted; } }
 
 		public void Dispose() { }
 	}
