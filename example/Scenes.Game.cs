@@ -75,7 +75,7 @@ public static partial class Scenes
 		hud.buttonRecord = MenuButton("ButtonRecord", hud.transform, hud.OnRecordClicked);
 		hud.timeText = MenuText("TimeText", hud.transform);
 
-		menuPause.buttonResume = MenuButton("ButtonResume", menuPause.transform, menuManager.PopMenu);
+		menuPause.buttonResume = MenuButton("ButtonResume", menuPause.transform, menuManager.PopMenu, "UICancel");
 		menuPause.initialSelectedGameObject = menuPause.buttonResume.gameObject;
 		menuPause.buttonBack = MenuButton("ButtonBack", menuPause.transform, menuPause.OnBackToMenuClicked);
 		menuPause.buttonShowControls = MenuButton("ButtonShowControls", menuPause.transform, menuPause.OnControlsClicked);
@@ -96,7 +96,10 @@ public static partial class Scenes
 		menuRecord.cameraGoalLeft = cameraGoalLeft;
 		menuRecord.cameraGoalRight = cameraGoalRight;
 		menuRecord.cameraTop = cameraTop;
-		menuRecord.buttonClose = MenuButton("ButtonClose", menuRecord.transform, menuRecord.OnCloseClicked);
+		menuRecord.buttonClose = MenuButton("ButtonClose", menuRecord.transform, menuRecord.OnCloseClicked, "UICancel");
+		MenuButton("ButtonCameraGoalLeft", menuRecord.transform, () => menuRecord.OnCameraSelected("GoalLeft"));
+		MenuButton("ButtonCameraGoalRight", menuRecord.transform, () => menuRecord.OnCameraSelected("GoalRight"));
+		MenuButton("ButtonCameraTop", menuRecord.transform, () => menuRecord.OnCameraSelected("Top"));
 		menuRecord.buttonPlayPause = MenuButton("ButtonPlayPause", menuRecord.transform, menuRecord.Play);
 		menuRecord.initialSelectedGameObject = menuRecord.buttonPlayPause.gameObject;
 		menuRecord.buttonPrev = MenuButton("ButtonPrev", menuRecord.transform, menuRecord.PlaybackPrev);
@@ -109,7 +112,7 @@ public static partial class Scenes
 		menuSeasonDone.hud = hud;
 		menuSeasonDone.GetComponent<AudioSource>().playOnAwake = false;
 		menuSeasonDone.buttonShare = MenuButton("ButtonShare", menuSeasonDone.transform, menuSeasonDone.OnShareClicked);
-		menuSeasonDone.initialSelectedGameObject = MenuButton("ButtonBack", menuSeasonDone.transform, menuSeasonDone.OnBackClicked).gameObject;
+		menuSeasonDone.initialSelectedGameObject = MenuButton("ButtonBack", menuSeasonDone.transform, menuSeasonDone.OnBackClicked, "UICancel").gameObject;
 
 		Fill(scene);
 		Fill(menuPause.gameObject);

@@ -32,10 +32,10 @@ public static partial class Scenes
 		PanelEditTeamNode prefabEditTeamNode = MenuPrefabDone(MenuPrefab<PanelEditTeamNode>("PanelEditTeamNode"));
 		PanelSeasonNode prefabSeasonNode = BuildSeasonNodePrefab();
 		PanelRoundTableEntry prefabRoundTableEntry = MenuPrefabDone(MenuPrefab<PanelRoundTableEntry>("PanelRoundTableEntry", typeof(Image), typeof(LayoutElement)));
-		NodeRewardItem prefabRewardItem = BuildRewardItemPrefab();
 		GameModeNode prefabGameModeNode = MenuPrefabDone(MenuPrefab<GameModeNode>("GameModeNode"));
 
 		GameObject managerObject = MenuRoot("MenuManager");
+		MenuRoot("RewardManager", typeof(RewardManager));
 		MenuManagerMainScene menuManager = managerObject.AddComponent<MenuManagerMainScene>();
 		Transform canvas = MenuRoot("Canvas", typeof(Canvas)).transform;
 
@@ -60,7 +60,7 @@ public static partial class Scenes
 		menuManager.menuReward = menuReward;
 		menuManager.rewardItemQuickgame = Resources.Load<GameModeDefinition>("GameModes/GameModeQuickGame");
 		menuManager.canvasLoading = Node("CanvasLoading", canvas);
-		MenuButton("ButtonClose", menuMoreGames.transform, menuManager.PopMenu);
+		MenuButton("ButtonClose", menuMoreGames.transform, menuManager.PopMenu, "UICancel");
 
 		// header
 		MenuHeader header = Node("MenuHeader", canvas, typeof(MenuHeader)).GetComponent<MenuHeader>();
@@ -95,7 +95,7 @@ public static partial class Scenes
 		menuOptions.imageSoundOff = MenuButton("ButtonSoundOff", menuOptions.transform, () => menuOptions.OnAudioChanged(false)).image;
 		MenuButton("ButtonRestorePurchases", menuOptions.transform, menuOptions.OnRestorePurchases);
 		MenuButton("ButtonResetGameProgress", menuOptions.transform, menuOptions.ResetGameProgress);
-		MenuButton("ButtonBack", menuOptions.transform, menuOptions.OnBackClicked);
+		MenuButton("ButtonBack", menuOptions.transform, menuOptions.OnBackClicked, "UICancel");
 
 		// game modes
 		menuGameMode.menuGameModeSeason = menuSeason;
@@ -107,9 +107,10 @@ public static partial class Scenes
 			MenuGameModeButton("ButtonSeason", menuGameMode, "GameModeSeason", menuSeason),
 			MenuGameModeButton("ButtonPartyMode", menuGameMode, "GameModePartyMode", menuParty),
 			MenuGameModeButton("ButtonEditTeams", menuGameMode, "GameModeQuickGame", menuEditTeams),
-			MenuGameModeButton("ButtonRewards", menuGameMode, null, menuReward)
+			MenuGameModeButton("ButtonRewards", menuGameMode, null, menuReward),
+			MenuGameModeButton("ButtonTutorial", menuGameMode, "GameModeTutorial", menuSettings)
 		};
-		MenuButton("ButtonBack", menuGameMode.transform, menuGameMode.OnBackClicked);
+		MenuButton("ButtonBack", menuGameMode.transform, menuGameMode.OnBackClicked, "UICancel");
 
 		// quick game
 		menuQuickGame.menuGameModeSelect = menuGameMode;
@@ -127,7 +128,7 @@ public static partial class Scenes
 		MenuSeasonJoystick(menuQuickGame, menuQuickGame.scrollViewSeasonsLeft, true);
 		MenuSeasonJoystick(menuQuickGame, menuQuickGame.scrollViewSeasonsRight, false);
 		menuQuickGame.buttonNext = MenuButton("ButtonNext", menuQuickGame.transform, menuQuickGame.OnNextClicked);
-		MenuButton("ButtonBack", menuQuickGame.transform, menuQuickGame.OnBackClicked);
+		MenuButton("ButtonBack", menuQuickGame.transform, menuQuickGame.OnBackClicked, "UICancel");
 
 		// season
 		menuSeason.menuGameModeSelect = menuGameMode;
@@ -139,8 +140,10 @@ public static partial class Scenes
 		menuSeason.scrollViewSeasons = MenuSnapScrollView("ScrollViewSeasons", menuSeason.transform);
 		menuSeason.panelTeamSelect = Node("PanelTeamSelect", menuSeason.transform).transform;
 		menuSeason.scrollViewTeams = MenuSnapScrollView("ScrollViewTeams", menuSeason.panelTeamSelect);
+		MenuKey(menuSeason.scrollViewTeams.gameObject, "UISubmit", menuSeason.OnTeamSelectSubmit);
 		menuSeason.panelSeasonInfo = Node("PanelSeasonInfo", menuSeason.transform).transform;
 		menuSeason.scrollViewSeasonInfo = MenuSnapScrollView("ScrollViewSeasonInfo", menuSeason.panelSeasonInfo);
+		MenuKey(menuSeason.scrollViewSeasonInfo.gameObject, "UISubmit", menuSeason.OnSeasonInfoSubmit);
 		// the info pages in page order: unlock or result first, then stats, table, bracket, options
 		Transform pages = menuSeason.scrollViewSeasonInfo.content;
 		menuSeason.panelUnlockByVideo = Node("PanelUnlockByVideo", pages).transform;
@@ -164,7 +167,7 @@ public static partial class Scenes
 		menuSeason.panelSeasonResetButton = MenuButton("ButtonResetSeason", menuSeason.panelSeasonOptions, menuSeason.OnResetSeason);
 		menuSeason.buttonNext = MenuButton("ButtonNext", menuSeason.transform, menuSeason.OnNextClicked);
 		menuSeason.buttonLabelNext = MenuText("Label", menuSeason.buttonNext.transform);
-		MenuButton("ButtonBack", menuSeason.transform, menuSeason.OnBackClicked);
+		MenuButton("ButtonBack", menuSeason.transform, menuSeason.OnBackClicked, "UICancel");
 
 		// party mode
 		menuParty.menuQuickGameMode = menuQuickGame;
@@ -180,7 +183,7 @@ public static partial class Scenes
 		menuParty.buttonNext = MenuButton("ButtonNext", menuParty.transform, menuParty.OnStartClicked);
 		menuParty.buttonNextLabel = MenuText("Label", menuParty.buttonNext.transform);
 		MenuButton("ButtonSimulateWin", menuParty.panelOverview.transform, menuParty.SimulateWin);
-		MenuButton("ButtonBack", menuParty.transform, menuParty.OnBackClicked);
+		MenuButton("ButtonBack", menuParty.transform, menuParty.OnBackClicked, "UICancel");
 		menuParty.players = new PartyModePlayer[4];
 		for (int i = 0; i < 4; i++) {
 			menuParty.players[i] = MenuPartyPlayer(menuParty, i);
@@ -197,10 +200,11 @@ public static partial class Scenes
 		menuEditTeams.panelSeasonNodesLeft = menuEditTeams.scrollViewSeasonsLeft.content;
 		menuEditTeams.panelTeamNodesLeft = menuEditTeams.scrollViewTeamsLeft.content;
 		menuEditTeams.buttonNext = MenuButton("ButtonNext", menuEditTeams.transform, menuEditTeams.OnNextClicked);
-		MenuButton("ButtonBack", menuEditTeams.transform, menuEditTeams.OnBackClicked);
+		MenuButton("ButtonBack", menuEditTeams.transform, menuEditTeams.OnBackClicked, "UICancel");
 		MenuButton("ButtonRevert", menuEditTeams.transform, menuEditTeams.OnRevert);
 		MenuButton("ButtonChangeLogo", menuEditTeams.transform, menuEditTeams.OnChangeLogoClicked);
-		MenuButton("ButtonPhoto", menuEditTeams.transform, menuEditTeams.OnPhotoClicked);
+		menuEditTeams.panelPhoto = Node("PanelPhoto", menuEditTeams.transform, typeof(RectTransform)).GetComponent<RectTransform>();
+		MenuButton("ButtonPhoto", menuEditTeams.panelPhoto, menuEditTeams.OnPhotoClicked);
 		menuEditTeams.characterPreview = Node("CharacterPreview", menuEditTeams.transform);
 		menuEditTeams.animatedCharacter = MenuCharacter("AnimatedCharacter", menuEditTeams.characterPreview.transform);
 		menuEditTeams.cameraCharacterPreview = MenuCamera("CameraCharacterPreview", menuEditTeams.characterPreview.transform);
@@ -232,7 +236,7 @@ public static partial class Scenes
 		menuSettings.imageMatchTime16 = MenuButton("ButtonMatchTime16", menuSettings.transform, () => menuSettings.OnMatchTimeChanged(3)).image;
 		menuSettings.imageMatchTime2 = MenuButton("ButtonMatchTime2", menuSettings.transform, () => menuSettings.OnMatchTimeChanged(4)).image;
 		menuSettings.buttonNext = MenuButton("ButtonNext", menuSettings.transform, menuSettings.OnNextClicked);
-		MenuButton("ButtonBack", menuSettings.transform, menuSettings.OnBackClicked);
+		MenuButton("ButtonBack", menuSettings.transform, menuSettings.OnBackClicked, "UICancel");
 		menuSettings.characterPreviewLeft = Node("CharacterPreviewLeft", menuSettings.transform);
 		menuSettings.characterPreviewRight = Node("CharacterPreviewRight", menuSettings.transform);
 		menuSettings.characterPreviewLeftGirl = Node("CharacterPreviewLeftGirl", menuSettings.transform);
@@ -252,12 +256,12 @@ public static partial class Scenes
 
 		// rewards
 		menuReward.menuGameModeSelect = menuGameMode;
-		menuReward.prefabNodeRewardItem = prefabRewardItem;
+		menuReward.prefabNodeRewardItem = BuildRewardItemPrefab(menuReward);
 		GameEngineScrollView rewardScrollView = Node("ScrollView", menuReward.transform, typeof(GameEngineScrollView)).GetComponent<GameEngineScrollView>();
 		rewardScrollView.content = Node("Content", rewardScrollView.transform, typeof(RectTransform)).GetComponent<RectTransform>();
 		menuReward.scrollView = rewardScrollView;
 		menuReward.scrollRect = rewardScrollView;
-		MenuButton("ButtonBack", menuReward.transform, menuReward.OnBackClicked);
+		MenuButton("ButtonBack", menuReward.transform, menuReward.OnBackClicked, "UICancel");
 		MenuButton("ButtonSimulateReset", menuReward.transform, () => menuReward.Simulate(-1));
 
 		// toasts and the ad blocker
@@ -409,13 +413,13 @@ public static partial class Scenes
 		p.player = new PartyPlayer();
 		p.player.index = index;
 		p.imageBackground = p.GetComponent<Image>();
-		p.buttonState = MenuButton("ButtonState", p.transform, () => menu.OnPlayerStateChanged(index));
+		p.buttonState = MenuButton("ButtonState" + index, p.transform, () => menu.OnPlayerStateChanged(index));
 		p.labelEnable = MenuText("Label", p.buttonState.transform);
-		p.buttonNext = MenuButton("ButtonNext", p.transform, () => menu.OnPlayerNextClicked(index));
+		p.buttonNext = MenuButton("ButtonNext" + index, p.transform, () => menu.OnPlayerNextClicked(index));
 		p.labelNext = MenuText("Label", p.buttonNext.transform);
-		p.inputName = Node("InputName", p.transform, typeof(Image), typeof(InputField)).GetComponent<InputField>();
+		p.inputName = Node("InputName" + index, p.transform, typeof(Image), typeof(InputField)).GetComponent<InputField>();
 		p.inputName.onValueChanged.AddPersistentListener(text => p.OnNameChanged());
-		p.canvasGroupContent = Node("Content", p.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+		p.canvasGroupContent = Node("Content" + index, p.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
 		return p;
 	}
 
@@ -423,9 +427,9 @@ public static partial class Scenes
 	{
 		Dialog dialog = MenuPrefab<Dialog>("Dialog", typeof(CanvasGroup), typeof(Animator));
 		dialog.GetComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
-		Button left = MenuButton("PanelButtonLeft", dialog.transform, dialog.OnLeftButtonClicked);
-		Button right = MenuButton("PanelButtonRight", dialog.transform, dialog.OnRightButtonClicked);
-		Button middle = MenuButton("PanelButtonMiddle", dialog.transform, dialog.OnMiddleButtonClicked);
+		Button left = MenuButton("PanelButtonLeft", dialog.transform, dialog.OnLeftButtonClicked, "UISubmit");
+		Button right = MenuButton("PanelButtonRight", dialog.transform, dialog.OnRightButtonClicked, "UISubmit");
+		Button middle = MenuButton("PanelButtonMiddle", dialog.transform, dialog.OnMiddleButtonClicked, "UISubmit");
 		dialog.panelButtonLeft = left.gameObject;
 		dialog.panelButtonRight = right.gameObject;
 		dialog.panelButtonMiddle = middle.gameObject;
@@ -435,7 +439,7 @@ public static partial class Scenes
 		dialog.labelButtonLeft = MenuText("Label", left.transform);
 		dialog.labelButtonRight = MenuText("Label", right.transform);
 		dialog.labelButtonMiddle = MenuText("Label", middle.transform);
-		MenuButton("ButtonClose", dialog.transform, dialog.OnCloseClicked);
+		MenuButton("ButtonClose", dialog.transform, dialog.OnCloseClicked, "UICancel");
 		return MenuPrefabDone(dialog);
 	}
 
@@ -465,9 +469,10 @@ public static partial class Scenes
 		return MenuPrefabDone(node);
 	}
 
-	static NodeRewardItem BuildRewardItemPrefab()
+	static NodeRewardItem BuildRewardItemPrefab(MenuReward menuReward)
 	{
 		NodeRewardItem node = MenuPrefab<NodeRewardItem>("NodeRewardItem");
+		node.rewardMenu = menuReward;
 		node.buttonWatchVideo = MenuButton("ButtonWatchVideo", node.transform, node.OnWatchVideoClicked);
 		node.labelWatchVideo = MenuText("Label", node.buttonWatchVideo.transform);
 		node.buttonRewardOnOffState = MenuButton("ButtonRewardOnOffState", node.transform, node.OnRewardOnOffStateClicked);

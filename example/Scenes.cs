@@ -130,12 +130,26 @@ public static partial class Scenes
 		return Node(name, parent, typeof(Text)).GetComponent<Text>();
 	}
 
-	// its image as the target graphic already, as a new Unity button has
-	static Button MenuButton(string name, Transform parent, UnityAction onClick)
+	// its image as the target graphic already, as a new Unity button has; a key, if given, clicks it too
+	static Button MenuButton(string name, Transform parent, UnityAction onClick, string key = null)
 	{
 		Button button = Node(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
 		button.image = button.GetComponent<Image>();
 		button.onClick.AddPersistentListener(onClick);
+		if (key != null)
+		{
+			MenuKey(button.gameObject, key, onClick);
+		}
 		return button;
+	}
+
+	// a back key acts whatever is selected; a submit key only while its object is selected
+	static void MenuKey(GameObject go, string key, UnityAction onKeyDown)
+	{
+		GameEngineKeyHandler handler = go.AddComponent<GameEngineKeyHandler>();
+		handler.keys = new string[] { key };
+		handler.onlyIfSelected = key == "UISubmit";
+		handler.onKeyDown = new UnityEvent();
+		handler.onKeyDown.AddPersistentListener(onKeyDown);
 	}
 }

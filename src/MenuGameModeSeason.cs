@@ -703,7 +703,7 @@ public class MenuGameModeSeason : Menu
 			// The node is matched by the team's short name; only the first match is updated.
 			if(child.GetComponent<PanelTeamNode>().teamDefinition.nameShort == this.selectedTeam.nameShort)
 			{
-				child.GetComponent<PanelTeamNode>().UpdateWatchVideo(false, true);
+				child.GetComponent<PanelTeamNode>().UpdateWatchVideo(true, false);
 				break;
 			}
 		}

@@ -122,7 +122,7 @@ public class PlayerProfile : GameEngineSingleton<PlayerProfile> {
 
 	/// <summary>
 	/// Rank among the enabled party players by goal difference in the current round; equal
-	/// differences share a rank.
+	/// differences share a rank, and a disabled player ranks behind them all.
 	/// </summary>
 	public int ComputeRankingRound(PartyPlayer player) {
 		return ComputeRanking(player, p => p.goalsSelfRound - p.goalsOtherRound);
@@ -135,7 +135,7 @@ public class PlayerProfile : GameEngineSingleton<PlayerProfile> {
 	private int ComputeRanking(PartyPlayer player, System.Func<PartyPlayer, int> difference) {
 		int rank = 1;
 		foreach (PartyModePlayer other in FindObjectsOfType<PartyModePlayer>()) {
-			if (other.player.isEnabled && difference(other.player) > difference(player)) {
+			if (other.player.isEnabled && (!player.isEnabled || difference(other.player) > difference(player))) {
 				rank++;
 			}
 		}

@@ -49,8 +49,8 @@ public class GameDataTests : EngineTest
 		}
 		players[3].isEnabled = false;
 
-		Assert.Equal(new[] { 1, 1, 3, 1 }, System.Array.ConvertAll(players, profile.ComputeRankingRound));
-		Assert.Equal(new[] { 1, 3, 2, 2 }, System.Array.ConvertAll(players, profile.ComputeRankingTotal));
+		Assert.Equal(new[] { 1, 1, 3, 4 }, System.Array.ConvertAll(players, profile.ComputeRankingRound));
+		Assert.Equal(new[] { 1, 3, 2, 4 }, System.Array.ConvertAll(players, profile.ComputeRankingTotal));
 	}
 
 	[Fact]

@@ -105,9 +105,6 @@ public class MenuSceneMainTests : MenuSceneTest
 	{
 		StartMenu();
 		GameModeDefinition party = Mode("GameModePartyMode");
-		// the player has seen the locked rewards
-		OpenMode("ButtonRewards");
-		Click("MenuReward", "ButtonBack");
 		Click("MenuHeader", "ButtonOptions");
 
 		Click("MenuOptions", "ButtonRestorePurchases");
@@ -167,6 +164,42 @@ public class MenuSceneMainTests : MenuSceneTest
 		OpenGameModes();
 		Assert.False(DialogMgr._Instance.panelDialog.gameObject.activeSelf);
 		Assert.Equal(new[] { "mainNum", "main", "mainNum" }, sdk.progress);
+	}
+
+	[Fact]
+	public void TheTutorialGameFromItsButtonEndsWithTheGameModeHint()
+	{
+		StartMenu();
+		OpenMode("ButtonTutorial");
+		Click("MenuGameSettings", "ButtonNext");
+		WaitForScene("Game", 2);
+		Engine.RunUntilIdle();
+		Assert.Equal("GameModeTutorial", Profile.selectedGameModeDefinition.name);
+
+		Click(Object.FindObjectOfType<DialogTutor>().panelButtonLeft.transform.GetChild(0));
+		Click("Hud", "ButtonPause");
+		Click("MenuPause", "ButtonBack");
+		WaitForScene("Menu", 1);
+		Engine.RunUntilIdle();
+		OpenGameModes();
+		Assert.True(DialogMgr._Instance.panelDialog.gameObject.activeSelf);
+		Assert.Equal("进入奖励界面解锁更多模式", DialogMgr._Instance.labelText.text);
+	}
+
+	[Fact]
+	public void EscapeClosesAMenuAndADialog()
+	{
+		StartMenu();
+		Click("MenuHeader", "ButtonOptions");
+		Engine.TapKey(KeyCode.Escape);
+		Engine.RunUntilIdle();
+		Assert.IsType<MenuMain>(Current);
+
+		Click("MenuHeader", "ButtonNoAds");
+		Engine.TapKey(KeyCode.Escape);
+		Engine.RunUntilIdle();
+		Assert.IsType<MenuMain>(Current);
+		Assert.False(GameEngineSingleton<GameEngineAds>.Instance.adsDisabledPermanently);
 	}
 
 	[Fact]

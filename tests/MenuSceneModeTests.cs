@@ -69,7 +69,7 @@ public class MenuSceneModeTests : MenuSceneTest
 		OpenMode("ButtonSeason");
 		MenuGameModeSeason menu = Assert.IsType<MenuGameModeSeason>(Current);
 		SeasonManager seasons = GameEngineSingleton<SeasonManager>.Instance;
-		Assert.Equal(3, menu.scrollViewSeasons.content.childCount);
+		Assert.Equal(4, menu.scrollViewSeasons.content.childCount);
 		Assert.Equal("SBA League", menu.selectedSeason.seasonName);
 		Assert.True(menu.panelTeamSelect.gameObject.activeSelf);
 		Assert.Equal("开始赛季", menu.buttonLabelNext.text);
@@ -150,6 +150,101 @@ public class MenuSceneModeTests : MenuSceneTest
 		Assert.False(menu.panelUnlockByVideo.gameObject.activeSelf);
 		Assert.True(menu.panelTeamSelect.gameObject.activeSelf);
 		Assert.True(menu.buttonNext.interactable);
+	}
+
+	[Fact]
+	public void SeasonTeamNeedingTwoVideosKeepsItsVideoButtonAfterOne()
+	{
+		StartMenu();
+		OpenMode("ButtonSeason");
+		MenuGameModeSeason menu = Get<MenuGameModeSeason>("MenuGameModeSeason");
+		menu.scrollViewSeasons.ScrollTo(1, true);
+		PanelTeamNode locked = menu.scrollViewTeams.content.GetComponentsInChildren<PanelTeamNode>().First(n => n.teamDefinition.name == "Team24");
+		menu.scrollViewTeams.ScrollTo(locked.transform.GetSiblingIndex(), true);
+
+		Click(locked.buttonWatchVideo);
+		Assert.True(locked.panelWatchVideo.gameObject.activeSelf);
+		Assert.False(menu.buttonNext.interactable);
+		Click(locked.buttonWatchVideo);
+		Assert.False(locked.panelWatchVideo.gameObject.activeSelf);
+		Assert.True(menu.buttonNext.interactable);
+	}
+
+	[Fact]
+	public void KnockoutOnlySeasonIsPlayedInTheBracketOnly()
+	{
+		StartMenu();
+		OpenMode("ButtonSeason");
+		MenuGameModeSeason menu = Get<MenuGameModeSeason>("MenuGameModeSeason");
+		SeasonManager seasons = GameEngineSingleton<SeasonManager>.Instance;
+		menu.scrollViewSeasons.ScrollTo(3, true);
+		Assert.Equal("Harbour Cup", menu.selectedSeason.seasonName);
+		TeamDefinition team = menu.selectedTeam;
+
+		Click("MenuGameModeSeason", "ButtonNext");
+		Assert.True(seasons.isKOPhase(menu.selectedSeason, team));
+		Assert.True(menu.panelKnockOut.gameObject.activeSelf);
+		Assert.Contains(menu.panelKnockOut.GetComponentsInChildren<PanelKnockoutNode>(), n => n.labelTeamLeft.text == team.nameShort || n.labelTeamRight.text == team.nameShort);
+		for (int i = 0; i < 10 && !seasons.isSeasonFinished(menu.selectedSeason); i++) {
+			Click(menu.pabelSeasonStat.Find("ButtonSimulateWin"));
+		}
+		Assert.True(menu.panelSeasonComplete.gameObject.activeSelf);
+		Assert.Equal(menu.spriteTrophyGold, menu.imageSeasonCompleteTrophy.sprite);
+	}
+
+	[Fact]
+	public void PartyRoundIsNeverWonByADisabledPlayer()
+	{
+		StartMenu();
+		Mode("GameModePartyMode").unlocked = true;
+		OpenMode("ButtonPartyMode");
+		MenuGameModePartyMode menu = Get<MenuGameModePartyMode>("MenuGameModePartyMode");
+		Click("MenuGameModePartyMode", "ButtonNext");
+		Click(menu.buttonConfigure);
+		Click("MenuGameModeQuickGame", "ButtonNext");
+		Click("MenuGameSettings", "ButtonNext");
+		Click(menu.players[2].buttonState);
+		Click(menu.players[3].buttonState);
+
+		// rounds until one where both players lost their match
+		Transform simulate = menu.panelOverview.transform.Find("ButtonSimulateWin");
+		int rounds = 0;
+		do {
+			Click(simulate);
+			Click(simulate);
+			rounds++;
+		} while (rounds < 30 && menu.players.Take(2).Any(p => p.player.goalsSelfRound >= p.player.goalsOtherRound));
+		Assert.True(rounds < 30);
+		Assert.Equal(0, menu.players[2].player.wonRounds + menu.players[3].player.wonRounds);
+		Assert.True(menu.players[0].player.wonRounds + menu.players[1].player.wonRounds >= rounds);
+	}
+
+	[Fact]
+	public void AFreshPlayersTeamFromTheEditorPlaysAMatch()
+	{
+		StartMenu();
+		OpenMode("ButtonEditTeams");
+		Click("MenuEditTeams", "ButtonNext");
+		Click("MenuGameSettings", "ButtonNext");
+
+		WaitForScene("Game", 2);
+		Engine.RunSeconds(5);
+		Assert.Equal(0, Get<Game>("Game").endMatch);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void PartyModeUnlockedByVideosIsOpenAfterARestart()
+	{
+		StartMenu();
+		OpenMode("ButtonRewards");
+		NodeRewardItem party = Get<MenuReward>("MenuReward").scrollRect.content.GetComponentsInChildren<NodeRewardItem>().First(n => n.rewardItem.name == "GameModePartyMode");
+		Click(party.buttonWatchVideo);
+		Click(party.buttonWatchVideo);
+
+		Restart();
+		OpenMode("ButtonPartyMode");
+		Assert.IsType<MenuGameModePartyMode>(Current);
 	}
 
 	[Fact]

@@ -264,8 +264,8 @@ public class SeasonManagerTests : EngineTest
 		manager.saveProgress(Mode("GameModeTutorial"));
 		manager.saveProgress(Season("SeasonNationsCup"));
 		manager.submitGameProgress();
-		// 10 for the tutorial, 80 / 3 for one of three seasons
-		Assert.Contains(log, l => l.StartsWith("### GameProgress: 36.66"));
+		// 10 for the tutorial, 80 / 4 for one of four seasons
+		Assert.Contains(log, l => l.StartsWith("### GameProgress: 30"));
 	}
 
 	[Fact]
