@@ -28,6 +28,7 @@ public abstract class EngineTest : IDisposable
 		Application.logMessageReceived -= OnLog;
 		Engine.Reset();
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
+		File.Delete(dataPath + ".cloud");
 	}
 
 	void OnLog(string message, string stack, LogType type)

@@ -30,7 +30,6 @@ public class StartTests : EngineTest
 		Start("call MenuMain OnAudioClicked", "quit");
 		Directory.Delete(Path.Combine(dataPath, "Storage"), true);
 		Start();
-		File.Delete(dataPath + ".cloud");
 		Assert.True(Muted);
 	}
 }
