@@ -794,7 +794,7 @@ public class Game : MonoBehaviour {
 	/// Distance over the floor, so a ball above the figure counts as near.
 	/// </summary>
 	public float distToBall (Stick stick) {
-		return new Vector2 (ball.transform.position.x - stick.pos3d.x, ball.transform.position.z - stick.pos3d.z).magnitude;
+		return Distance (ball.transform.position, stick.pos3d);
 	}
 
 	public bool HasCtrl (int ki, bool onlyHuman) {
