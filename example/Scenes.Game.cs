@@ -48,17 +48,17 @@ public static partial class Scenes
 			Figure(figure, "Cheerleader2", figures, new Vector3(6, 0, 9.5f))
 		};
 
+		// The hud, the on-screen controls and the in-game menus
+		Transform canvas = Node("Canvas", root, typeof(Canvas)).transform;
 		Joypad joypad = Node("Joypad", root, typeof(Joypad)).GetComponent<Joypad>();
-		joypad.controls = Node("Controls", joypad.transform);
+		joypad.controls = Node("Controls", canvas);
 		MenuButton("ButtonShoot", joypad.controls.transform, joypad.OnShootClicked);
 		MenuButton("ButtonPass", joypad.controls.transform, joypad.OnPassClicked);
 		game.joypad = joypad;
 
-		// The hud and the in-game menus
-		Transform canvas = Node("Canvas", root, typeof(Canvas)).transform;
 		Hud hud = Node("Hud", canvas, typeof(Hud)).GetComponent<Hud>();
 		// Outside the filled scene: its first menu stays unset
-		MenuManager menuManager = Node("MenuManager", null, typeof(MenuManager)).GetComponent<MenuManager>();
+		MenuManager menuManager = Node("MenuManager", null, typeof(Canvas), typeof(MenuManager)).GetComponent<MenuManager>();
 		MenuPause menuPause = InGameMenu<MenuPause>("MenuPause", menuManager.transform);
 		MenuRecord menuRecord = InGameMenu<MenuRecord>("MenuRecord", menuManager.transform);
 		MenuSeasonDone menuSeasonDone = InGameMenu<MenuSeasonDone>("MenuSeasonDone", menuManager.transform, typeof(AudioSource));
@@ -155,7 +155,7 @@ public static partial class Scenes
 
 	static DialogTutor DialogTutorPrefab()
 	{
-		GameObject dialog = Node("DialogTutor", null, typeof(Animator), typeof(CanvasGroup));
+		GameObject dialog = Node("DialogTutor", null, typeof(Canvas), typeof(Animator), typeof(CanvasGroup));
 		Animator animator = dialog.GetComponent<Animator>();
 		animator.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
 		animator.updateMode = AnimatorUpdateMode.UnscaledTime;

@@ -425,7 +425,7 @@ public static partial class Scenes
 
 	static Dialog BuildDialogPrefab()
 	{
-		Dialog dialog = MenuPrefab<Dialog>("Dialog", typeof(CanvasGroup), typeof(Animator));
+		Dialog dialog = MenuPrefab<Dialog>("Dialog", typeof(Canvas), typeof(CanvasGroup), typeof(Animator));
 		dialog.GetComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
 		Button left = MenuButton("PanelButtonLeft", dialog.transform, dialog.OnLeftButtonClicked, "UISubmit");
 		Button right = MenuButton("PanelButtonRight", dialog.transform, dialog.OnRightButtonClicked, "UISubmit");

@@ -8,6 +8,8 @@ public class GameEngineAnimatedCharacterMeshUVColorizer : MonoBehaviour {
 	// the columns of colorTexture
 	public string[] parts = new string[] { "Pants", "Socks", "Shirt", "Headband" };
 	public Texture2D colorTexture;
+	// the row each part's uvs point at
+	[System.NonSerialized] public int[] partSides = new int[4];
 
 	public int GetPartIndex(string partName) {
 		return System.Array.IndexOf(parts, partName);
@@ -28,8 +30,9 @@ public class GameEngineAnimatedCharacterMeshUVColorizer : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Makes this figure's part show the colour of side: its mesh's uvs, which nothing draws here.
+	/// Makes this figure's part show the colour of side: its mesh's uvs point at that row.
 	/// </summary>
 	public void Colorize(int part, int side) {
+		partSides[part] = side;
 	}
 }

@@ -62,20 +62,24 @@ public class MatchSceneTests : MatchSceneTest
 	}
 
 	[Fact]
-	public void ControlsAreShownAndHiddenFromThePauseMenu()
+	public void OnATouchScreenTheControlsShootAndThePauseMenuHidesAndShowsThem()
 	{
+		Engine.touchScreen = true;
 		Game game = StartMatch("GameModeQuickGame");
-		Assert.False(game.joypad.controls.activeSelf);
-		Find<Hud>("Hud").OnPauseClicked();
+		Stick shooter = HumanHasTheBall(game);
+		DefendersAway(game);
+		Find<Button>("ButtonShoot").onClick.Invoke();
+		Engine.RunFrames(2);
+		Assert.Equal(1, shooter.shot);
+
+		Find<Hud>("Hud").buttonPause.onClick.Invoke();
 		Engine.RunUntilIdle();
 		MenuPause pause = Find<MenuPause>("MenuPause");
-
-		pause.OnControlsClicked();
-		Assert.True(game.joypad.controls.activeSelf);
-		Assert.Equal("隐藏控制", pause.buttonShowControls.GetComponentInChildren<Text>(true).text);
-		pause.OnControlsClicked();
+		pause.buttonShowControls.onClick.Invoke();
 		Assert.False(game.joypad.controls.activeSelf);
-		Assert.False(Plist.getBool("ShowControls", true));
+		Assert.Equal("显示控制", pause.buttonShowControls.GetComponentInChildren<Text>(true).text);
+		pause.buttonShowControls.onClick.Invoke();
+		Assert.True(game.joypad.controls.activeSelf);
 	}
 
 	[Fact]

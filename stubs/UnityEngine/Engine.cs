@@ -318,6 +318,9 @@ namespace UnityEngine.StandIn
 
 		public static Vector3 mousePosition { get { return Input.mouse; } set { Input.mouse = value; } }
 
+		// The device has a touch screen (Input.touchSupported)
+		public static bool touchScreen { get { return Input.touch; } set { Input.touch = value; } }
+
 		// Messages
 
 		internal static MethodInfo FindMethod(Type type, string name, int argCount)

@@ -99,6 +99,7 @@ namespace UnityEngine.EventSystems
 		public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
 		public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, e) => h.OnSubmit(e);
+		public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, e) => h.OnPointerClick((PointerEventData)e);
 		public static EventFunction<ISelectHandler> selectHandler { get; } = (h, e) => h.OnSelect(e);
 		public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, e) => h.OnDeselect(e);
 

@@ -27,11 +27,12 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> pressedPending = new HashSet<KeyCode>();
 		internal static Vector3 mouse;
+		internal static bool touch;
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static Vector3 mousePosition { get { return mouse; } }
-		public static bool touchSupported { get { return false; } }
+		public static bool touchSupported { get { return touch; } }
 		public static string[] GetJoystickNames() { return new string[0]; }
 
 		// Start of a frame: the presses since the last frame become this frame's down keys.
@@ -48,6 +49,7 @@ namespace UnityEngine
 			down.Clear();
 			pressedPending.Clear();
 			mouse = default(Vector3);
+			touch = false;
 		}
 	}
 }
