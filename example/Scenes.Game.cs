@@ -270,6 +270,8 @@ public static partial class Scenes
 		AddState(controller, transitions, "ShootLand", 0.4f, "Stand");
 		AddState(controller, transitions, "StandUpBack", 1.2f, "Stand");
 		AddState(controller, transitions, "StandUpFront", 1.2f, "Stand");
+		StandUpPose pose = ScriptableObject.CreateInstance<StandUpPose>();
+		controller.states.FindAll(s => s.name.StartsWith("StandUp")).ForEach(s => s.behaviours.Add(pose));
 		AddState(controller, transitions, "Tackle", 0.8f, "Stand");
 		AddState(controller, transitions, "Stumble", 0.8f, "Stand");
 		AddState(controller, transitions, "ChearJump", 0.8f, "Stand");
@@ -330,6 +332,22 @@ public static partial class Scenes
 					animator.Play(states[i], 0);
 					return;
 				}
+			}
+		}
+	}
+
+	// The stand-up clips take the bodies from where the ragdoll left them back into the model's pose.
+	public class StandUpPose : StateMachineBehaviour
+	{
+		public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			Stick stick = animator.GetComponent<Stick>();
+			Transform[] bones = stick.animatedCharacter.GetComponentsInChildren<Transform>();
+			Transform[] pose = stick.animatedCharacterPlayer.gameObject.GetComponentsInChildren<Transform>(true);
+			for (int i = 1; i < bones.Length; i++)
+			{
+				bones[i].localPosition = pose[i].localPosition;
+				bones[i].localRotation = pose[i].localRotation;
 			}
 		}
 	}

@@ -187,6 +187,33 @@ public class MatchSceneRulesTests : MatchSceneTest
 	}
 
 	[Fact]
+	public void AFigureFouledInTheAirStandsUpOnTheFloorAndTheNextStealOnItIsNoFoul()
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		RunUntil(() => game.hasBall >= 0);
+		Stick holder = game.players[game.hasBall];
+		Stick stealer = game.players[0];
+		Stand(game.players[1], 12, 6);
+		// the computer's holder jumps to shoot
+		Stand(holder, -7, 0);
+		RunUntil(() => holder.pos3d.y > 0.3f);
+		Stand(stealer, holder.pos3d.x - 1, holder.pos3d.z);
+		Engine.TapKey(KeyCode.C);
+		Engine.RunFrames(2);
+		Assert.Equal(1, holder.faint);
+
+		// up again and holding the ball at the free-throw line, where the test lets play go on
+		RunUntil(() => game.hasBall == holder.KI);
+		game.freethrow = 0;
+		Stand(stealer, holder.pos3d.x - 1, holder.pos3d.z);
+		UnityEngine.Random.InitState(0);
+		Engine.TapKey(KeyCode.C);
+		Engine.RunFrames(2);
+		Assert.Equal(1, game.stat_foul[1]);
+		Assert.Equal(1, game.stat_steal[1]);
+	}
+
+	[Fact]
 	public void AJumpingDefenderBlocksTheShot()
 	{
 		Profile.level = 3;
