@@ -204,24 +204,24 @@ public static partial class Scenes
 		return stick;
 	}
 
-	// A character model: eleven ragdoll bodies (each with its collider), hands and feet
+	// A character model: eleven ragdoll bodies (each with its collider) of 75 kg together, hands and feet
 	static GameEngineAnimatedCharacter Character(string name)
 	{
 		GameObject model = Node(name, null);
 		GameEngineAnimatedCharacter character = model.AddComponent<GameEngineAnimatedCharacter>();
 		// a colour column per part, a row per side
 		model.AddComponent<GameEngineAnimatedCharacterMeshUVColorizer>().colorTexture = new Texture2D(4, 2);
-		character.bodyPelvis = Body("Pelvis", model.transform, new Vector3(0, 1.0f, 0));
-		character.bodyLeftHips = Body("LeftHips", character.bodyPelvis.transform, new Vector3(0, -0.1f, 0.12f));
-		character.bodyLeftKnee = Body("LeftKnee", character.bodyLeftHips.transform, new Vector3(0, -0.45f, 0));
-		character.bodyRightHips = Body("RightHips", character.bodyPelvis.transform, new Vector3(0, -0.1f, -0.12f));
-		character.bodyRightKnee = Body("RightKnee", character.bodyRightHips.transform, new Vector3(0, -0.45f, 0));
-		character.bodyMiddleSpine = Body("MiddleSpine", character.bodyPelvis.transform, new Vector3(0, 0.3f, 0));
-		character.bodyHead = Body("Head", character.bodyMiddleSpine.transform, new Vector3(0, 0.5f, 0));
-		character.bodyLeftArm = Body("LeftArm", character.bodyMiddleSpine.transform, new Vector3(0, 0.3f, 0.2f));
-		character.bodyLeftElbow = Body("LeftElbow", character.bodyLeftArm.transform, new Vector3(0, -0.3f, 0));
-		character.bodyRightArm = Body("RightArm", character.bodyMiddleSpine.transform, new Vector3(0, 0.3f, -0.2f));
-		character.bodyRightElbow = Body("RightElbow", character.bodyRightArm.transform, new Vector3(0, -0.3f, 0));
+		character.bodyPelvis = Body("Pelvis", model.transform, new Vector3(0, 1.0f, 0), 11.72f);
+		character.bodyLeftHips = Body("LeftHips", character.bodyPelvis.transform, new Vector3(0, -0.1f, 0.12f), 7.03f);
+		character.bodyLeftKnee = Body("LeftKnee", character.bodyLeftHips.transform, new Vector3(0, -0.45f, 0), 7.03f);
+		character.bodyRightHips = Body("RightHips", character.bodyPelvis.transform, new Vector3(0, -0.1f, -0.12f), 7.03f);
+		character.bodyRightKnee = Body("RightKnee", character.bodyRightHips.transform, new Vector3(0, -0.45f, 0), 7.03f);
+		character.bodyMiddleSpine = Body("MiddleSpine", character.bodyPelvis.transform, new Vector3(0, 0.3f, 0), 11.72f);
+		character.bodyHead = Body("Head", character.bodyMiddleSpine.transform, new Vector3(0, 0.5f, 0), 4.69f);
+		character.bodyLeftArm = Body("LeftArm", character.bodyMiddleSpine.transform, new Vector3(0, 0.3f, 0.2f), 4.69f);
+		character.bodyLeftElbow = Body("LeftElbow", character.bodyLeftArm.transform, new Vector3(0, -0.3f, 0), 4.69f);
+		character.bodyRightArm = Body("RightArm", character.bodyMiddleSpine.transform, new Vector3(0, 0.3f, -0.2f), 4.69f);
+		character.bodyRightElbow = Body("RightElbow", character.bodyRightArm.transform, new Vector3(0, -0.3f, 0), 4.69f);
 		character.transformLeftHand = Limb("LeftHand", character.bodyLeftElbow.transform, new Vector3(0.1f, -0.25f, 0));
 		character.transformRightHand = Limb("RightHand", character.bodyRightElbow.transform, new Vector3(0.1f, -0.25f, 0));
 		character.transformLeftFoot = Limb("LeftFoot", character.bodyLeftKnee.transform, new Vector3(0, -0.4f, 0));
@@ -230,10 +230,11 @@ public static partial class Scenes
 		return Prefab(character);
 	}
 
-	static Rigidbody Body(string name, Transform parent, Vector3 localPosition)
+	static Rigidbody Body(string name, Transform parent, Vector3 localPosition, float mass)
 	{
 		Rigidbody body = Node(name, parent, typeof(Rigidbody), typeof(Collider)).GetComponent<Rigidbody>();
 		body.transform.localPosition = localPosition;
+		body.mass = mass;
 		return body;
 	}
 

@@ -18,7 +18,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Moves by its velocity (and gravity and forces, unless kinematic) each fixed step; nothing collides.
+	// Moves by its velocity (and gravity and forces, unless kinematic) each fixed step; nothing collides, but a falling body stops on the floor at y 0.
 	public class Rigidbody : Component
 	{
 		public float mass = 1;
@@ -57,6 +57,11 @@ namespace UnityEngine
 			m_Force = Vector3.zero;
 			velocity *= Mathf.Clamp01(1 - drag * dt);
 			angularVelocity *= Mathf.Clamp01(1 - angularDrag * dt);
+			if (transform.position.y <= 0 && velocity.y < 0)
+			{
+				velocity.y = 0;
+				transform.position = new Vector3(transform.position.x, 0, transform.position.z);
+			}
 			transform.position += velocity * dt;
 			float turn = angularVelocity.magnitude * dt * Mathf.Rad2Deg;
 			if (turn > 0) transform.rotation = Quaternion.AngleAxis(turn, angularVelocity) * transform.rotation;
