@@ -29,13 +29,18 @@ public class Hud : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Opens the replay, or closes it and lets the match go on.
+	/// Opens the replay, or closes it and lets the match go on; after the match the end screen
+	/// stays under it.
 	/// </summary>
 	public void OnRecordClicked () {
 		GameEngineSingleton<GameEngineAudio> .Instance.Click ();
 		if (!Game.playbackModeActive) {
 			menuRecord.OnPlayback (true);
-			menuManager.ShowMenu (menuRecord);
+			if (game.end != 0) {
+				menuManager.PushMenu (menuRecord);
+			} else {
+				menuManager.ShowMenu (menuRecord);
+			}
 		} else {
 			menuRecord.OnPlayback (false);
 			Game.SetPause (false);

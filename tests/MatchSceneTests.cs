@@ -200,6 +200,23 @@ public class MatchSceneTests : MatchSceneTest
 	}
 
 	[Fact]
+	public void ClosingTheReplayAfterTheEndShowsTheEndScreen()
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		game.timeLeft = 0;
+		Engine.RunUntilIdle();
+		Hud hud = Find<Hud>("Hud");
+		hud.buttonRecord.onClick.Invoke();
+		Engine.RunUntilIdle();
+		Find<MenuRecord>("MenuRecord").buttonClose.onClick.Invoke();
+		Engine.RunUntilIdle();
+
+		MenuPause pause = Find<MenuPause>("MenuPause");
+		Assert.Same(pause, hud.menuManager.CurrentMenu);
+		Assert.True(pause.GetComponent<CanvasGroup>().interactable);
+	}
+
+	[Fact]
 	public void TheEndOfAPartyMatchAddsTheGoalsAndALostMatchCountsNoWin()
 	{
 		Profile.partyPlayer = new PartyPlayer();
