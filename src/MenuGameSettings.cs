@@ -442,6 +442,7 @@ public Menu menuGameModePartyMode;
 			GameEngineSingleton<PlayerProfile>.Instance.playersTeam[1] = Game.Team.NotSet;
 			GameEngineSingleton<PlayerProfile>.Instance.playersTeam[2] = Game.Team.NotSet;
 			GameEngineSingleton<PlayerProfile>.Instance.playersTeam[3] = Game.Team.NotSet;
+			GameEngineSingleton<PlayerProfile>.Instance.demo = false;
 
 			// check game mode
 			if (GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.gameMode == Game.GameMode.SinglePlayer && GameEngineSingleton<GameEngineInput>.Instance.ConnectedControllersCount() >= 2) {

@@ -221,6 +221,26 @@ public class MenuSceneMainTests : MenuSceneTest
 	}
 
 	[Fact]
+	public void TheTutorialAfterTheDemoCountsItsGame()
+	{
+		StartMenu();
+		Click("MenuMain", "ButtonDemo");
+		WaitForScene("Game", 2);
+		Engine.RunUntilIdle();
+		Click("Hud", "ButtonPause");
+		Click("MenuPause", "ButtonBack");
+		WaitForScene("Menu", 1);
+		Engine.RunUntilIdle();
+
+		OpenMode("ButtonTutorial");
+		Click("MenuGameSettings", "ButtonNext");
+		WaitForScene("Game", 2);
+		Engine.RunUntilIdle();
+		Assert.Equal(1, Plist.getInt("GamesPlayed", 0));
+		Assert.Equal(1, Plist.getInt("TutorialStarted", 0));
+	}
+
+	[Fact]
 	public void MoreGamesOpensOnTopAndCloses()
 	{
 		StartMenu();
