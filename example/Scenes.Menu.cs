@@ -148,9 +148,15 @@ public static partial class Scenes
 		Transform pages = menuSeason.scrollViewSeasonInfo.content;
 		menuSeason.panelUnlockByVideo = Node("PanelUnlockByVideo", pages).transform;
 		menuSeason.panelSeasonUnlockByVideoButton = MenuButton("ButtonUnlockByVideo", menuSeason.panelUnlockByVideo, menuSeason.OnWatchVideoClicked);
+		menuSeason.labelWatchVideosLeft = MenuText("LabelWatchVideosLeft", menuSeason.panelUnlockByVideo);
 		menuSeason.panelSeasonComplete = Node("PanelSeasonComplete", pages).transform;
 		menuSeason.imageSeasonCompleteTrophy = MenuImage("ImageSeasonCompleteTrophy", menuSeason.panelSeasonComplete);
 		menuSeason.pabelSeasonStat = Node("PanelSeasonStat", pages).transform;
+		menuSeason.labelSeasonInfoStat = MenuText("LabelSeasonInfoStat", menuSeason.pabelSeasonStat);
+		menuSeason.labelSeasonInfoTeamLeftName = MenuText("LabelSeasonInfoTeamLeftName", menuSeason.pabelSeasonStat);
+		menuSeason.labelSeasonInfoTeamRightName = MenuText("LabelSeasonInfoTeamRightName", menuSeason.pabelSeasonStat);
+		menuSeason.labelSeasonInfoTeamLeftStat = MenuText("LabelSeasonInfoTeamLeftStat", menuSeason.pabelSeasonStat);
+		menuSeason.labelSeasonInfoTeamRightStat = MenuText("LabelSeasonInfoTeamRightStat", menuSeason.pabelSeasonStat);
 		MenuButton("ButtonSimulateWin", menuSeason.pabelSeasonStat, () => menuSeason.Simulate(1));
 		MenuButton("ButtonSimulateLoss", menuSeason.pabelSeasonStat, () => menuSeason.Simulate(2));
 		menuSeason.pabelRoundTable = Node("PanelRoundTable", pages).transform;
@@ -420,6 +426,11 @@ public static partial class Scenes
 		p.inputName = Node("InputName" + index, p.transform, typeof(Image), typeof(InputField)).GetComponent<InputField>();
 		p.inputName.onValueChanged.AddPersistentListener(text => p.OnNameChanged());
 		p.canvasGroupContent = Node("Content" + index, p.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+		// each count inside its trophy, which the menu hides with it
+		p.imageTrophy = MenuImage("ImageTrophy" + index, p.transform);
+		p.labelTrophy = MenuText("Label", p.imageTrophy.transform);
+		p.imageTrophyLoser = MenuImage("ImageTrophyLoser" + index, p.transform);
+		p.labelTrophyLoser = MenuText("Label", p.imageTrophyLoser.transform);
 		return p;
 	}
 

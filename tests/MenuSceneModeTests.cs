@@ -305,6 +305,28 @@ public class MenuSceneModeTests : MenuSceneTest
 	}
 
 	[Fact]
+	public void AfterAPartyResetNoTrophyCountIsShown()
+	{
+		StartMenu();
+		Mode("GameModePartyMode").unlocked = true;
+		OpenMode("ButtonPartyMode");
+		MenuGameModePartyMode menu = Get<MenuGameModePartyMode>("MenuGameModePartyMode");
+		Click("MenuGameModePartyMode", "ButtonNext");
+		Click(menu.buttonConfigure);
+		Click("MenuGameModeQuickGame", "ButtonNext");
+		Click("MenuGameSettings", "ButtonNext");
+		Click(menu.players[2].buttonState);
+		Click(menu.players[3].buttonState);
+		Click(menu.panelOverview.transform.Find("ButtonSimulateWin"));
+		Click(menu.panelOverview.transform.Find("ButtonSimulateWin"));
+		Assert.Contains(menu.players, p => p.labelTrophy.gameObject.activeInHierarchy && p.labelTrophy.text == "1");
+
+		Click(menu.buttonReset);
+		Click(TopDialog().panelButtonRight);
+		Assert.DoesNotContain(menu.players, p => p.labelTrophy.gameObject.activeInHierarchy || p.labelTrophyLoser.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
 	public void TeamEditorEditsNamesAndKitKeepsThemAndReverts()
 	{
 		StartMenu();
