@@ -151,8 +151,13 @@ public static partial class Scenes
 		menuSeason.labelWatchVideosLeft = MenuText("LabelWatchVideosLeft", menuSeason.panelUnlockByVideo);
 		menuSeason.panelSeasonComplete = Node("PanelSeasonComplete", pages).transform;
 		menuSeason.imageSeasonCompleteTrophy = MenuImage("ImageSeasonCompleteTrophy", menuSeason.panelSeasonComplete);
+		menuSeason.labelSeasonCompleteResult = MenuText("LabelSeasonCompleteResult", menuSeason.panelSeasonComplete);
+		menuSeason.imageSeasonCompleteTeamLogo = MenuImage("ImageSeasonCompleteTeamLogo", menuSeason.panelSeasonComplete);
+		menuSeason.labelSeasonCompleteTeamName = MenuText("LabelSeasonCompleteTeamName", menuSeason.panelSeasonComplete);
 		menuSeason.pabelSeasonStat = Node("PanelSeasonStat", pages).transform;
 		menuSeason.labelSeasonInfoStat = MenuText("LabelSeasonInfoStat", menuSeason.pabelSeasonStat);
+		menuSeason.imageSeasonInfoTeamLeftLogo = MenuImage("ImageSeasonInfoTeamLeftLogo", menuSeason.pabelSeasonStat);
+		menuSeason.imageSeasonInfoTeamRightLogo = MenuImage("ImageSeasonInfoTeamRightLogo", menuSeason.pabelSeasonStat);
 		menuSeason.labelSeasonInfoTeamLeftName = MenuText("LabelSeasonInfoTeamLeftName", menuSeason.pabelSeasonStat);
 		menuSeason.labelSeasonInfoTeamRightName = MenuText("LabelSeasonInfoTeamRightName", menuSeason.pabelSeasonStat);
 		menuSeason.labelSeasonInfoTeamLeftStat = MenuText("LabelSeasonInfoTeamLeftStat", menuSeason.pabelSeasonStat);
