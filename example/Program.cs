@@ -404,7 +404,7 @@ public static class Program
 
 	static string Colour(Color c)
 	{
-		return string.Format(CultureInfo.InvariantCulture, "colour({0:0.##},{1:0.##},{2:0.##})", c.r, c.g, c.b);
+		return "colour(" + Number(c.r) + "," + Number(c.g) + "," + Number(c.b) + (c.a < 1 ? "," + Number(c.a) : "") + ")";
 	}
 
 	static string Position(Vector3 p)
