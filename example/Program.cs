@@ -162,7 +162,8 @@ public static class Program
 		{
 			Collect(root, found);
 		}
-		found.RemoveAll(t => !Matches(t, path.Split('/')));
+		string[] names = path.Split('/');
+		found.RemoveAll(t => !Matches(t, names));
 		List<T> reached = found.ConvertAll(t => t.GetComponent<T>()).FindAll(s => s != null && Refusal(s) == null);
 		if (reached.Count == 1)
 		{
@@ -361,9 +362,10 @@ public static class Program
 		InputField field = selectable as InputField;
 		Slider slider = selectable as Slider;
 		parts.Add(field != null ? "field \"" + field.text + "\"" : slider != null ? "slider " + Number(slider.value) : selectable is Button ? "button" : "list");
-		if (Refusal(selectable) != null)
+		string refusal = Refusal(selectable);
+		if (refusal != null)
 		{
-			parts.Add("(" + Refusal(selectable) + ")");
+			parts.Add("(" + refusal + ")");
 		}
 		if (EventSystem.current.currentSelectedGameObject == t.gameObject)
 		{
