@@ -97,7 +97,7 @@ public static class Program
 			}
 			break;
 		case "type":
-			InputField field = Reach<InputField>(arg != null ? words[1] : null);
+			InputField field = Reach<InputField>(words.Length > 1 ? words[1] : null);
 			if (field != null)
 			{
 				// the keyboard's text, then done: the field lets go and its edit ends
@@ -136,7 +136,7 @@ public static class Program
 			Show();
 			break;
 		default:
-			Console.WriteLine("commands: tap <object>, type <field> <text>, slide <slider> <value>, key <key> [frames], frames <n>, show, quit");
+			Console.WriteLine("commands: tap <object>, type <field> [text], slide <slider> <value>, key <key> [frames], frames <n>, show, quit");
 			break;
 		}
 	}
@@ -154,7 +154,7 @@ public static class Program
 	{
 		if (path == null)
 		{
-			Console.WriteLine("usage: tap <object>, type <field> <text>, slide <slider> <value>");
+			Console.WriteLine("usage: tap <object>, type <field> [text], slide <slider> <value>");
 			return null;
 		}
 		List<Transform> found = new List<Transform>();

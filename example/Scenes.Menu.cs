@@ -62,8 +62,8 @@ public static partial class Scenes
 		menuManager.canvasLoading = Node("CanvasLoading", canvas);
 		MenuButton("ButtonClose", menuMoreGames.transform, menuManager.PopMenu, "UICancel");
 
-		// header
-		MenuHeader header = Node("MenuHeader", canvas, typeof(MenuHeader)).GetComponent<MenuHeader>();
+		// header: on the first-level screen, the main menu
+		MenuHeader header = Node("MenuHeader", menuMain.transform, typeof(MenuHeader)).GetComponent<MenuHeader>();
 		header.menuOptions = menuOptions;
 		header.prefabDialog = prefabDialog;
 		MenuButton("ButtonOptions", header.transform, header.OnMenuOptions);
@@ -188,6 +188,10 @@ public static partial class Scenes
 		menuParty.panelInfo = Node("PanelInfo", menuParty.transform);
 		menuParty.panelOverview = Node("PanelOverview", menuParty.transform);
 		menuParty.panelConfiguration = Node("PanelConfiguration", menuParty.panelOverview.transform);
+		menuParty.leftTeamName = MenuText("LeftTeamName", menuParty.panelConfiguration.transform);
+		menuParty.rightTeamName = MenuText("RightTeamName", menuParty.panelConfiguration.transform);
+		menuParty.leftTeamLogo = MenuImage("LeftTeamLogo", menuParty.panelConfiguration.transform);
+		menuParty.rightTeamLogo = MenuImage("RightTeamLogo", menuParty.panelConfiguration.transform);
 		menuParty.buttonConfigure = MenuButton("ButtonConfigure", menuParty.panelOverview.transform, menuParty.OnConfigureClicked);
 		menuParty.buttonConfigureLabel = MenuText("Label", menuParty.buttonConfigure.transform);
 		menuParty.buttonReset = MenuButton("ButtonReset", menuParty.panelOverview.transform, menuParty.OnResetClicked);
@@ -436,6 +440,11 @@ public static partial class Scenes
 		p.labelTrophy = MenuText("Label", p.imageTrophy.transform);
 		p.imageTrophyLoser = MenuImage("ImageTrophyLoser" + index, p.transform);
 		p.labelTrophyLoser = MenuText("Label", p.imageTrophyLoser.transform);
+		// the round's markers, hidden until a round ends
+		p.imageLoserRound = MenuImage("ImageLoserRound" + index, p.transform);
+		p.imageWinnerRound = MenuImage("ImageWinnerRound" + index, p.transform);
+		p.imageLoserRound.gameObject.SetActive(false);
+		p.imageWinnerRound.gameObject.SetActive(false);
 		return p;
 	}
 
@@ -496,6 +505,7 @@ public static partial class Scenes
 		node.buttonForFocusNavigation = Node("ButtonForFocusNavigation", node.transform, typeof(Button)).GetComponent<Button>();
 		node.sliderProgress = Node("SliderProgress", node.transform, typeof(Slider)).GetComponent<Slider>();
 		node.sliderProgress.maxValue = 100;
+		node.sliderProgress.interactable = false;
 		return MenuPrefabDone(node);
 	}
 }

@@ -117,6 +117,17 @@ public class MenuSceneMainTests : MenuSceneTest
 	}
 
 	[Fact]
+	public void TheHeaderShowsOnlyOnTheMainMenuSoOptionsLeadsBack()
+	{
+		StartMenu();
+		Click("MenuHeader", "ButtonOptions");
+		Assert.True(GameObject.Find("MenuHeader") == null);
+		Click("MenuOptions", "ButtonBack");
+		OpenGameModes();
+		Assert.True(GameObject.Find("MenuHeader") == null);
+	}
+
+	[Fact]
 	public void BecomeProDialogDisablesAdsOnYes()
 	{
 		StartMenu();

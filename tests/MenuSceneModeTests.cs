@@ -305,6 +305,18 @@ public class MenuSceneModeTests : MenuSceneTest
 	}
 
 	[Fact]
+	public void BeforeThePartyIsSetUpNoTeamLogoNorRoundMarkerShows()
+	{
+		StartMenu();
+		Mode("GameModePartyMode").unlocked = true;
+		OpenMode("ButtonPartyMode");
+		MenuGameModePartyMode menu = Get<MenuGameModePartyMode>("MenuGameModePartyMode");
+		Assert.False(menu.leftTeamLogo.gameObject.activeInHierarchy);
+		Click("MenuGameModePartyMode", "ButtonNext");
+		Assert.DoesNotContain(menu.players, p => p.imageLoserRound.gameObject.activeInHierarchy || p.imageWinnerRound.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
 	public void AfterAPartyResetNoTrophyCountIsShown()
 	{
 		StartMenu();

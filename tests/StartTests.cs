@@ -27,8 +27,6 @@ public class StartTests : EngineTest
 
 	static bool Muted => GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio;
 
-	static GameEngineMenu Current => GameEngineMenuManager.globalMenuManager().CurrentMenu;
-
 	[Fact]
 	public void TheAppClosesAtTheEndOfTheCommandsAndKeepsTheUnsavedSetting()
 	{
@@ -50,11 +48,11 @@ public class StartTests : EngineTest
 	[Fact]
 	public void ATapReachesOnlyWhatIsShownSwitchedOnAndNotUnderADialog()
 	{
-		string output = Start("tap ButtonPlay", "tap ButtonQuickGame", "tap ButtonNext", "tap ButtonMatchTime2",
-			"tap ButtonOptions", "tap ButtonResetGameProgress", "tap ButtonResetGameProgress", "tap ButtonOptions");
+		string output = Start("tap ButtonNoAds", "tap ButtonNoAds", "key Escape", "tap ButtonPlay", "tap ButtonTutorial",
+			"tap ButtonMatchTime2", "tap ButtonNext", "tap ButtonPause");
+		Assert.Contains("ButtonNoAds is off", output);
 		Assert.Contains("no ButtonMatchTime2 on the screen", output);
-		Assert.Contains("ButtonResetGameProgress is off", output);
-		Assert.Contains("ButtonOptions is under the dialog", output);
+		Assert.Contains("ButtonPause is under the dialog", output);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<Dialog>());
 	}
 
@@ -84,8 +82,15 @@ public class StartTests : EngineTest
 	{
 		// the storage can't be written: the rewards' back button fails to save
 		Directory.CreateDirectory(Path.Combine(dataPath, "Storage", "GameEngineStorage.plist"));
-		Start("tap ButtonPlay", "tap ButtonRewards", "tap ButtonBack", "tap ButtonOptions");
+		string output = Start("tap ButtonPlay", "tap ButtonRewards", "tap ButtonBack", "show");
 		Assert.Contains(errors, e => e.Contains("UnauthorizedAccessException"));
-		Assert.IsType<MenuOptions>(Current);
+		Assert.Contains("[MenuReward]", output);
+	}
+
+	[Fact]
+	public void TypeWithoutTextEmptiesTheField()
+	{
+		Start("tap ButtonPlay", "tap ButtonEditTeams", "type InputTeamName");
+		Assert.Equal("", GameObject.Find("MenuEditTeams").GetComponent<MenuEditTeams>().leftTeamSelected.nameTeam);
 	}
 }

@@ -198,6 +198,9 @@ namespace UnityEngine.StandIn
 				tapRelease.UnionWith(tapped);
 				tapped.Clear();
 				Input.NextFrame();
+				// a scene load reaches 0.9 (all but its activation) in the frame after its request, before the scripts run
+				foreach (AsyncOperation op in loads)
+					op.m_Progress = 0.9f;
 
 				Action[] posted = posts.ToArray();
 				posts.Clear();
@@ -247,7 +250,6 @@ namespace UnityEngine.StandIn
 				objects.RemoveAll(go => go.m_Destroyed);
 
 				foreach (AsyncOperation op in loads.ToArray()) {
-					op.m_Progress = 0.9f;
 					if (op.allowSceneActivation) {
 						loads.Remove(op);
 						DoLoad(op.sceneName);
