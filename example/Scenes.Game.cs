@@ -204,7 +204,7 @@ public static partial class Scenes
 		return stick;
 	}
 
-	// A character model: eleven ragdoll bodies (each with its collider) of 75 kg together, hands and feet
+	// A character model: eleven ragdoll bodies (each with its collider, joined to the body above) of 75 kg together, hands and feet
 	static GameEngineAnimatedCharacter Character(string name)
 	{
 		GameObject model = Node(name, null);
@@ -235,6 +235,8 @@ public static partial class Scenes
 		Rigidbody body = Node(name, parent, typeof(Rigidbody), typeof(Collider)).GetComponent<Rigidbody>();
 		body.transform.localPosition = localPosition;
 		body.mass = mass;
+		Rigidbody above = parent.GetComponent<Rigidbody>();
+		if (above != null) body.gameObject.AddComponent<CharacterJoint>().connectedBody = above;
 		return body;
 	}
 

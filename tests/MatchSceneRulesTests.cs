@@ -198,9 +198,20 @@ public class MatchSceneRulesTests : MatchSceneTest
 		Stand(holder, -7, 0);
 		RunUntil(() => holder.pos3d.y > 0.3f);
 		Stand(stealer, holder.pos3d.x - 1, holder.pos3d.z);
+		// fouled on its way to the ring
+		holder.runTo = new Vector3(-12, 0, 0);
 		Engine.TapKey(KeyCode.C);
 		Engine.RunFrames(2);
 		Assert.Equal(1, holder.faint);
+
+		// it falls to the floor and stands up there, near the spot (inside the court)
+		Vector3 spot = holder.pos3d;
+		RunUntil(() => holder.standup != 0);
+		Assert.InRange(holder.pos3d.y, 0, 1);
+		RunUntil(() => holder.standup == 0);
+		Assert.InRange(holder.pos3d.x, spot.x - 3, spot.x + 3);
+		Assert.InRange(holder.pos3d.z, spot.z - 3, spot.z + 3);
+		Assert.InRange(holder.transform.position.y, 0, 0.1f);
 
 		// up again and holding the ball at the free-throw line, where the test lets play go on
 		RunUntil(() => game.hasBall == holder.KI);

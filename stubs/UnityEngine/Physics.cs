@@ -19,6 +19,7 @@ namespace UnityEngine
 	}
 
 	// Moves by its velocity (and gravity and forces, unless kinematic) each fixed step; nothing collides, but a falling body stops on the floor at y 0.
+	// Bodies joined to a moving body (see Joint) move with it as one: they share their momentum, forces and gravity by mass and keep their places to their connected bodies.
 	public class Rigidbody : Component
 	{
 		public float mass = 1;
@@ -53,20 +54,61 @@ namespace UnityEngine
 				m_Force = Vector3.zero;
 				return;
 			}
-			velocity += (m_Force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
-			m_Force = Vector3.zero;
+			Joint own = GetComponent<Joint>();
+			if (own != null && own.connectedBody != null && !own.connectedBody.isKinematic)
+				return;
+			// this body and the moving bodies joined to it, each after its connected body, with their places to them
+			List<Rigidbody> group = new List<Rigidbody> { this };
+			List<Joint> joined = new List<Joint>();
+			List<Vector3> offsets = new List<Vector3>();
+			Joint[] joints = FindObjectsOfType<Joint>();
+			for (int i = 0; i < group.Count; i++)
+				foreach (Joint joint in joints)
+				{
+					Rigidbody body = joint.GetComponent<Rigidbody>();
+					if (joint.connectedBody == group[i] && body != null && !body.isKinematic && !group.Contains(body))
+					{
+						group.Add(body);
+						joined.Add(joint);
+						offsets.Add(group[i].transform.InverseTransformPoint(body.position));
+					}
+				}
+			float total = 0;
+			Vector3 momentum = Vector3.zero;
+			float lowest = float.MaxValue;
+			foreach (Rigidbody body in group)
+			{
+				total += body.mass;
+				momentum += body.mass * body.velocity + (body.m_Force + (body.useGravity ? body.mass * Physics.gravity : Vector3.zero)) * dt;
+				body.m_Force = Vector3.zero;
+				lowest = Mathf.Min(lowest, body.position.y);
+			}
+			velocity = momentum / total;
 			velocity *= Mathf.Clamp01(1 - drag * dt);
 			angularVelocity *= Mathf.Clamp01(1 - angularDrag * dt);
-			if (transform.position.y <= 0 && velocity.y < 0)
+			if (lowest <= 0 && velocity.y < 0)
 			{
-				velocity.y = 0;
-				transform.position = new Vector3(transform.position.x, 0, transform.position.z);
+				velocity = Vector3.zero;
+				transform.position -= new Vector3(0, lowest, 0);
 			}
 			transform.position += velocity * dt;
 			float turn = angularVelocity.magnitude * dt * Mathf.Rad2Deg;
 			if (turn > 0) transform.rotation = Quaternion.AngleAxis(turn, angularVelocity) * transform.rotation;
+			for (int i = 0; i < joined.Count; i++)
+			{
+				group[i + 1].velocity = velocity;
+				group[i + 1].position = joined[i].connectedBody.transform.TransformPoint(offsets[i]);
+			}
 		}
 	}
+
+	// Joins its body to the connected body (see Rigidbody).
+	public class Joint : Component
+	{
+		public Rigidbody connectedBody;
+	}
+
+	public class CharacterJoint : Joint { }
 
 	public class PhysicMaterial : Object
 	{
