@@ -111,6 +111,9 @@ public class Game : MonoBehaviour {
 	private float flightTime;
 	// The next catch of the loose ball is a rebound
 	private bool rebound;
+	// The team that touched the loose ball last, and where a ball that went out is thrown in
+	private Team touched;
+	private Vector3 outAt;
 	private float possession;
 	private float[] thinkTimer;
 
@@ -391,7 +394,7 @@ public class Game : MonoBehaviour {
 				if (freethrow == 0 && defender.team != stick.team && defender.blockJump != 0 && defender.pos3d.y > 0.5f && distToBall (defender) < 1.2f) {
 					stat_block [(int)defender.team]++;
 					shooter = -1;
-					Loose (new Vector3 (Mathf.Sign (stick.pos3d.x - defender.pos3d.x) * 3f, 1f, 0));
+					Loose (new Vector3 (Mathf.Sign (stick.pos3d.x - defender.pos3d.x) * 3f, 1f, 0), defender.team);
 					return;
 				}
 			}
@@ -406,7 +409,7 @@ public class Game : MonoBehaviour {
 					Score (stick.team, shotPoints);
 				} else {
 					// off the ring, back into the court
-					Loose (new Vector3 (-Mathf.Sign (ball.transform.position.x) * 2.5f, 2.5f, Random.Range (-2f, 2f)));
+					Loose (new Vector3 (-Mathf.Sign (ball.transform.position.x) * 2.5f, 2.5f, Random.Range (-2f, 2f)), stick.team);
 					if (freethrows > 0) {
 						restart = 1;
 						goalTimer = 0;
@@ -427,9 +430,14 @@ public class Game : MonoBehaviour {
 				return;
 			}
 		}
-		// A pass is for its target until it drops
-		if (ball.transform.position.y < 0.3f) {
+		// A pass is for its target until it lands; a ball that lands off the court is out
+		Vector3 at = ball.transform.position;
+		if (at.y < 0.3f && body.velocity.y < 0) {
 			passTarget = -1;
+			if (Mathf.Abs (at.x) > 14f || Mathf.Abs (at.z) > 7.5f) {
+				Out (at);
+				return;
+			}
 		}
 		foreach (Stick stick in players) {
 			if (stick.canRun () && (passTarget < 0 || passTarget == stick.KI) && distToBall (stick) < 1.2f && ball.transform.position.y < 2.6f) {
@@ -502,8 +510,21 @@ public class Game : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// The ball is out: after the pause the team that did not touch it last throws in from the line
+	/// where it went out.
+	/// </summary>
+	void Out (Vector3 at) {
+		restart = 1;
+		goalTimer = 0;
+		if (hasBallTeam == Team.NotSet) {
+			hasBallTeam = touched;
+		}
+		outAt = new Vector3 (Mathf.Clamp (at.x, -14.5f, 14.5f), 0, Mathf.Clamp (at.z, -8f, 8f));
+	}
+
+	/// <summary>
 	/// After the pause: the next free throw, else the other team throws in from behind the basket it
-	/// defends. Cheering ends.
+	/// defends (after an out from where the ball went out), the mate nearby. Cheering ends.
 	/// </summary>
 	void Restart () {
 		restart = 0;
@@ -534,8 +555,10 @@ public class Game : MonoBehaviour {
 			Stick thrower = System.Array.Find (players, x => x.team == team);
 			float side = Mathf.Sign (Ring (team).x);
 			freethrow = 0;
-			Place (thrower, new Vector3 (-side * 14.5f, 0, 0));
-			Place (Mate (thrower), new Vector3 (-side * 10f, 0, 3f));
+			Vector3 at = outAt != Vector3.zero ? outAt : new Vector3 (-side * 14.5f, 0, 0);
+			outAt = Vector3.zero;
+			Place (thrower, at);
+			Place (Mate (thrower), Vector3.MoveTowards (at, new Vector3 (-side * 10f, 0, 3f), 6f));
 			Hold (thrower);
 			throwin = 1;
 		}
@@ -571,8 +594,9 @@ public class Game : MonoBehaviour {
 	/// <summary>
 	/// The ball flies free from the ring or a blocking hand; whoever catches it has a rebound.
 	/// </summary>
-	void Loose (Vector3 velocity) {
+	void Loose (Vector3 velocity, Team team) {
 		rebound = true;
+		touched = team;
 		hasBallTeam = Team.NotSet;
 		ball.GetComponent<Rigidbody> ().velocity = velocity;
 	}
@@ -604,7 +628,8 @@ public class Game : MonoBehaviour {
 		foreach (Stick stick in players) {
 			bool human = HasCtrl (stick.KI, true);
 			thinkTimer [stick.KI] -= deltaTime;
-			if ((human && !playerProfile.autoRun) || thinkTimer [stick.KI] > 0 || !stick.canRun ()) {
+			// during the free throws the others keep their places
+			if ((human && !playerProfile.autoRun) || thinkTimer [stick.KI] > 0 || !stick.canRun () || freethrow != 0 && hasBall != stick.KI) {
 				continue;
 			}
 			thinkTimer [stick.KI] = reactionTime [Level (stick)];

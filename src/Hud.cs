@@ -44,6 +44,7 @@ public class Hud : MonoBehaviour {
 		} else {
 			menuRecord.OnPlayback (false);
 			Game.SetPause (false);
+			buttonRecord.gameObject.SetActive (true);
 			menuManager.PopMenu ();
 		}
 	}

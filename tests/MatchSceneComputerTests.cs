@@ -13,7 +13,8 @@ public class MatchSceneComputerTests : MatchSceneTest
 		Profile.level = level;
 		Game game = StartMatch("GameModeQuickGame");
 		while (game.endMatch == 0) {
-			Engine.TapKey(KeyCode.C);
+			if (game.throwin != 0)
+				Engine.TapKey(KeyCode.C);
 			Engine.RunSeconds(0.5f);
 		}
 		return game.stat_score[2];

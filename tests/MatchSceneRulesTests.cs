@@ -132,6 +132,44 @@ public class MatchSceneRulesTests : MatchSceneTest
 	}
 
 	[Fact]
+	public void APassFromALowDribbleIsTheMatesAndNotTheDefendersBeside()
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		Stick holder = HumanHasTheBall(game);
+		Stick mate = game.players[0];
+		Stand(holder, 0, 0);
+		Stand(mate, 6, 0);
+		Stand(game.players[2], 1, 0);
+		Stand(game.players[3], 0, 1);
+		RunUntil(() => game.ball.transform.position.y < 0.3f, 2);
+		Engine.TapKey(KeyCode.C);
+		Engine.RunFrames(2);
+		RunUntil(() => game.hasBall >= 0, 2);
+		Assert.Equal(mate.KI, game.hasBall);
+	}
+
+	[Fact]
+	public void ABallOffTheCourtIsThrownInByTheOtherTeamFromTheLine()
+	{
+		Game game = StartMatch("GameModeQuickGame");
+		Stick holder = HumanHasTheBall(game);
+		DefendersAway(game);
+		Stand(holder, 6, -2);
+		Stand(game.players[0], 6, 7);
+		Engine.RunFrames(10);
+		Engine.TapKey(KeyCode.C);
+		Engine.RunFrames(2);
+		// the mate leaves: the pass flies on over the side line
+		Stand(game.players[0], -6, -6);
+		RunUntil(() => game.throwin != 0, 5);
+		Stick thrower = game.players[2];
+		Assert.Equal(thrower.KI, game.hasBall);
+		Assert.Equal(8f, thrower.pos3d.z);
+		RunUntil(() => game.throwin == 0, 3);
+		Assert.Equal(game.players[3].KI, game.hasBall);
+	}
+
+	[Fact]
 	public void AStealNearTheHolderTakesTheBall()
 	{
 		Game game = StartMatch("GameModeQuickGame");
@@ -184,6 +222,21 @@ public class MatchSceneRulesTests : MatchSceneTest
 		Assert.InRange(game.stat_score[1], 1, 2);
 		Assert.Equal(game.stat_score[1], Plist.getInt("FreeThrowsCompleted", 0));
 		Assert.Equal(0, game.stat_fieldgoals[1]);
+	}
+
+	[Fact]
+	public void TheOthersKeepTheirPlacesDuringTheFreeThrows()
+	{
+		Profile.level = 0;
+		Game game = StartMatch("GameModeQuickGame");
+		Stick holder = HumanHasTheBall(game);
+		Stand(holder, 0, 0);
+		UnityEngine.Random.InitState(4);
+		RunUntil(() => game.freethrow != 0, 8);
+		System.Converter<Stick, Vector2> place = p => new Vector2(p.pos3d.x, p.pos3d.z);
+		Vector2[] places = System.Array.ConvertAll(game.players, place);
+		Engine.RunSeconds(1);
+		Assert.Equal(places, System.Array.ConvertAll(game.players, place));
 	}
 
 	[Fact]

@@ -204,7 +204,7 @@ public class MatchSceneTests : MatchSceneTest
 	}
 
 	[Fact]
-	public void ClosingTheReplayAfterTheEndShowsTheEndScreen()
+	public void ClosingTheReplayAfterTheEndShowsTheEndScreenAndTheReplayButton()
 	{
 		Game game = StartMatch("GameModeQuickGame");
 		game.timeLeft = 0;
@@ -218,6 +218,7 @@ public class MatchSceneTests : MatchSceneTest
 		MenuPause pause = Find<MenuPause>("MenuPause");
 		Assert.Same(pause, hud.menuManager.CurrentMenu);
 		Assert.True(pause.GetComponent<CanvasGroup>().interactable);
+		Assert.True(hud.buttonRecord.gameObject.activeSelf);
 	}
 
 	[Fact]
