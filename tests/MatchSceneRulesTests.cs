@@ -212,6 +212,11 @@ public class MatchSceneRulesTests : MatchSceneTest
 		Assert.Equal(1, game.freethrow);
 		Assert.Equal(7.2f, holder.pos3d.x, 3);
 		Assert.Equal(holder.KI, game.hasBall);
+		// the others keep their places until the free throws are over
+		System.Converter<Stick, Vector2> place = p => new Vector2(p.pos3d.x, p.pos3d.z);
+		Vector2[] places = System.Array.ConvertAll(game.players, place);
+		Engine.RunSeconds(1);
+		Assert.Equal(places, System.Array.ConvertAll(game.players, place));
 		Engine.TapKey(KeyCode.Space);
 		RunUntil(() => game.hasBall < 0);
 		RunUntil(() => game.hasBall == holder.KI, 5);
@@ -222,21 +227,6 @@ public class MatchSceneRulesTests : MatchSceneTest
 		Assert.InRange(game.stat_score[1], 1, 2);
 		Assert.Equal(game.stat_score[1], Plist.getInt("FreeThrowsCompleted", 0));
 		Assert.Equal(0, game.stat_fieldgoals[1]);
-	}
-
-	[Fact]
-	public void TheOthersKeepTheirPlacesDuringTheFreeThrows()
-	{
-		Profile.level = 0;
-		Game game = StartMatch("GameModeQuickGame");
-		Stick holder = HumanHasTheBall(game);
-		Stand(holder, 0, 0);
-		UnityEngine.Random.InitState(4);
-		RunUntil(() => game.freethrow != 0, 8);
-		System.Converter<Stick, Vector2> place = p => new Vector2(p.pos3d.x, p.pos3d.z);
-		Vector2[] places = System.Array.ConvertAll(game.players, place);
-		Engine.RunSeconds(1);
-		Assert.Equal(places, System.Array.ConvertAll(game.players, place));
 	}
 
 	[Fact]
