@@ -65,7 +65,7 @@ public static partial class Scenes
 		game.menuManager = menuManager;
 		game.menuPause = menuPause;
 		game.menuSeasonDone = menuSeasonDone;
-		game.dialogTutorPrefab = DialogTutorPrefab();
+		game.dialogTutorPrefab = BuildDialogPrefab<DialogTutor>();
 
 		hud.game = game;
 		hud.menuManager = menuManager;
@@ -151,23 +151,6 @@ public static partial class Scenes
 			MenuText(name + "Left", parent),
 			MenuText(name + "Right", parent)
 		};
-	}
-
-	static DialogTutor DialogTutorPrefab()
-	{
-		GameObject dialog = Node("DialogTutor", null, typeof(Canvas), typeof(Animator), typeof(CanvasGroup));
-		Animator animator = dialog.GetComponent<Animator>();
-		animator.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
-		animator.updateMode = AnimatorUpdateMode.UnscaledTime;
-		DialogTutor dialogTutor = dialog.AddComponent<DialogTutor>();
-		dialogTutor.panelButtonLeft = Node("PanelButtonLeft", dialog.transform);
-		dialogTutor.panelButtonRight = Node("PanelButtonRight", dialog.transform);
-		dialogTutor.panelButtonMiddle = Node("PanelButtonMiddle", dialog.transform);
-		dialogTutor.initialSelectedGameObject = MenuButton("ButtonLeft", dialogTutor.panelButtonLeft.transform, dialogTutor.OnLeftButtonClicked).gameObject;
-		MenuButton("ButtonRight", dialogTutor.panelButtonRight.transform, dialogTutor.OnRightButtonClicked);
-		MenuButton("ButtonMiddle", dialogTutor.panelButtonMiddle.transform, dialogTutor.OnMiddleButtonClicked);
-		Fill(dialog);
-		return Prefab(dialogTutor);
 	}
 
 	// A figure: the Stick with its animator, markers and body collider, and its character models

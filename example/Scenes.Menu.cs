@@ -26,7 +26,7 @@ public static partial class Scenes
 	static partial void BuildMenu()
 	{
 		// prefabs
-		Dialog prefabDialog = BuildDialogPrefab();
+		Dialog prefabDialog = BuildDialogPrefab<Dialog>();
 		PanelSeasonSmallPreviewNode prefabSeasonSmall = BuildSeasonSmallPreviewPrefab();
 		PanelTeamNode prefabTeamNode = BuildTeamNodePrefab();
 		PanelEditTeamNode prefabEditTeamNode = MenuPrefabDone(MenuPrefab<PanelEditTeamNode>("PanelEditTeamNode"));
@@ -448,10 +448,13 @@ public static partial class Scenes
 		return p;
 	}
 
-	static Dialog BuildDialogPrefab()
+	// the menu scene's dialog and the match's tutorial dialog; in unscaled time, as it also opens over a paused match
+	static T BuildDialogPrefab<T>() where T : Dialog
 	{
-		Dialog dialog = MenuPrefab<Dialog>("Dialog", typeof(Canvas), typeof(CanvasGroup), typeof(Animator));
-		dialog.GetComponent<Animator>().runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
+		T dialog = MenuPrefab<T>(typeof(T).Name, typeof(Canvas), typeof(CanvasGroup), typeof(Animator));
+		Animator animator = dialog.GetComponent<Animator>();
+		animator.runtimeAnimatorController = (RuntimeAnimatorController)Resources.Load("MenuAnimator");
+		animator.updateMode = AnimatorUpdateMode.UnscaledTime;
 		Button left = MenuButton("PanelButtonLeft", dialog.transform, dialog.OnLeftButtonClicked, "UISubmit");
 		Button right = MenuButton("PanelButtonRight", dialog.transform, dialog.OnRightButtonClicked, "UISubmit");
 		Button middle = MenuButton("PanelButtonMiddle", dialog.transform, dialog.OnMiddleButtonClicked, "UISubmit");

@@ -190,6 +190,8 @@ public class Game : MonoBehaviour {
 			dialog.onLeftButton = delegate {
 				SetPause (false);
 			};
+			dialog.initialSelectedGameObject = dialog.panelButtonLeft;
+			dialog.onCloseIsLeft = true;
 			menuManager.PushMenu (dialog);
 		}
 	}

@@ -165,8 +165,24 @@ public class MatchSceneRulesTests : MatchSceneTest
 		Stick thrower = game.players[2];
 		Assert.Equal(thrower.KI, game.hasBall);
 		Assert.Equal(8f, thrower.pos3d.z);
+		Assert.InRange((thrower.pos3d - game.players[3].pos3d).magnitude, 0, 6.01f);
 		RunUntil(() => game.throwin == 0, 3);
 		Assert.Equal(game.players[3].KI, game.hasBall);
+
+		// the computer's shot blocked beyond the end line: the blocker touched it last, the shooter's team throws in
+		game = StartMatch("GameModeQuickGame");
+		RunUntil(() => game.hasBall >= 0);
+		Stick shooter = game.players[game.hasBall];
+		Stand(shooter, -13.5f, 5);
+		RunUntil(() => shooter.shot == 1, 2);
+		Stand(game.players[0], -13.1f, 3.9f);
+		Engine.TapKey(KeyCode.Space);
+		RunUntil(() => game.throwin != 0, 5);
+		Assert.Equal(1, game.stat_block[1]);
+		thrower = System.Array.Find(game.players, p => p.team == shooter.team);
+		Assert.Equal(thrower.KI, game.hasBall);
+		Assert.Equal(-14.5f, thrower.pos3d.x);
+		Assert.InRange((thrower.pos3d - game.players[3].pos3d).magnitude, 0, 6.01f);
 	}
 
 	[Fact]

@@ -281,7 +281,8 @@ public class MatchSceneTests : MatchSceneTest
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal(1, Plist.getInt("TutorialStarted", 0));
 
-		dialog.OnLeftButtonClicked();
+		// Return presses the selected OK
+		Engine.TapKey(KeyCode.Return);
 		Engine.RunUntilIdle();
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(dialog == null);

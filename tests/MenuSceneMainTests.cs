@@ -187,7 +187,7 @@ public class MenuSceneMainTests : MenuSceneTest
 		Engine.RunUntilIdle();
 		Assert.Equal("GameModeTutorial", Profile.selectedGameModeDefinition.name);
 
-		Click(Object.FindObjectOfType<DialogTutor>().panelButtonLeft.transform.GetChild(0));
+		Click(Object.FindObjectOfType<DialogTutor>().panelButtonLeft);
 		Click("Hud", "ButtonPause");
 		Click("MenuPause", "ButtonBack");
 		WaitForScene("Menu", 1);
