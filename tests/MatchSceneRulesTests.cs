@@ -179,7 +179,7 @@ public class MatchSceneRulesTests : MatchSceneTest
 		Engine.TapKey(KeyCode.Space);
 		RunUntil(() => game.throwin != 0, 5);
 		Assert.Equal(1, game.stat_block[1]);
-		thrower = System.Array.Find(game.players, p => p.team == shooter.team);
+		thrower = game.players[2];
 		Assert.Equal(thrower.KI, game.hasBall);
 		Assert.Equal(-14.5f, thrower.pos3d.x);
 		Assert.InRange((thrower.pos3d - game.players[3].pos3d).magnitude, 0, 6.01f);
