@@ -20,6 +20,7 @@ public class Recorder : MonoBehaviour
     public int readPos;
     public int size;
     public bool wrapped;
+    bool normalized;
     public bool playbackMode;
     public float lastDeltaTime;
 
@@ -96,6 +97,7 @@ public class Recorder : MonoBehaviour
         readPos=0;
         size=Defs.recordFrames;
         wrapped=false;
+        normalized=false;
         lastDeltaTime=0;
 
         audio[writePos]=null;
@@ -129,6 +131,7 @@ public class Recorder : MonoBehaviour
             writePos=0;
             wrapped=true;
         }
+        normalized=false;
 
         audio[writePos]=null;
     }
@@ -162,12 +165,12 @@ public class Recorder : MonoBehaviour
 
     /// <summary>
     /// Unrolls the ring so the slot at writePos, the oldest after a wrap, becomes index 0. Example
-    /// with size 4 and writePos 1: old slots 1,2,3,0 become 0,1,2,3. It allocates fresh arrays on
-    /// every call.
+    /// with size 4 and writePos 1: old slots 1,2,3,0 become 0,1,2,3. It allocates fresh arrays; a
+    /// second call before the next recorded frame leaves the buffer as it is.
     /// </summary>
     public void PlaybackNormalize()
     {
-        if (!wrapped) return;
+        if (!wrapped || normalized) return;
         
         int offset=writePos;
         
@@ -216,7 +219,7 @@ public class Recorder : MonoBehaviour
         // The wrapped end test in PlaybackNext and PlaybackGetDelayOfFrame then stops at this last
         // index.
         writePos=size-1;
-        
+        normalized=true;
     }
 
     public void PlaybackPrev()
@@ -333,7 +336,8 @@ public class Recorder : MonoBehaviour
     /// </summary>
     public void PlaybackSeek(int position)
     {
-        if (position>writePos) position=writePos;
+        int last=wrapped ? writePos : Mathf.Max(0, writePos-1);
+        if (position>last) position=last;
         readPos=position;
         PlaybackCurrentFrame();
     }

@@ -738,7 +738,7 @@ public class Stick : MonoBehaviour {
 			pos3d.z += runDir.y * curSpeed * dfactor;
 			if (trip == 1) {
 				curSpeed *= 0.92f;
-				if (timer <= 0.5f) {
+				if (timer <= 0.45f) {
 					// The tackle hop peaks at y 1.0 at 0.225 s.
 					float p = (timer / 0.45f) * Mathf.PI;
 					float maxY = 1.0f;
@@ -1492,6 +1492,9 @@ public class Stick : MonoBehaviour {
 
 	public void doDunk () {
 		DunkDefinition selectedDunk = selectDunk ();
+		if (dunk > 0) {
+			return;
+		}
 
 		// Only human-controlled dunks raise dunkUsedCount, which selectDunk uses to rotate
 		// choices.
@@ -1500,9 +1503,6 @@ public class Stick : MonoBehaviour {
 		}
 
 		int newDunk = selectedDunk.dunkNo;
-		if (dunk > 0) {
-			return;
-		}
 
 		runDir.Set (runTo.x - pos3d.x, runTo.z - pos3d.z);
 		float length = runDir.magnitude;

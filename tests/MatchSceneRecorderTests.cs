@@ -20,6 +20,8 @@ public class MatchSceneRecorderTests : MatchSceneTest
 		Assert.Equal(newest, recorder.PlaybackGameTime(Defs.recordFrames - 1));
 		for (int i = 1; i < Defs.recordFrames; i++)
 			Assert.True(recorder.PlaybackGameTime(i - 1) < recorder.PlaybackGameTime(i));
+		recorder.PlaybackNormalize();
+		Assert.Equal(newest, recorder.PlaybackGameTime(Defs.recordFrames - 1));
 
 		recorder.PlaybackSeek(Defs.recordFrames + 5);
 		Assert.Equal(Defs.recordFrames - 1, recorder.PlaybackPosition());
