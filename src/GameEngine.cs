@@ -130,7 +130,7 @@ public class GameEngine : GameEngineSingleton<GameEngine> {
         }
         set {
             _location = value;
-            locationChangedEvent(_location);
+            if (locationChangedEvent != null) locationChangedEvent(_location);
         }
     }
     

@@ -159,6 +159,7 @@ public class GameEngineAnimatedCharacter : MonoBehaviour {
     public virtual void EnableRagdoll() {
         // Assign state to ragdolled.
         isRagdoll = true;
+        isAnimated = false;
 
         // Disable animator on the parent gameobject.
         if (parentAnimator != null) parentAnimator.enabled = false;

@@ -95,7 +95,7 @@ public class GameEngineAppConfig: GameEngineSingleton<GameEngineAppConfig>
 			break;
         case GameEngineDevice.Platform.WebGL:
             appConfigFile = "http://" + GameEngine.buildConfiguration.appConfigBucket + ".s3.amazonaws.com/appconfig_v" + GameEngine.buildConfiguration.appConfigVersion + ".webgl.plist";
-            return;
+            break;
         case GameEngineDevice.Platform.MacOS:
             appConfigFile = "http://" + GameEngine.buildConfiguration.appConfigBucket + ".s3.amazonaws.com/appconfig_v" + GameEngine.buildConfiguration.appConfigVersion + "." + GameEngineSingleton<GameEngineDevice>.Instance.platformName + ".plist";
             break;

@@ -88,7 +88,7 @@ public class GameEngineAudio : GameEngineSingleton<GameEngineAudio>
 
 		float newVolume;
 
-		newVolume = audioSourceBackground.volume + (audioFadeDiff * Time.deltaTime * audioFadeTime);
+		newVolume = audioSourceBackground.volume + (audioFadeDiff * Time.deltaTime / audioFadeTime);
 		if (audioFadeUp && (newVolume > audioFadeTarget))
 		{
 			newVolume = audioFadeTarget;

@@ -33,11 +33,13 @@ public class GameEngineBannerAffectedArea : MonoBehaviour
         }
         else if (!GameEngineAds.Instance.bannerOnTop)
         {
-            // A bottom banner raises the lower edge, and a top banner lowers the upper edge.
+            // A bottom banner raises the lower edge, and a top banner lowers the upper edge; the other edge goes back to zero.
             rectTransform.offsetMin = new Vector2(rectTransform.offsetMin.x, bannerHeight);
+            rectTransform.offsetMax = new Vector2(rectTransform.offsetMax.x, 0);
         } 
         else
         {
+            rectTransform.offsetMin = new Vector2(rectTransform.offsetMin.x, 0);
             rectTransform.offsetMax = new Vector2(rectTransform.offsetMax.x, -bannerHeight);
         }  
     }

@@ -87,8 +87,8 @@ public class GameEngineFixedRandom
 	/// <summary>selects true randomly at given chance (1 to 100).</summary>
 	public bool RandomBool(int chance)
 	{
-		// Draws 0 to 100 inclusive, so chance 100 is true 100 of 101 times.
-		int res = Random(0, 100);
+		// Draws 0 to 99 inclusive, so chance 100 is always true.
+		int res = Random(0, 99);
 		return res < chance;
 	}
 }

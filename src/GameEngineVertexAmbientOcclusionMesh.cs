@@ -15,6 +15,7 @@ public void Refresh(bool newMesh){
  }
  // Clone before writing colours so the shared original mesh asset is never tinted.
  if(coloredMesh == originalMesh || newMesh || coloredMesh == null){ 	
+ 	if(coloredMesh != null && coloredMesh != originalMesh) DestroyImmediate(coloredMesh);
  	coloredMesh = Instantiate(originalMesh);
  }
  filter.mesh = coloredMesh;

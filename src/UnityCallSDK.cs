@@ -559,8 +559,8 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
     public void StartTimeEight()
     {
         //开启线程  
-        Thread t = new Thread(new ThreadStart(ThreadTimeEight));
-        t.Start();
+        threadEight = new Thread(new ThreadStart(ThreadTimeEight));
+        threadEight.Start();
     }
 
     private void ThreadTimeEight()
@@ -579,7 +579,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
 
     public void StopThread()
     {
-        threadEight.Abort();
+        if (threadEight != null) threadEight.Abort();
         Debug.Log("停止线程");
     }
 
@@ -952,7 +952,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
                 case "801":
                     isInitSucced = true;
                     KaiPing();
-                    InitAndroidAction();
+                    if (InitAndroidAction != null) InitAndroidAction();
                     if (PlayerPrefs.GetInt("TimeTWO") == 0)
                     {
                         PlayerPrefs.SetInt("TimeTWO", 1);
@@ -962,7 +962,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
                 case "802":
                     isInitSucced = false;
                     KaiPing();
-                    InitAndroidAction();
+                    if (InitAndroidAction != null) InitAndroidAction();
                     if (PlayerPrefs.GetInt("TimeTWO") == 0)
                     {
                         PlayerPrefs.SetInt("TimeTWO", 1);
@@ -974,7 +974,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
                     break;
                 case "50":
                     Debug.Log("执行发放奖励函数");
-                    ClothAction();
+                    if (ClothAction != null) ClothAction();
                     break;
                 case "51":
                     BanSaiJiJS();

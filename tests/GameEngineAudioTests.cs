@@ -11,10 +11,11 @@ public class GameEngineAudioTests : EngineTest
 	{
 		Audio.SetBackGroundMusicVolume(1f);
 		Audio.SetBackGroundMusicVolume(0.2f, 2f);
+		// an eighth of the way after a quarter second, there after the fade time
 		Engine.RunSeconds(0.25f);
 		float partway = Audio.audioSourceBackground.volume;
-		Assert.InRange(partway, 0.3f, 0.95f);
-		Engine.RunSeconds(1f);
+		Assert.InRange(partway, 0.85f, 0.95f);
+		Engine.RunSeconds(1.8f);
 		Assert.Equal(0.2f, Audio.audioSourceBackground.volume);
 
 		// a volume without fade time is set at once and stops a running fade
