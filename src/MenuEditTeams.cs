@@ -251,7 +251,7 @@ public class MenuEditTeams : Menu
     {
         if (this.leftTeamSelected == null)
         {
-            this.buttonNext.interactable = true;
+            this.buttonNext.interactable = false;
         }
         else
         {
@@ -476,6 +476,7 @@ public class MenuEditTeams : Menu
 
         // encode texture into PNG
         byte[] bytes = image.EncodeToPNG();
+        GameObject.Destroy(image);
 
         // save image
         System.IO.File.WriteAllBytes

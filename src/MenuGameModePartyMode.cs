@@ -393,9 +393,9 @@ public class MenuGameModePartyMode : Menu
 				partyModePlayer2.imageWinnerRound.gameObject.SetActive(value: false);
 				if (clearRoundOnStart)
 				{
-					// The loser check comes first, so on a round where all tie at rank 1 every
-					// player shows the loser marker rather than the winner marker.
-					if (num == GetWorstRankInRound())
+					// On a round where all tie at rank 1 nobody lost, as in the stats above, so
+					// every player shows the winner marker.
+					if (num != 1 && num == GetWorstRankInRound())
 					{
 						partyModePlayer2.imageLoserRound.gameObject.SetActive(value: true);
 					}

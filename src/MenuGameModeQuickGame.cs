@@ -165,21 +165,14 @@ public class MenuGameModeQuickGame : Menu {
 
         TeamDefinition teamLeftSavedDefinition = GameEngineSingleton<PlayerProfile>.Instance.GetTeamByUniqueId(GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(storageKey + "_LeftTeam", -1));
         TeamDefinition teamRightSavedDefinition = GameEngineSingleton<PlayerProfile>.Instance.GetTeamByUniqueId(GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(storageKey + "_RightTeam", -1));
-        if (teamLeftSavedDefinition != null) {
-            leftTeamSelected = teamLeftSavedDefinition;
 
-        }
-        if (teamRightSavedDefinition != null) {
-            rightTeamSelected = teamRightSavedDefinition;
-        }
-
-        // A saved team is matched by nameTeam against the nodes of the chosen season. If the
-        // season no longer holds it, the list stays at its default position, but leftTeamSelected
-        // still holds the saved team until a page-change event overwrites it.
+        // A saved team is matched by nameTeam against the nodes of the chosen season, and the
+        // page change of the scroll selects it. If the season no longer holds it, the list stays
+        // at its default position and the team shown there stays selected.
         int index = 0;
-        if (leftTeamSelected != null) {
+        if (teamLeftSavedDefinition != null) {
             foreach (Transform transform in panelTeamNodesLeft) {
-                if (transform.GetComponent<PanelTeamNode>().teamDefinition.nameTeam == leftTeamSelected.nameTeam) {
+                if (transform.GetComponent<PanelTeamNode>().teamDefinition.nameTeam == teamLeftSavedDefinition.nameTeam) {
                     scrollViewTeamsLeft.ScrollTo(index, false);
                     break;
                 }
@@ -187,11 +180,11 @@ public class MenuGameModeQuickGame : Menu {
             }
         }
 
-        if (rightTeamSelected != null ) {
+        if (teamRightSavedDefinition != null ) {
 
             index = 0;
             foreach (Transform transform in panelTeamNodesRight) {
-                if (transform.GetComponent<PanelTeamNode>().teamDefinition.nameTeam == rightTeamSelected.nameTeam) {
+                if (transform.GetComponent<PanelTeamNode>().teamDefinition.nameTeam == teamRightSavedDefinition.nameTeam) {
                     scrollViewTeamsRight.ScrollTo(index, false);
                     break;
                 }

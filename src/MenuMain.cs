@@ -266,8 +266,8 @@ public class MenuMain : Menu
 		playerProfile.selectedGameModeDefinition = playerProfile.gameModeDefinitions.Find(x => x.name.Contains("QuickGame"));
 
 		// set teams
-		playerProfile.selectedTeam1 = playerProfile.teamDefinitions[Random.Range(0, playerProfile.teamDefinitions.Count - 1)];
-		playerProfile.selectedTeam2 = playerProfile.teamDefinitions[Random.Range(0, playerProfile.teamDefinitions.Count - 1)];
+		playerProfile.selectedTeam1 = playerProfile.teamDefinitions[Random.Range(0, playerProfile.teamDefinitions.Count)];
+		playerProfile.selectedTeam2 = playerProfile.teamDefinitions[Random.Range(0, playerProfile.teamDefinitions.Count)];
 
 		// set colors
 		playerProfile.teamColors[0] = 0;

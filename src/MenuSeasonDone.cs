@@ -69,6 +69,10 @@ public class MenuSeasonDone : Menu
 						break;
 					}
 				}
+				else
+				{
+					rank = 0;
+				}
 			}
 		}
 
@@ -92,8 +96,8 @@ public class MenuSeasonDone : Menu
 	{
 		GameEngineSingleton<GameEngineAudio>.Instance.Click();
 		
-		// Sharing checks the same 1-to-3 range, but a rank in range is shared even when the EM
-		// qualification check above failed.
+		// Sharing checks the same 1-to-3 range; a rank that failed the EM qualification check
+		// above was cleared there.
 		if(rank >= 1 && rank <= 3)
 		{
 			string shareText = string.Empty;

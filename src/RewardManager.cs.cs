@@ -245,9 +245,9 @@ public class RewardManager : GameEngineSingleton<RewardManager>
 		rewardItem.UpdateFromStorage();
 
 		foreach (RewardCondition condition in rewardItem.conditions) {
-			// With a zero baseline, a perGame condition counts the lifetime total until
-			// StartNewGame takes a snapshot.
-			condition.valueOnGameStart=0;
+			// A perGame condition counts from the stored total until StartNewGame takes a
+			// snapshot, so an earlier game's count is not taken for this one.
+			condition.valueOnGameStart=condition.perGame ? condition.valueCurrent : 0;
 		}
 		
 		rewardItems.Add(rewardItem);
@@ -440,7 +440,7 @@ public class RewardManager : GameEngineSingleton<RewardManager>
 	/// <summary>
 	/// Only the first condition is described. When more than 1 is required it reads as current /
 	/// required plus the label, e.g. "3 / 10 " and the label; otherwise it is a one-shot phrase.
-	/// The current value is the lifetime count even for perGame conditions.
+	/// For perGame conditions the current value is counted from the game start.
 	/// </summary>
 	public string GetUnlockTextForRewardItem(RewardItem rewardItem)
 	{
@@ -452,7 +452,7 @@ public class RewardManager : GameEngineSingleton<RewardManager>
 				
 				description = GetRewardConditionTypeText(condition.rewardConditionType);
 				
-				result += string.Empty  + condition.valueCurrent + " / " + condition.valueRequired + " " + description;
+				result += string.Empty  + (condition.valueCurrent - condition.valueOnGameStart) + " / " + condition.valueRequired + " " + description;
 			} else {
 				description = GetRewardConditionTypeTextSingle(condition.rewardConditionType);
 				
@@ -477,7 +477,7 @@ public class RewardManager : GameEngineSingleton<RewardManager>
 
 		foreach(RewardCondition condition in rewardItem.conditions)
 		{
-			progress =  (100.0f / (float)condition.valueRequired) * (float)condition.valueCurrent;
+			progress =  (100.0f / (float)condition.valueRequired) * (float)(condition.valueCurrent - condition.valueOnGameStart);
 		}
 
 		return progress;

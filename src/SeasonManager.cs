@@ -387,9 +387,11 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
       if (round <= season.rounds) {
         bool home = true;
         // A null opponent means the user's team has a bye in the new round. The round is simulated
-        // at once with no result so the user is never asked to play it.
+        // at once with no result so the user is never asked to play it. That call does the rest
+        // below, the season's end included, so it is not done twice here.
         if (this.getOpponent(season, team1, ref home) == null) {
           this.simuRound(season, team1, team2, Game.Team.NotSet, 0, 0);
+          return;
         }
       }
       round = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);

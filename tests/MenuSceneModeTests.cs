@@ -17,6 +17,8 @@ public class MenuSceneModeTests : MenuSceneTest
 	public void QuickGamePicksSeasonsAndTeamsOnBothSides()
 	{
 		StartMenu();
+		// a saved team that the season shown does not hold is not the one selected
+		Plist.setInt("QuickGame_LeftTeam", 17);
 		OpenMode("ButtonQuickGame");
 		MenuGameModeQuickGame menu = Assert.IsType<MenuGameModeQuickGame>(Current);
 		Assert.Equal("GameModeQuickGame", Profile.selectedGameModeDefinition.name);

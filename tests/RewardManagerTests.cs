@@ -119,5 +119,17 @@ public class RewardManagerTests : EngineTest
 
 		rewards.AccountForReward(RewardConditionType.SeasonsWon);
 		Assert.Equal(100f, rewards.GetUnlockProgressForRewardItem(Item("DunkSpin")));
+
+		// a per-game condition counts from the game start, and from the app start before a game
+		rewards.StartNewGame();
+		Count(RewardConditionType.ThreePointers, 2);
+		rewards.StartNewGame();
+		Count(RewardConditionType.ThreePointers, 2);
+		Assert.Equal("2 / 3 三分球", rewards.GetUnlockTextForRewardItem(Item("BallFire")));
+		Assert.Equal(200f / 3f, rewards.GetUnlockProgressForRewardItem(Item("BallFire")), 3);
+		GameEngineSingleton<GameEngineStorage>.Instance.Save();
+		Engine.Reset();
+		rewards = GameEngineSingleton<RewardManager>.Instance;
+		Assert.Equal(0f, rewards.GetUnlockProgressForRewardItem(Item("BallFire")));
 	}
 }

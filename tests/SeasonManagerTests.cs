@@ -117,6 +117,20 @@ public class SeasonManagerTests : EngineTest
 	}
 
 	[Fact]
+	public void UserByeInTheLastRoundEndsTheSeasonOnce()
+	{
+		SeasonDefinition medium = Season("Seasonmedium");
+		// Maple Moose (index 2 of 7) sit out round 7, the last
+		TeamDefinition user = Team(13);
+		Play(medium, user, n => true);
+
+		Assert.Equal("CONGRATULATIONS ... YOU ARE THE WINNER", Result(medium));
+		int gold = 0, silver = 0, bronze = 0;
+		manager.getTrophiesCount(medium, ref gold, ref silver, ref bronze);
+		Assert.Equal((1, 0, 0), (gold, silver, bronze));
+	}
+
+	[Fact]
 	public void StandingsSortByPointsUserFirstOnTiesAndShowRankMovement()
 	{
 		SeasonDefinition sba = Season("SeasonSBA");
