@@ -231,8 +231,8 @@ public class MenuRecord : Menu
 			// further 1/60 s already overdue, so playback catches up after a slow frame.
 			for(; next <= 0; next++)
 			{
-				bool flag = recorder.PlaybackNext(true);
-				if(flag)
+				bool end = recorder.PlaybackNext(true);
+				if(end)
 				{
 					if(GameEngineSingleton<GameEngineRecord>.Instance.IsRecording())
 					{
