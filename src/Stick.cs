@@ -697,7 +697,6 @@ public class Stick : MonoBehaviour {
 
 
 			Vector3 hand = Vector3.Lerp (animatedCharacter.transformRightHand.position, animatedCharacter.transformLeftHand.position, 0.5f);
-			Vector3 arm = Vector3.Lerp (animatedCharacter.bodyLeftArm.transform.position, animatedCharacter.bodyRightArm.transform.position, 0.5f);
 
 			hand = Vector3.LerpUnclamped (animatedCharacter.bodyMiddleSpine.transform.position, hand, 1.25f);
 
@@ -804,7 +803,6 @@ public class Stick : MonoBehaviour {
 			// Fix Ball in Hand
 			if (shot == 1 || shot == 3) {
 				Vector3 hand = Vector3.Lerp (animatedCharacter.transformRightHand.position, animatedCharacter.transformLeftHand.position, 0.5f);
-				Vector3 arm = Vector3.Lerp (animatedCharacter.bodyLeftArm.transform.position, animatedCharacter.bodyRightArm.transform.position, 0.5f);
 
 				hand = Vector3.LerpUnclamped (animatedCharacter.bodyMiddleSpine.transform.position, hand, 1.75f);
 
