@@ -540,10 +540,9 @@ public class Stick : MonoBehaviour {
 				c = ((Mathf.Atan2 (joypad.joy.x, joypad.joy.y)) * 180.0f / Mathf.PI) - 90.0f;
 			}
 
-			float hs = 0;
 			arrow.rotation = Quaternion.Euler (90, c, 0);
 			// The arrow's x scale shrinks by up to 1.5 when it points sideways (|sin c| = 1).
-			arrow.localScale = new Vector3 (scaleArrow.x - Mathf.Abs ((Mathf.Sin (c * Mathf.Deg2Rad) * 1.5f)) + hs, scaleArrow.y - hs, 1);
+			arrow.localScale = new Vector3 (scaleArrow.x - Mathf.Abs (Mathf.Sin (c * Mathf.Deg2Rad) * 1.5f), scaleArrow.y, 1);
 		}
 
 		shotMeterBack.gameObject.SetActive (false);
