@@ -421,7 +421,7 @@ public class Stick : MonoBehaviour {
 		if (game.hasBall == KI && run == 0 && shot == 0 && game.freethrow == 0 && game.throwin == 0) {
 			return;
 		}
-		if (isPhysics () || standup != 0 || !((chearJump == 0))
+		if (isPhysics () || standup != 0 || chearJump != 0
 			|| trip != 0 || dunk != 0 || kickoffJump != 0) {
 			return;
 		}
@@ -434,7 +434,7 @@ public class Stick : MonoBehaviour {
 			lookat.Set (0, 0, -90);
 		} else if (run != 0 || isPhysics ()) {
 			lookat.Set (runTo.x, 0, runTo.z);
-		} else if ((game.freethrow != 0)) {
+		} else if (game.freethrow != 0) {
 			lookat.Set ((game.freethrow == 1) ? 12.4f : -12.4f, 0, 0);
 		}
 		if (game.throwin != 0 && this.holdingBall) {
@@ -469,8 +469,8 @@ public class Stick : MonoBehaviour {
 
 		posShadow = pos3d;
 
-		if (!((game.hasBall == KI || playing
-			|| faint != 0 || trip != 0))) {
+		if (!(game.hasBall == KI || playing
+			|| faint != 0 || trip != 0)) {
 			// The shadow sits under the midpoint of the feet, except for the ball holder, a
 			// controlled figure, or one that is fainting or tripping. Those keep it at pos3d.
 			posShadow = Vector3.Lerp (animatedCharacter.transformRightFoot.position, animatedCharacter.transformLeftFoot.position, 0.5f);
