@@ -398,11 +398,11 @@ public class Stick : MonoBehaviour {
 				rot3dnow += 360.0f;
 			}
 		}
-		float speed = rot3dspeed * Game.deltaTimeFactor;
+		float step = rot3dspeed * Game.deltaTimeFactor;
 		// Turns by at most rot3dspeed per 60 Hz step and snaps once within one step, so it never
 		// oscillates around the target.
-		if (Mathf.Abs (rot3dnow - rot3d) >= speed) {
-			rot3dnow += rot3dnow >= rot3d ? -speed : speed;
+		if (Mathf.Abs (rot3dnow - rot3d) >= step) {
+			rot3dnow += rot3dnow >= rot3d ? -step : step;
 		} else {
 			rot3dnow = rot3d;
 		}
