@@ -97,10 +97,8 @@ public class MenuPause : Menu
 		// counts.
 		if(game.endMatch == 0 && profile.selectedGameModeDefinition.partyMode)
 		{
-			profile.partyPlayer.goalsSelfRound = profile.partyPlayer.goalsSelfRound;
 			profile.partyPlayer.goalsOtherRound += 50;
 			
-			profile.partyPlayer.goalsSelfTotal = profile.partyPlayer.goalsSelfTotal;
 			profile.partyPlayer.goalsOtherTotal += 50;
 			
 			GameEngineSingleton<GameEngineStorage>.Instance.Save();
