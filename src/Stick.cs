@@ -398,11 +398,11 @@ public class Stick : MonoBehaviour {
 				rot3dnow += 360.0f;
 			}
 		}
-		float speed = rot3dspeed * Game.deltaTimeFactor;
+		float step = rot3dspeed * Game.deltaTimeFactor;
 		// Turns by at most rot3dspeed per 60 Hz step and snaps once within one step, so it never
 		// oscillates around the target.
-		if (Mathf.Abs (rot3dnow - rot3d) >= speed) {
-			rot3dnow += rot3dnow >= rot3d ? -speed : speed;
+		if (Mathf.Abs (rot3dnow - rot3d) >= step) {
+			rot3dnow += rot3dnow >= rot3d ? -step : step;
 		} else {
 			rot3dnow = rot3d;
 		}
@@ -421,7 +421,7 @@ public class Stick : MonoBehaviour {
 		if (game.hasBall == KI && run == 0 && shot == 0 && game.freethrow == 0 && game.throwin == 0) {
 			return;
 		}
-		if (isPhysics () || standup != 0 || !((chearJump == 0))
+		if (isPhysics () || standup != 0 || chearJump != 0
 			|| trip != 0 || dunk != 0 || kickoffJump != 0) {
 			return;
 		}
@@ -434,7 +434,7 @@ public class Stick : MonoBehaviour {
 			lookat.Set (0, 0, -90);
 		} else if (run != 0 || isPhysics ()) {
 			lookat.Set (runTo.x, 0, runTo.z);
-		} else if ((game.freethrow != 0)) {
+		} else if (game.freethrow != 0) {
 			lookat.Set ((game.freethrow == 1) ? 12.4f : -12.4f, 0, 0);
 		}
 		if (game.throwin != 0 && this.holdingBall) {
@@ -469,8 +469,8 @@ public class Stick : MonoBehaviour {
 
 		posShadow = pos3d;
 
-		if (!((game.hasBall == KI || playing
-			|| faint != 0 || trip != 0))) {
+		if (!(game.hasBall == KI || playing
+			|| faint != 0 || trip != 0)) {
 			// The shadow sits under the midpoint of the feet, except for the ball holder, a
 			// controlled figure, or one that is fainting or tripping. Those keep it at pos3d.
 			posShadow = Vector3.Lerp (animatedCharacter.transformRightFoot.position, animatedCharacter.transformLeftFoot.position, 0.5f);
@@ -540,10 +540,9 @@ public class Stick : MonoBehaviour {
 				c = ((Mathf.Atan2 (joypad.joy.x, joypad.joy.y)) * 180.0f / Mathf.PI) - 90.0f;
 			}
 
-			float hs = 0;
 			arrow.rotation = Quaternion.Euler (90, c, 0);
 			// The arrow's x scale shrinks by up to 1.5 when it points sideways (|sin c| = 1).
-			arrow.localScale = new Vector3 (scaleArrow.x - Mathf.Abs ((Mathf.Sin (c * Mathf.Deg2Rad) * 1.5f)) + hs, scaleArrow.y - hs, 1);
+			arrow.localScale = new Vector3 (scaleArrow.x - Mathf.Abs (Mathf.Sin (c * Mathf.Deg2Rad) * 1.5f), scaleArrow.y, 1);
 		}
 
 		shotMeterBack.gameObject.SetActive (false);
@@ -697,7 +696,6 @@ public class Stick : MonoBehaviour {
 
 
 			Vector3 hand = Vector3.Lerp (animatedCharacter.transformRightHand.position, animatedCharacter.transformLeftHand.position, 0.5f);
-			Vector3 arm = Vector3.Lerp (animatedCharacter.bodyLeftArm.transform.position, animatedCharacter.bodyRightArm.transform.position, 0.5f);
 
 			hand = Vector3.LerpUnclamped (animatedCharacter.bodyMiddleSpine.transform.position, hand, 1.25f);
 
@@ -804,7 +802,6 @@ public class Stick : MonoBehaviour {
 			// Fix Ball in Hand
 			if (shot == 1 || shot == 3) {
 				Vector3 hand = Vector3.Lerp (animatedCharacter.transformRightHand.position, animatedCharacter.transformLeftHand.position, 0.5f);
-				Vector3 arm = Vector3.Lerp (animatedCharacter.bodyLeftArm.transform.position, animatedCharacter.bodyRightArm.transform.position, 0.5f);
 
 				hand = Vector3.LerpUnclamped (animatedCharacter.bodyMiddleSpine.transform.position, hand, 1.75f);
 
