@@ -39,11 +39,11 @@ public class GameEngineCamera : GameEngineSingleton<GameEngineCamera>
         // With no camera given, every loaded Camera gets the new angle.
         if (camera == null)
         {
-            UnityEngine.Object[] array = UnityEngine.Object.FindObjectsOfType(typeof(Camera));
+            UnityEngine.Object[] cameras = UnityEngine.Object.FindObjectsOfType(typeof(Camera));
 
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < cameras.Length; i++)
             {
-                var singleCamera = (Camera)array[i];
+                var singleCamera = (Camera)cameras[i];
                 singleCamera.fieldOfView = newVFOVInRads * Mathf.Rad2Deg;
             }
         }
