@@ -115,7 +115,7 @@ public class GameEngineAnimatedCharacter : MonoBehaviour {
         }
 
         // Clones this component's whole GameObject, not a prefab passed in.
-        GameObject instantiatedCharacter = (GameObject)Instantiate(gameObject, position, rotation);
+        GameObject instantiatedCharacter = Instantiate(gameObject, position, rotation);
         GameEngineAnimatedCharacter character = instantiatedCharacter.GetComponent<GameEngineAnimatedCharacter>();
         character.transform.SetParent(parent.transform);
         // Puts the clone first among the parent's children.

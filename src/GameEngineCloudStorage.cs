@@ -269,7 +269,7 @@ public class GameEngineCloudStorage : GameEngineSingleton<GameEngineCloudStorage
 		}
 		else if (!IsInvoking ("SaveNow"))
 		{
-			Invoke ("SaveNow",5-(float)diff);
+			Invoke ("SaveNow",5-diff);
 		}
 
 		return true;

@@ -61,7 +61,7 @@ public class GameEngineFixedRandom
 		}
 
 		// Both ends are inclusive; a span over 32768 values can never reach the upper end.
-		return from + (int)(this.Random() % ((to - from) + 1));
+		return from + this.Random() % ((to - from) + 1);
 	}
 
 	/// <summary>Random</summary>
