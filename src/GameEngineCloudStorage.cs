@@ -4,8 +4,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
-using UnityMemoryStream = System.IO.MemoryStream;
-using UnityStreamReader = System.IO.StreamReader;
 using UnityEngine.UI;
 
 
