@@ -117,10 +117,7 @@ public class GameEngine : GameEngineSingleton<GameEngine> {
     }
     
     public string MakeAffiliateLink (string url) {
-        String finalUrl = null;
-        if (finalUrl == null) finalUrl = url;
-        
-        Debug.Log("GameEngine: Affiliate link '"+finalUrl+"'");
+        Debug.Log("GameEngine: Affiliate link '"+url+"'");
         return url;
     }
 
