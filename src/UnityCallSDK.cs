@@ -121,7 +121,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
 
     public static void U3dCallSDK(string funcName, params object[] obj)
     {
-        if (funcName == "113")
+        if (funcName == ADsID.Loading)
         {
             Instance.loadingDoing = true;
         }
@@ -599,7 +599,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
 
     public void InitAndroid(Action _InitAndroid)
     {
-        U3dCallSDK("800");
+        U3dCallSDK(ADsID.initAndroid);
         InitAndroidAction = _InitAndroid;
     }
 
