@@ -691,12 +691,12 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
         }
     }
 
-    public void BanSaiJi(Action _ClothAction)
+    public void BanSaiJi(Action _RewardAction)
     {
         string s = U3dCallSDKReturnString(ADsID.Resurgence)[0];
         if (s == "1")
         {
-            BanSaiJiJS = _ClothAction;
+            BanSaiJiJS = _RewardAction;
             U3dCallSDK(ADsID.Resurgence);
         }
         else
@@ -705,12 +705,12 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
         }
     }
 
-    public void QuSaiJi(Action _ClothAction)
+    public void QuSaiJi(Action _RewardAction)
     {
         string s = U3dCallSDKReturnString(ADsID.Clothing)[0];
         if (s == "1")
         {
-            QuanSaiJiJS = _ClothAction;
+            QuanSaiJiJS = _RewardAction;
             U3dCallSDK(ADsID.Clothing);
         }
         else
@@ -719,12 +719,12 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
         }
     }
 
-    public void SNSBei(Action _ClothAction)
+    public void SNSBei(Action _RewardAction)
     {
         string s = U3dCallSDKReturnString(ADsID.Weapon)[0];
         if (s == "1")
         {
-            SNSBeiAction = _ClothAction;
+            SNSBeiAction = _RewardAction;
             U3dCallSDK(ADsID.Weapon);
         }
         else
@@ -733,12 +733,12 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
         }
     }
 
-    public void UnLockEndless(Action _WeaponAction)
+    public void UnLockEndless(Action _RewardAction)
     {
         string s = U3dCallSDKReturnString(ADsID.Endless)[0];
         if (s == "1")
         {
-            EndlessAction = _WeaponAction;
+            EndlessAction = _RewardAction;
             U3dCallSDK(ADsID.Endless);
         }
         else
@@ -747,12 +747,12 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
         }
     }
 
-    public void UnLockTX(Action _WeaponAction)
+    public void UnLockTX(Action _RewardAction)
     {
         string s = U3dCallSDKReturnString(ADsID.TX)[0];
         if (s == "1")
         {
-            TXAction = _WeaponAction;
+            TXAction = _RewardAction;
             U3dCallSDK(ADsID.TX);
         }
         else
@@ -761,12 +761,12 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
         }
     }
 
-    public void UnLockUSA(Action _WeaponAction)
+    public void UnLockUSA(Action _RewardAction)
     {
         string s = U3dCallSDKReturnString(ADsID.USA)[0];
         if (s == "1")
         {
-            USAAction = _WeaponAction;
+            USAAction = _RewardAction;
             U3dCallSDK(ADsID.USA);
         }
         else
