@@ -4,8 +4,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
-using UnityMemoryStream = System.IO.MemoryStream;
-using UnityStreamReader = System.IO.StreamReader;
 using UnityEngine.UI;
 
 
@@ -269,7 +267,7 @@ public class GameEngineCloudStorage : GameEngineSingleton<GameEngineCloudStorage
 		}
 		else if (!IsInvoking ("SaveNow"))
 		{
-			Invoke ("SaveNow",5-(float)diff);
+			Invoke ("SaveNow",5-diff);
 		}
 
 		return true;
