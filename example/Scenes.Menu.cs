@@ -100,7 +100,7 @@ public static partial class Scenes
 		// game modes
 		menuGameMode.menuGameModeSeason = menuSeason;
 		menuGameMode.menuMain = menuMain;
-		menuGameMode.perfabGameModeNode = prefabGameModeNode;
+		menuGameMode.prefabGameModeNode = prefabGameModeNode;
 		menuGameMode.panelGameModes = Node("PanelGameModes", menuGameMode.transform).transform;
 		menuGameMode.menuButtonGameModes = new MenuButtonGameMode[] {
 			MenuGameModeButton("ButtonQuickGame", menuGameMode, "GameModeQuickGame", menuQuickGame),

@@ -10,7 +10,7 @@ public class MenuGameMode : Menu
 	public MenuGameModeSeason menuGameModeSeason;
 
     public Transform panelGameModes;
-    public GameModeNode perfabGameModeNode;
+    public GameModeNode prefabGameModeNode;
 
     public Text labelNoVideo;
 
