@@ -30,8 +30,8 @@ public class MenuGameModeSeason : Menu
     public Menu menuGameSettings = null;
     public Transform panelTeamSelect = null;
     public Transform panelSeasonInfo = null;
-    public Transform pabelRoundTable = null;
-    public Transform pabelSeasonStat = null;
+    public Transform panelRoundTable = null;
+    public Transform panelSeasonStat = null;
     public Transform panelSeasonOptions = null;
     public Transform panelUnlockByVideo = null;
     public Transform panelKnockOut = null;
@@ -440,8 +440,8 @@ public class MenuGameModeSeason : Menu
             this.panelSeasonInfo.gameObject.SetActive(true);
             this.panelTeamSelect.gameObject.SetActive(false);
             this.panelUnlockByVideo.gameObject.SetActive(true);
-            this.pabelSeasonStat.gameObject.SetActive(false);
-            this.pabelRoundTable.gameObject.SetActive(false);
+            this.panelSeasonStat.gameObject.SetActive(false);
+            this.panelRoundTable.gameObject.SetActive(false);
             this.panelKnockOut.gameObject.SetActive(false);
             this.panelSeasonComplete.gameObject.SetActive(false);
             this.panelSeasonOptions.gameObject.SetActive(false);
@@ -461,14 +461,14 @@ public class MenuGameModeSeason : Menu
             this.panelUnlockByVideo.gameObject.SetActive(false);
             // The table and bracket panels are shown only for seasons that have a round-robin or a
             // knockout phase.
-            this.pabelRoundTable.gameObject.SetActive(GameEngineSingleton<SeasonManager>.Instance.hasSeasonGotRoundRobin(selectedSeason));
+            this.panelRoundTable.gameObject.SetActive(GameEngineSingleton<SeasonManager>.Instance.hasSeasonGotRoundRobin(selectedSeason));
             this.panelKnockOut.gameObject.SetActive(GameEngineSingleton<SeasonManager>.Instance.hasSeasonGotKOphase(selectedSeason));
             this.panelSeasonOptions.gameObject.SetActive(true);
             BuildSeasonInfo();
             if(GameEngineSingleton<SeasonManager>.Instance.isSeasonFinished(this.selectedSeason))
             {
                 this.panelSeasonComplete.gameObject.SetActive(true);
-                this.pabelSeasonStat.gameObject.SetActive(false);
+                this.panelSeasonStat.gameObject.SetActive(false);
                 buttonLabelNext.text = "完成";
                 string result = string.Empty;
                 // place is 1 to 3 for a trophy; any other value hides the trophy image.
@@ -530,7 +530,7 @@ public class MenuGameModeSeason : Menu
                 }
                 this.panelSeasonComplete.gameObject.SetActive(false);
                 this.buttonLabelNext.text = "继续";
-                this.pabelSeasonStat.gameObject.SetActive(true);
+                this.panelSeasonStat.gameObject.SetActive(true);
             }
             // This overwrites any label set in the branch above, for both finished and running
             // seasons.
@@ -552,8 +552,8 @@ public class MenuGameModeSeason : Menu
             this.panelSeasonInfo.gameObject.SetActive(false);
             this.panelTeamSelect.gameObject.SetActive(true);
             this.panelUnlockByVideo.gameObject.SetActive(false);
-            this.pabelSeasonStat.gameObject.SetActive(false);
-            this.pabelRoundTable.gameObject.SetActive(false);
+            this.panelSeasonStat.gameObject.SetActive(false);
+            this.panelRoundTable.gameObject.SetActive(false);
             this.panelKnockOut.gameObject.SetActive(false);
             this.panelSeasonOptions.gameObject.SetActive(false);
             this.panelSeasonComplete.gameObject.SetActive(false);

@@ -82,7 +82,7 @@ public class MenuSceneModeTests : MenuSceneTest
 		Click("MenuGameModeSeason", "ButtonNext");
 		Assert.True(Profile.IsSeasonRunning(menu.selectedSeason));
 		Assert.False(menu.panelTeamSelect.gameObject.activeSelf);
-		Assert.True(menu.pabelRoundTable.gameObject.activeSelf);
+		Assert.True(menu.panelRoundTable.gameObject.activeSelf);
 		Assert.Equal(10, menu.panelRoundTableContent.childCount);
 		Assert.Equal(team, Profile.selectedTeam1);
 		Assert.NotNull(Profile.selectedTeam2);
@@ -97,10 +97,10 @@ public class MenuSceneModeTests : MenuSceneTest
 		Assert.Same(menu, Current);
 		Assert.Equal("SBA League", menu.selectedSeason.seasonName);
 		Assert.Equal(team, menu.selectedTeam);
-		Assert.True(menu.pabelSeasonStat.gameObject.activeSelf);
+		Assert.True(menu.panelSeasonStat.gameObject.activeSelf);
 
 		// my matches won until the knockout rounds, then the bracket holds my team
-		Transform statPage = menu.pabelSeasonStat;
+		Transform statPage = menu.panelSeasonStat;
 		for (int i = 0; i < 30 && !seasons.isKOPhase(menu.selectedSeason, team); i++) {
 			Click(statPage.Find("ButtonSimulateWin"));
 		}
@@ -188,7 +188,7 @@ public class MenuSceneModeTests : MenuSceneTest
 		Assert.True(menu.panelKnockOut.gameObject.activeSelf);
 		Assert.Contains(menu.panelKnockOut.GetComponentsInChildren<PanelKnockoutNode>(), n => n.labelTeamLeft.text == team.nameShort || n.labelTeamRight.text == team.nameShort);
 		for (int i = 0; i < 10 && !seasons.isSeasonFinished(menu.selectedSeason); i++) {
-			Click(menu.pabelSeasonStat.Find("ButtonSimulateWin"));
+			Click(menu.panelSeasonStat.Find("ButtonSimulateWin"));
 		}
 		Assert.True(menu.panelSeasonComplete.gameObject.activeSelf);
 		Assert.Equal(menu.spriteTrophyGold, menu.imageSeasonCompleteTrophy.sprite);
