@@ -124,7 +124,7 @@ public class MenuMain : Menu
 		}
 		
 	}
-	private void OnDilog()
+	private void ShowRewardsHint()
 	{
 		DialogMgr._Instance.ShowDialog("进入奖励界面解锁更多模式", 5);
 	}
