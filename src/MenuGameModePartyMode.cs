@@ -126,8 +126,7 @@ public class MenuGameModePartyMode : Menu
 
 	private bool IsRoundComplete()
 	{
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			if (partyModePlayer.player.isEnabled && partyModePlayer.player.lastRoundPlayed < currentRound)
 			{
@@ -139,8 +138,7 @@ public class MenuGameModePartyMode : Menu
 
 	private void SelectFirstPlayer()
 	{
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			if (partyModePlayer.player.isEnabled && partyModePlayer.player.lastRoundPlayed < currentRound)
 			{
@@ -154,8 +152,7 @@ public class MenuGameModePartyMode : Menu
 	private int CountPlayersActive()
 	{
 		int num = 0;
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			if (partyModePlayer.player.isEnabled)
 			{
@@ -186,8 +183,7 @@ public class MenuGameModePartyMode : Menu
 						// The worst rank must be read before UpdateStats and SelectFirstPlayer,
 						// while the round goals still describe the round that just ended.
 						int worstRankInRound = GetWorstRankInRound();
-						PartyModePlayer[] array = players;
-						foreach (PartyModePlayer partyModePlayer in array)
+						foreach (PartyModePlayer partyModePlayer in players)
 						{
 							if (GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player) == 1)
 							{
@@ -300,8 +296,7 @@ public class MenuGameModePartyMode : Menu
 	public int GetWorstRankInRound()
 	{
 		int num = 1;
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			// Disabled players are skipped, so their round rank cannot become the worst rank.
 			if (partyModePlayer.player.isEnabled && GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player) > num)
@@ -314,8 +309,7 @@ public class MenuGameModePartyMode : Menu
 
 	public void UpdatePlayers()
 	{
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			partyModePlayer.inputName.text = partyModePlayer.player.playerName;
 			partyModePlayer.labelRank.text = string.Empty;
@@ -334,8 +328,7 @@ public class MenuGameModePartyMode : Menu
 		{
 			return;
 		}
-		array = players;
-		foreach (PartyModePlayer partyModePlayer2 in array)
+		foreach (PartyModePlayer partyModePlayer2 in players)
 		{
 			partyModePlayer2.buttonState.interactable = true;
 			if (partyModePlayer2.player.isEnabled)
@@ -544,8 +537,7 @@ public class MenuGameModePartyMode : Menu
 		// which restarts the rotation from the first enabled player.
 		GameEngineSingleton<GameEngineStorage>.Instance.plist.Remove("PartyMode_CurrentRound");
 		GameEngineSingleton<GameEngineStorage>.Instance.plist.Remove("PartyMode_LastPlayedPlayer");
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			partyModePlayer.player.Reset();
 		}
@@ -589,8 +581,7 @@ public class MenuGameModePartyMode : Menu
 			// round starts, not when the round closes.
 			if (clearRoundOnStart)
 			{
-				PartyModePlayer[] array = players;
-				foreach (PartyModePlayer partyModePlayer in array)
+				foreach (PartyModePlayer partyModePlayer in players)
 				{
 					partyModePlayer.player.goalsSelfRound = 0;
 					partyModePlayer.player.goalsOtherRound = 0;
@@ -618,7 +609,7 @@ public class MenuGameModePartyMode : Menu
 				menuManager.StartGame(menuManager.CurrentMenu);
 			}
 			UnityCallSDK.U3dCallSDKGameProgress("PartyGameNum", null, null, null, null);
-			Debug.Log((object)"执行派对埋点 =PartyGameNum");
+			Debug.Log("执行派对埋点 =PartyGameNum");
 			// The "PartyGame" progress event is sent only once per device, flagged in PlayerPrefs;
 			// "PartyGameNum" is sent on every start.
 			if (PlayerPrefs.GetInt("PartyGame") == 0)
@@ -654,13 +645,12 @@ public class MenuGameModePartyMode : Menu
 	/// </summary>
 	public void SimulateWin()
 	{
-		if (!(activePlayer == null))
+		if (activePlayer != null)
 		{
 			GameEngineSingleton<GameEngineAudio>.Instance.Click();
 			if (clearRoundOnStart)
 			{
-				PartyModePlayer[] array = players;
-				foreach (PartyModePlayer partyModePlayer in array)
+				foreach (PartyModePlayer partyModePlayer in players)
 				{
 					partyModePlayer.player.goalsSelfRound = 0;
 					partyModePlayer.player.goalsOtherRound = 0;
