@@ -104,7 +104,7 @@ public class MenuGameModePartyMode : Menu
 	/// </summary>
 	private int FindNextPlayer(int index)
 	{
-		int num = index;
+		int start = index;
 		while (true)
 		{
 			index++;
@@ -112,7 +112,7 @@ public class MenuGameModePartyMode : Menu
 			{
 				index = 0;
 			}
-			if (index == num)
+			if (index == start)
 			{
 				break;
 			}
@@ -151,15 +151,15 @@ public class MenuGameModePartyMode : Menu
 
 	private int CountPlayersActive()
 	{
-		int num = 0;
+		int count = 0;
 		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			if (partyModePlayer.player.isEnabled)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private void SelectNextPlayer()
@@ -295,16 +295,16 @@ public class MenuGameModePartyMode : Menu
 
 	public int GetWorstRankInRound()
 	{
-		int num = 1;
+		int worstRank = 1;
 		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			// Disabled players are skipped, so their round rank cannot become the worst rank.
-			if (partyModePlayer.player.isEnabled && GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player) > num)
+			if (partyModePlayer.player.isEnabled && GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player) > worstRank)
 			{
-				num = GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player);
+				worstRank = GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player);
 			}
 		}
-		return num;
+		return worstRank;
 	}
 
 	public void UpdatePlayers()
@@ -358,8 +358,8 @@ public class MenuGameModePartyMode : Menu
 				{
 					partyModePlayer2.labelRank.text = string.Empty;
 				}
-				int num = GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer2.player);
-				switch (num)
+				int rankRound = GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer2.player);
+				switch (rankRound)
 				{
 				case 1:
 					partyModePlayer2.labelRankRound.text = "第一名";
@@ -388,11 +388,11 @@ public class MenuGameModePartyMode : Menu
 				{
 					// On a round where all tie at rank 1 nobody lost, as in the stats above, so
 					// every player shows the winner marker.
-					if (num != 1 && num == GetWorstRankInRound())
+					if (rankRound != 1 && rankRound == GetWorstRankInRound())
 					{
 						partyModePlayer2.imageLoserRound.gameObject.SetActive(value: true);
 					}
-					else if (num == 1)
+					else if (rankRound == 1)
 					{
 						partyModePlayer2.imageWinnerRound.gameObject.SetActive(value: true);
 					}
@@ -520,15 +520,15 @@ public class MenuGameModePartyMode : Menu
 	public void OnResetClicked()
 	{
 		GameEngineSingleton<GameEngineAudio>.Instance.Click();
-		Dialog component = Object.Instantiate(prefabDialog.gameObject).GetComponent<Dialog>();
-		component.labelHeader.text = "重置起点";
-		component.labelButtonLeft.text = "取消";
-		component.labelButtonRight.text = "重置";
-		component.labelTitle.text = "请确认您想要停止统计！";
-		component.labelText.text = string.Empty;
-		component.onRightButton = OnResetConfirm;
-		component.initialSelectedGameObject = component.panelButtonRight;
-		menuManager.PushMenu(component);
+		Dialog dialog = Object.Instantiate(prefabDialog.gameObject).GetComponent<Dialog>();
+		dialog.labelHeader.text = "重置起点";
+		dialog.labelButtonLeft.text = "取消";
+		dialog.labelButtonRight.text = "重置";
+		dialog.labelTitle.text = "请确认您想要停止统计！";
+		dialog.labelText.text = string.Empty;
+		dialog.onRightButton = OnResetConfirm;
+		dialog.initialSelectedGameObject = dialog.panelButtonRight;
+		menuManager.PushMenu(dialog);
 	}
 
 	public void OnResetConfirm()
@@ -660,12 +660,12 @@ public class MenuGameModePartyMode : Menu
 			clearRoundOnStart = false;
 			activePlayer.player.toPlay = false;
 			activePlayer.player.lastRoundPlayed = currentRound;
-			int num = Random.Range(0, 60);
-			int num2 = Random.Range(0, 60);
-			activePlayer.player.goalsSelfRound += num;
-			activePlayer.player.goalsOtherRound += num2;
-			activePlayer.player.goalsSelfTotal += num;
-			activePlayer.player.goalsOtherTotal += num2;
+			int goalsSelf = Random.Range(0, 60);
+			int goalsOther = Random.Range(0, 60);
+			activePlayer.player.goalsSelfRound += goalsSelf;
+			activePlayer.player.goalsOtherRound += goalsOther;
+			activePlayer.player.goalsSelfTotal += goalsSelf;
+			activePlayer.player.goalsOtherTotal += goalsOther;
 			GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt("PartyMode_LastPlayedPlayer", activePlayer.index);
 			GameEngineSingleton<GameEngineStorage>.Instance.Save();
 			// Reloading storage advances the turn the same way opening the menu does after a real
