@@ -264,26 +264,22 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
   /// completed season adds 20.
   /// </summary>
   public void submitGameProgress() {
-    PlayerProfile component = GameEngineSingleton<PlayerProfile>.Instance;
-    float num = 0.0f;
-    string[] strArray = new string[2] { "Tutorial", "QuickGame" };
-    float num2 = 20f / strArray.Length;
-    string[] ids = strArray;
-    for (int index = 0; index < ids.Length; index++) {
-      string gameMode = ids[index];
-      if (this.loadGamemodeValue(component.gameModeDefinitions.Find(x => x.name.Contains(gameMode)), SeasonManager.StorageKey.ProgressCompleted) > 0)
-        num += num2;
+    PlayerProfile playerProfile = GameEngineSingleton<PlayerProfile>.Instance;
+    float progress = 0.0f;
+    string[] gameModes = new string[2] { "Tutorial", "QuickGame" };
+    float progressPerGameMode = 20f / gameModes.Length;
+    for (int index = 0; index < gameModes.Length; index++) {
+      string gameMode = gameModes[index];
+      if (this.loadGamemodeValue(playerProfile.gameModeDefinitions.Find(x => x.name.Contains(gameMode)), SeasonManager.StorageKey.ProgressCompleted) > 0)
+        progress += progressPerGameMode;
     }
     // A list with no seasons would make this a float division by zero.
-    float num3 = 80f / component.seasonDefinitions.Count;
-    using (List<SeasonDefinition>.Enumerator enumerator = component.seasonDefinitions.GetEnumerator()) {
-      while (enumerator.MoveNext()) {
-        if (this.loadSeasonValue(enumerator.Current, SeasonManager.StorageKey.ProgressCompleted) > 0)
-          num += num3;
-      }
+    float progressPerSeason = 80f / playerProfile.seasonDefinitions.Count;
+    foreach (SeasonDefinition season in playerProfile.seasonDefinitions) {
+      if (this.loadSeasonValue(season, SeasonManager.StorageKey.ProgressCompleted) > 0)
+        progress += progressPerSeason;
     }
-    float num4 = UnityEngine.Mathf.Clamp(num, 0.0f, 100f);
-    UnityEngine.Debug.Log("### GameProgress: " + num4);
+    UnityEngine.Debug.Log("### GameProgress: " + UnityEngine.Mathf.Clamp(progress, 0.0f, 100f));
   }
 
   public void getTrophies(GameModeDefinition gameModeDefinition, TeamDefinition team, ref SeasonManager.Trophy trophy1, ref SeasonManager.Trophy trophy2, ref SeasonManager.Trophy trophy3) {
