@@ -127,10 +127,10 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
 
   private void saveSeasonKO(SeasonDefinition season, int x, int y, TeamDefinition team1, TeamDefinition team2, int wins1, int wins2) {
     string str = season.name + ".KO." + x + "." + y;
-    int num1 = team1 != null ? team1.no : 0;
-    int num2 = team2 != null ? team2.no : 0;
-    GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt(str + ".team1", num1);
-    GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt(str + ".team2", num2);
+    int no1 = team1 != null ? team1.no : 0;
+    int no2 = team2 != null ? team2.no : 0;
+    GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt(str + ".team1", no1);
+    GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt(str + ".team2", no2);
     GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt(str + ".wins1", wins1);
     GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt(str + ".wins2", wins2);
   }
@@ -189,16 +189,16 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
     this.saveSeasonTeamValue(season, team, SeasonManager.StorageKey.Trophy3, trophy3);
     switch (trophyParam) {
     case SeasonManager.Trophy.Bronze:
-      int num1 = this.loadSeasonValue(season, SeasonManager.StorageKey.TrophyBronzeCount);
-      this.saveSeasonValue(season, SeasonManager.StorageKey.TrophyBronzeCount, num1 + 1);
+      int bronzeCount = this.loadSeasonValue(season, SeasonManager.StorageKey.TrophyBronzeCount);
+      this.saveSeasonValue(season, SeasonManager.StorageKey.TrophyBronzeCount, bronzeCount + 1);
       break;
     case SeasonManager.Trophy.Silver:
-      int num2 = this.loadSeasonValue(season, SeasonManager.StorageKey.TrophySilverCount);
-      this.saveSeasonValue(season, SeasonManager.StorageKey.TrophySilverCount, num2 + 1);
+      int silverCount = this.loadSeasonValue(season, SeasonManager.StorageKey.TrophySilverCount);
+      this.saveSeasonValue(season, SeasonManager.StorageKey.TrophySilverCount, silverCount + 1);
       break;
     case SeasonManager.Trophy.Gold:
-      int num3 = this.loadSeasonValue(season, SeasonManager.StorageKey.TrophyGoldCount);
-      this.saveSeasonValue(season, SeasonManager.StorageKey.TrophyGoldCount, num3 + 1);
+      int goldCount = this.loadSeasonValue(season, SeasonManager.StorageKey.TrophyGoldCount);
+      this.saveSeasonValue(season, SeasonManager.StorageKey.TrophyGoldCount, goldCount + 1);
       break;
     }
     GameEngineSingleton<GameEngineStorage>.Instance.Save();
@@ -234,16 +234,16 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
     this.saveGamemodeTeamValue(gameModeDefinition, team, SeasonManager.StorageKey.Trophy3, trophy3);
     switch (trophyParam) {
     case SeasonManager.Trophy.Bronze:
-      int num1 = this.loadGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophyBronzeCount);
-      this.saveGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophyBronzeCount, num1 + 1);
+      int bronzeCount = this.loadGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophyBronzeCount);
+      this.saveGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophyBronzeCount, bronzeCount + 1);
       break;
     case SeasonManager.Trophy.Silver:
-      int num2 = this.loadGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophySilverCount);
-      this.saveGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophySilverCount, num2 + 1);
+      int silverCount = this.loadGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophySilverCount);
+      this.saveGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophySilverCount, silverCount + 1);
       break;
     case SeasonManager.Trophy.Gold:
-      int num3 = this.loadGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophyGoldCount);
-      this.saveGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophyGoldCount, num3 + 1);
+      int goldCount = this.loadGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophyGoldCount);
+      this.saveGamemodeValue(gameModeDefinition, SeasonManager.StorageKey.TrophyGoldCount, goldCount + 1);
       break;
     }
     GameEngineSingleton<GameEngineStorage>.Instance.Save();
@@ -401,22 +401,22 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
           source = this.sortSeasonEM(season, team1, ref myGroup);
           source = this.sortGroupEM(season, team1, myGroup);
         }
-        // num ends as the user's 1-based table position. In EM seasons it is the position within
+        // rank ends as the user's 1-based table position. In EM seasons it is the position within
         // the user's own group.
-        int num = 1;
+        int rank = 1;
         foreach (TeamDefinition team in source) {
           if (team == team1)
             break;
-          ++num;
+          ++rank;
         }
-        this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonLastFinishingRank, num);
+        this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonLastFinishingRank, rank);
         if (season.KoTeams > 0) {
           if (!season.isEM) {
             this.initKO(season, team1);
           } else {
             this.initKO_EM(season, team1);
           }
-          bool flag = false;
+          bool qualified = false;
           TeamDefinition koTeam1 = null, koTeam2 = null;
           int wins1 = 0;
           int wins2 = 0;
@@ -426,18 +426,18 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
             for (int y = 0; y < 7; ++y) {
               this.loadSeasonKO(season, y, x, ref koTeam1, ref koTeam2, ref wins1, ref wins2);
               if (team1 == koTeam1 || team1 == koTeam2)
-                flag = true;
+                qualified = true;
             }
           }
-          this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonQualifiedKO, flag ? 1 : 0);
+          this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonQualifiedKO, qualified ? 1 : 0);
           this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonRound, round + 1);
           // A user who did not qualify gets the whole KO phase simulated straight away.
-          if (!flag) {
+          if (!qualified) {
             this.simuKO(season, team1, team2, Game.Team.NotSet, true, 0, 0);
           }
         } else {
           this.saveProgress(season);
-          switch (num) {
+          switch (rank) {
           case 1:
             this.saveTrophy(season, team1, SeasonManager.Trophy.Gold);
             break;
@@ -470,26 +470,26 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
   /// </summary>
   private TeamDefinition getOpponentRR(SeasonDefinition season, TeamDefinition forTeam, ref bool home) {
     int round = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);
-    int index1 = 0;
-    for (int index2 = 0; index2 < season.teams.Count; ++index2) {
-      if (season.teams[index2] == forTeam) {
-        index1 = index2;
+    int teamIndex = 0;
+    for (int index = 0; index < season.teams.Count; ++index) {
+      if (season.teams[index] == forTeam) {
+        teamIndex = index;
         break;
       }
     }
     int length = season.teams.Count;
     if ((length & 1) == 1)
       ++length;
-    int index3;
+    int tableRound;
     // Wraps rounds past one full cycle back into 1..length-1 so the schedule repeats. With 6 teams
     // a cycle is 5 rounds, and round 7 maps to table row 2.
-    for (index3 = round; index3 > length - 1; index3 -= length - 1) {
+    for (tableRound = round; tableRound > length - 1; tableRound -= length - 1) {
     }
-    int index4 = season.roundTable[index3 - 1, index1];
-    if (index4 != -1) {
+    int opponentIndex = season.roundTable[tableRound - 1, teamIndex];
+    if (opponentIndex != -1) {
       // Home and away alternate with the round number.
       home = round % 2 == 0;
-      return season.teams[index4];
+      return season.teams[opponentIndex];
     }
     return null;
   }
@@ -500,22 +500,21 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
   /// </summary>
   private TeamDefinition getOpponentRR_EM(SeasonDefinition season, TeamDefinition forTeam, ref bool home) {
     int round = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);
-    int num1 = 0;
-    int num2 = 0;
-    for (int index1 = 0; index1 < season.groupPhase.groups; ++index1) {
-      for (int index2 = 0; index2 < 4; ++index2) {
-        if (season.GetGroupPhaseTeam(index1, index2) == forTeam) {
-          num2 = index1;
-          num1 = index2;
+    int position = 0;
+    int group = 0;
+    for (int groupNo = 0; groupNo < season.groupPhase.groups; ++groupNo) {
+      for (int teamNo = 0; teamNo < 4; ++teamNo) {
+        if (season.GetGroupPhaseTeam(groupNo, teamNo) == forTeam) {
+          group = groupNo;
+          position = teamNo;
           break;
         }
       }
     }
-    int index = round;
-    int num3 = season.roundTable[index - 1, num1];
-    if (num3 != -1) {
+    int opponentPosition = season.roundTable[round - 1, position];
+    if (opponentPosition != -1) {
       home = round % 2 == 0;
-      return season.GetGroupPhaseTeam(num2, num3);
+      return season.GetGroupPhaseTeam(group, opponentPosition);
     }
     return null;
   }
@@ -564,14 +563,14 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
     // name compare breaks the remaining ties. Example: equal points with x as the user gives -5
     // ±1, so x sorts first. One point of difference (10) always outweighs 5 + 1.
     list.Sort((x, y) => -x.points * 10 + (x.no == selectedTeam1.no ? -5 : 0) - (-y.points * 10 + (y.no == selectedTeam1.no ? -5 : 0)) + (string.Compare(x.nameTeam, y.nameTeam) >= 0 ? 1 : -1));
-    int num = 1;
+    int rank = 1;
     foreach (TeamDefinition team in list) {
       int past = this.loadSeasonTeamValue(season, team, SeasonManager.StorageKey.SeasonRankPast);
       // A team without a previous rank shows no movement.
       if (past == 0)
-        past = num;
-      team.rankRelative = past - num;
-      this.saveSeasonTeamValue(season, team, SeasonManager.StorageKey.SeasonRankCurrent, num++);
+        past = rank;
+      team.rankRelative = past - rank;
+      this.saveSeasonTeamValue(season, team, SeasonManager.StorageKey.SeasonRankCurrent, rank++);
     }
     return list;
   }
@@ -605,14 +604,14 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
       list.Add(groupPhaseTeam);
     }
     list.Sort((x, y) => -x.points * 10 + (x.no == selectedTeam1.no ? -5 : 0) - (-y.points * 10 + (y.no == selectedTeam1.no ? -5 : 0)) + (string.Compare(x.nameTeam, y.nameTeam) >= 0 ? 1 : -1));
-    int num = 1;
+    int rank = 1;
     foreach (TeamDefinition team in list) {
       int past = this.loadSeasonTeamValue(season, team, SeasonManager.StorageKey.SeasonRankPast);
       if (past == 0) {
-        past = num;
+        past = rank;
       }
-      team.rankRelative = past - num;
-      this.saveSeasonTeamValue(season, team, SeasonManager.StorageKey.SeasonRankCurrent, num++);
+      team.rankRelative = past - rank;
+      this.saveSeasonTeamValue(season, team, SeasonManager.StorageKey.SeasonRankCurrent, rank++);
     }
     return list;
   }
@@ -622,14 +621,14 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
   /// the bracket. This means isKOPhase can write to storage.
   /// </summary>
   public bool isKOPhase(SeasonDefinition season, TeamDefinition selectedTeam1) {
-    int num = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);
-    if (num <= 1 && season.rounds == 0 && season.KoTeams > 0) {
-      num = 2;
-      this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonRound, num);
+    int round = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);
+    if (round <= 1 && season.rounds == 0 && season.KoTeams > 0) {
+      round = 2;
+      this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonRound, round);
       this.initKO(season, selectedTeam1);
     }
     // KO rounds continue the same SeasonRound counter after the round-robin rounds.
-    return num > season.rounds && season.KoTeams > 0;
+    return round > season.rounds && season.KoTeams > 0;
   }
 
   /// <summary>
@@ -657,41 +656,41 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
   /// number so a pairing is not played twice, which means team numbers must stay below 999.
   /// </summary>
   private void simuRR(SeasonDefinition season, TeamDefinition selectedTeam1, Game.Team won) {
-    int num = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);
-    bool[] flagArray = new bool[999];
+    int round = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);
+    bool[] played = new bool[999];
     for (int index = 0; index < season.teams.Count; ++index) {
       TeamDefinition team1 = season.teams[index];
-      if (!flagArray[team1.no]) {
+      if (!played[team1.no]) {
         bool home = true;
         TeamDefinition opponent = this.getOpponent(season, team1, ref home);
         if (opponent != null) {
-          flagArray[team1.no] = true;
-          flagArray[opponent.no] = true;
+          played[team1.no] = true;
+          played[opponent.no] = true;
           this.updateMatchStats(season, selectedTeam1, won, team1, opponent);
         }
       }
     }
-    this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonRound, num + 1);
+    this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonRound, round + 1);
   }
 
   private void simuRR_EM(SeasonDefinition season, TeamDefinition selectedTeam1, Game.Team won) {
-    int num = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);
-    bool[] flagArray = new bool[999];
+    int round = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);
+    bool[] played = new bool[999];
     for (int index1 = 0; index1 < season.groupPhase.groups; ++index1) {
       for (int index2 = 0; index2 < 4; ++index2) {
         TeamDefinition groupPhaseTeam = season.GetGroupPhaseTeam(index1, index2);
-        if (!flagArray[groupPhaseTeam.no]) {
+        if (!played[groupPhaseTeam.no]) {
           bool home = true;
           TeamDefinition opponent = this.getOpponent(season, groupPhaseTeam, ref home);
           if (opponent != null) {
-            flagArray[groupPhaseTeam.no] = true;
-            flagArray[opponent.no] = true;
+            played[groupPhaseTeam.no] = true;
+            played[opponent.no] = true;
             this.updateMatchStats(season, selectedTeam1, won, groupPhaseTeam, opponent);
           }
         }
       }
     }
-    this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonRound, num + 1);
+    this.saveSeasonValue(season, SeasonManager.StorageKey.SeasonRound, round + 1);
   }
 
   /// <summary>
@@ -699,7 +698,7 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
   /// user is decided by random draws weighted by winFactor, with ties going to team1.
   /// </summary>
   private void updateMatchStats(SeasonDefinition season, TeamDefinition selectedTeam1, Game.Team won, TeamDefinition team1, TeamDefinition team2) {
-    bool flag = won == Game.Team.Team1;
+    bool userWon = won == Game.Team.Team1;
     int points1 = this.loadSeasonTeamValue(season, team1, SeasonManager.StorageKey.SeasonPoints);
     int points2 = this.loadSeasonTeamValue(season, team2, SeasonManager.StorageKey.SeasonPoints);
     int games1 = this.loadSeasonTeamValue(season, team1, SeasonManager.StorageKey.SeasonGames);
@@ -711,7 +710,7 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
     ++games1;
     ++games2;
     if (team1 == selectedTeam1) {
-      if (flag) {
+      if (userWon) {
         ++points1;
         ++won1;
         ++lost2;
@@ -723,7 +722,7 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
       }
     }
     else if (team2 == selectedTeam1) {
-      if (flag) {
+      if (userWon) {
         ++points2;
         ++won2;
         ++lost1;
