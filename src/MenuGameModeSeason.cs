@@ -227,7 +227,7 @@ public class MenuGameModeSeason : Menu
             node.labelLoss.text = teamDefinition.lost.ToString();
             // Zero games shows 0 and avoids a division by zero; for example 7 wins in 10 games
             // gives 70, rounded to a whole number with no decimals.
-            node.labelWinPercent.text = string.Empty + String.Format("{0:0.}", teamDefinition.games == 0 ? 0 : (float)((float)teamDefinition.won / (float)teamDefinition.games) * 100);
+            node.labelWinPercent.text = string.Empty + String.Format("{0:0.}", teamDefinition.games == 0 ? 0 : (float)teamDefinition.won / teamDefinition.games * 100);
             node.labelPoints.text = teamDefinition.points.ToString();
             if (successfullySimuMatchs && teamDefinition.rankRelative > 0)
             {
@@ -344,15 +344,15 @@ public class MenuGameModeSeason : Menu
                 // grey.
                 if ((teamDefinitionLeft == this.selectedTeam) || (teamDefinitionRight == this.selectedTeam))
                 {
-                    node.GetComponent<Image>().color = new Color((float)255.0f / 255.0f, (float)255.0f / 255.0f, (float)160.0f / 255.0f, 1.00f);
+                    node.GetComponent<Image>().color = new Color(255.0f / 255.0f, 255.0f / 255.0f, 160.0f / 255.0f, 1.00f);
                 }
                 else if (nodeDead)
                 {
-                    node.GetComponent<Image>().color = new Color((float)160.0f / 255.0f, (float)160.0f / 255.0f, (float)160.0f / 255.0f, 200.0f / 255.0f);
+                    node.GetComponent<Image>().color = new Color(160.0f / 255.0f, 160.0f / 255.0f, 160.0f / 255.0f, 200.0f / 255.0f);
                 }
                 else
                 {
-                    node.GetComponent<Image>().color = new Color((float)255.0f / 255.0f, (float)255.0f / 255.0f, (float)255.0f / 255.0f, 1.00f);
+                    node.GetComponent<Image>().color = new Color(255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f, 1.00f);
                 }
             }
         }

@@ -477,7 +477,7 @@ public class RewardManager : GameEngineSingleton<RewardManager>
 
 		foreach(RewardCondition condition in rewardItem.conditions)
 		{
-			progress =  (100.0f / (float)condition.valueRequired) * (float)(condition.valueCurrent - condition.valueOnGameStart);
+			progress =  (100.0f / condition.valueRequired) * (condition.valueCurrent - condition.valueOnGameStart);
 		}
 
 		return progress;
