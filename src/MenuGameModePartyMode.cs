@@ -285,9 +285,9 @@ public class MenuGameModePartyMode : Menu
 
 	public void ShowPanelInfo()
 	{
-		panelInfo.SetActive(value: true);
-		panelOverview.SetActive(value: false);
-		buttonNext.gameObject.SetActive(value: true);
+		panelInfo.SetActive(true);
+		panelOverview.SetActive(false);
+		buttonNext.gameObject.SetActive(true);
 		buttonNextLabel.text = "开始";
 		GameEngineSingleton<GameEngineInput>.Instance.selectedGameObject = buttonNext.gameObject;
 		buttonNext.interactable = true;
@@ -320,9 +320,9 @@ public class MenuGameModePartyMode : Menu
 			partyModePlayer.imageBackground.color = new Color(1f, 1f, 1f, 0.3f);
 			partyModePlayer.canvasGroupContent.alpha = 0.5f;
 			partyModePlayer.buttonState.interactable = false;
-			partyModePlayer.buttonNext.gameObject.SetActive(value: false);
-			partyModePlayer.imageTrophy.gameObject.SetActive(value: false);
-			partyModePlayer.imageTrophyLoser.gameObject.SetActive(value: false);
+			partyModePlayer.buttonNext.gameObject.SetActive(false);
+			partyModePlayer.imageTrophy.gameObject.SetActive(false);
+			partyModePlayer.imageTrophyLoser.gameObject.SetActive(false);
 		}
 		if (!IsConfigurationValid())
 		{
@@ -336,7 +336,7 @@ public class MenuGameModePartyMode : Menu
 				partyModePlayer2.imageBackground.color = Color.white;
 				partyModePlayer2.canvasGroupContent.alpha = 1f;
 				partyModePlayer2.labelEnable.text = "禁用";
-				partyModePlayer2.labelGoalsRound.gameObject.SetActive(value: true);
+				partyModePlayer2.labelGoalsRound.gameObject.SetActive(true);
 				switch (GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingTotal(partyModePlayer2.player))
 				{
 				case 1:
@@ -380,21 +380,21 @@ public class MenuGameModePartyMode : Menu
 				if (partyModePlayer2.player.lastRoundPlayed < currentRound && !clearRoundOnStart)
 				{
 					partyModePlayer2.labelRankRound.text = string.Empty;
-					partyModePlayer2.labelGoalsRound.gameObject.SetActive(value: false);
+					partyModePlayer2.labelGoalsRound.gameObject.SetActive(false);
 				}
-				partyModePlayer2.imageLoserRound.gameObject.SetActive(value: false);
-				partyModePlayer2.imageWinnerRound.gameObject.SetActive(value: false);
+				partyModePlayer2.imageLoserRound.gameObject.SetActive(false);
+				partyModePlayer2.imageWinnerRound.gameObject.SetActive(false);
 				if (clearRoundOnStart)
 				{
 					// On a round where all tie at rank 1 nobody lost, as in the stats above, so
 					// every player shows the winner marker.
 					if (rankRound != 1 && rankRound == GetWorstRankInRound())
 					{
-						partyModePlayer2.imageLoserRound.gameObject.SetActive(value: true);
+						partyModePlayer2.imageLoserRound.gameObject.SetActive(true);
 					}
 					else if (rankRound == 1)
 					{
-						partyModePlayer2.imageWinnerRound.gameObject.SetActive(value: true);
+						partyModePlayer2.imageWinnerRound.gameObject.SetActive(true);
 					}
 				}
 				partyModePlayer2.labelGoals.text = "总数  " + partyModePlayer2.player.goalsSelfTotal + " : " + partyModePlayer2.player.goalsOtherTotal;
@@ -403,28 +403,28 @@ public class MenuGameModePartyMode : Menu
 				// active one is highlighted green.
 				if (partyModePlayer2.player.lastRoundPlayed == currentRound)
 				{
-					partyModePlayer2.buttonNext.gameObject.SetActive(value: true);
+					partyModePlayer2.buttonNext.gameObject.SetActive(true);
 					partyModePlayer2.labelNext.text = "等待";
 				}
 				else if (partyModePlayer2 != activePlayer)
 				{
-					partyModePlayer2.buttonNext.gameObject.SetActive(value: true);
+					partyModePlayer2.buttonNext.gameObject.SetActive(true);
 					partyModePlayer2.labelNext.text = "选择";
 				}
 				else if (partyModePlayer2 == activePlayer)
 				{
-					partyModePlayer2.buttonNext.gameObject.SetActive(value: true);
+					partyModePlayer2.buttonNext.gameObject.SetActive(true);
 					partyModePlayer2.labelNext.text = "继续";
 					partyModePlayer2.imageBackground.color = new Color(0f, 1f, 0f, 1f);
 				}
 				if (partyModePlayer2.player.wonRounds > 0)
 				{
-					partyModePlayer2.imageTrophy.gameObject.SetActive(value: true);
+					partyModePlayer2.imageTrophy.gameObject.SetActive(true);
 					partyModePlayer2.labelTrophy.text = string.Empty + partyModePlayer2.player.wonRounds;
 				}
 				if (partyModePlayer2.player.lostRounds > 0)
 				{
-					partyModePlayer2.imageTrophyLoser.gameObject.SetActive(value: true);
+					partyModePlayer2.imageTrophyLoser.gameObject.SetActive(true);
 					partyModePlayer2.labelTrophyLoser.text = string.Empty + partyModePlayer2.player.lostRounds;
 				}
 			}
@@ -476,16 +476,16 @@ public class MenuGameModePartyMode : Menu
 	{
 		if (!IsConfigurationValid())
 		{
-			labelNotConfigured.gameObject.SetActive(value: true);
-			panelConfiguration.SetActive(value: false);
+			labelNotConfigured.gameObject.SetActive(true);
+			panelConfiguration.SetActive(false);
 			buttonConfigureLabel.text = "配置";
-			buttonReset.gameObject.SetActive(value: false);
+			buttonReset.gameObject.SetActive(false);
 			return;
 		}
-		labelNotConfigured.gameObject.SetActive(value: false);
-		panelConfiguration.SetActive(value: true);
+		labelNotConfigured.gameObject.SetActive(false);
+		panelConfiguration.SetActive(true);
 		buttonConfigureLabel.text = "更换";
-		buttonReset.gameObject.SetActive(value: true);
+		buttonReset.gameObject.SetActive(true);
 		leftTeamName.text = leftTeamSelected.nameTeam;
 		rightTeamName.text = rightTeamSelected.nameTeam;
 		leftTeamLogo.sprite = leftTeamSelected.logo;
@@ -501,8 +501,8 @@ public class MenuGameModePartyMode : Menu
 
 	public void ShowPanelOverview()
 	{
-		panelInfo.SetActive(value: false);
-		panelOverview.SetActive(value: true);
+		panelInfo.SetActive(false);
+		panelOverview.SetActive(true);
 		buttonNextLabel.text = "开始";
 		UpdateConfiguration();
 		UpdateStats();
