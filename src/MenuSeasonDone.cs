@@ -12,11 +12,11 @@ public class MenuSeasonDone : Menu
 	public RawImage imageTrophyBig;
 	public Image imageTrophySmall;
 	
-	public Sprite spriteTrohpyGold;
-	public Sprite spriteTrohpySilver;
-	public Sprite spriteTrohpyBronze;
+	public Sprite spriteTrophyGold;
+	public Sprite spriteTrophySilver;
+	public Sprite spriteTrophyBronze;
 	
-	public AudioClip audioClipCrowed;
+	public AudioClip audioClipCrowd;
 	public AudioSource audioSource;
 	
 	public Button buttonShare;
@@ -52,7 +52,7 @@ public class MenuSeasonDone : Menu
 					case 1:
 						labelCongratulations.text = "CONGRATULATIONS!";
 						labelText.text = "YOU ARE THE WINNER";
-						imageTrophySmall.sprite = spriteTrohpyGold;
+						imageTrophySmall.sprite = spriteTrophyGold;
 
 						// reward
 						GameEngineSingleton<RewardManager>.Instance.AccountForReward(RewardConditionType.SeasonsWon);
@@ -60,12 +60,12 @@ public class MenuSeasonDone : Menu
 					case 2:
 						labelCongratulations.text = "CONGRATULATIONS!";
 						labelText.text = "YOU WON THE SECOND PLACE";
-						imageTrophySmall.sprite = spriteTrohpySilver;
+						imageTrophySmall.sprite = spriteTrophySilver;
 						break;
 					case 3:
 						labelCongratulations.text = "CONGRATULATIONS!";
 						labelText.text = "YOU WON THE THIRD PLACE";
-						imageTrophySmall.sprite = spriteTrohpyBronze;
+						imageTrophySmall.sprite = spriteTrophyBronze;
 						break;
 					}
 				}
@@ -77,7 +77,7 @@ public class MenuSeasonDone : Menu
 		}
 
 		// play sound
-		AudioSource.PlayClipAtPoint(audioClipCrowed, Vector3.zero);
+		AudioSource.PlayClipAtPoint(audioClipCrowd, Vector3.zero);
 
 		if(!GameEngine.buildConfiguration.isShareSupported)
 		{

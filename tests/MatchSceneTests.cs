@@ -259,7 +259,7 @@ public class MatchSceneTests : MatchSceneTest
 		Assert.True(seasons.isSeasonFinished(season));
 		MenuSeasonDone done = Find<MenuSeasonDone>("MenuSeasonDone");
 		Assert.Equal("YOU ARE THE WINNER", done.labelText.text);
-		Assert.Same(done.spriteTrohpyGold, done.imageTrophySmall.sprite);
+		Assert.Same(done.spriteTrophyGold, done.imageTrophySmall.sprite);
 		Assert.Same(season.trophyTexture, done.imageTrophyBig.texture);
 		Assert.Equal(1, Plist.getInt("SeasonsWon", 0));
 		done.OnShareClicked();
