@@ -100,7 +100,7 @@ public static partial class Scenes
 		// game modes
 		menuGameMode.menuGameModeSeason = menuSeason;
 		menuGameMode.menuMain = menuMain;
-		menuGameMode.perfabGameModeNode = prefabGameModeNode;
+		menuGameMode.prefabGameModeNode = prefabGameModeNode;
 		menuGameMode.panelGameModes = Node("PanelGameModes", menuGameMode.transform).transform;
 		menuGameMode.menuButtonGameModes = new MenuButtonGameMode[] {
 			MenuGameModeButton("ButtonQuickGame", menuGameMode, "GameModeQuickGame", menuQuickGame),
@@ -154,18 +154,18 @@ public static partial class Scenes
 		menuSeason.labelSeasonCompleteResult = MenuText("LabelSeasonCompleteResult", menuSeason.panelSeasonComplete);
 		menuSeason.imageSeasonCompleteTeamLogo = MenuImage("ImageSeasonCompleteTeamLogo", menuSeason.panelSeasonComplete);
 		menuSeason.labelSeasonCompleteTeamName = MenuText("LabelSeasonCompleteTeamName", menuSeason.panelSeasonComplete);
-		menuSeason.pabelSeasonStat = Node("PanelSeasonStat", pages).transform;
-		menuSeason.labelSeasonInfoStat = MenuText("LabelSeasonInfoStat", menuSeason.pabelSeasonStat);
-		menuSeason.imageSeasonInfoTeamLeftLogo = MenuImage("ImageSeasonInfoTeamLeftLogo", menuSeason.pabelSeasonStat);
-		menuSeason.imageSeasonInfoTeamRightLogo = MenuImage("ImageSeasonInfoTeamRightLogo", menuSeason.pabelSeasonStat);
-		menuSeason.labelSeasonInfoTeamLeftName = MenuText("LabelSeasonInfoTeamLeftName", menuSeason.pabelSeasonStat);
-		menuSeason.labelSeasonInfoTeamRightName = MenuText("LabelSeasonInfoTeamRightName", menuSeason.pabelSeasonStat);
-		menuSeason.labelSeasonInfoTeamLeftStat = MenuText("LabelSeasonInfoTeamLeftStat", menuSeason.pabelSeasonStat);
-		menuSeason.labelSeasonInfoTeamRightStat = MenuText("LabelSeasonInfoTeamRightStat", menuSeason.pabelSeasonStat);
-		MenuButton("ButtonSimulateWin", menuSeason.pabelSeasonStat, () => menuSeason.Simulate(1));
-		MenuButton("ButtonSimulateLoss", menuSeason.pabelSeasonStat, () => menuSeason.Simulate(2));
-		menuSeason.pabelRoundTable = Node("PanelRoundTable", pages).transform;
-		menuSeason.panelRoundTableContent = Node("PanelRoundTableContent", menuSeason.pabelRoundTable).transform;
+		menuSeason.panelSeasonStat = Node("PanelSeasonStat", pages).transform;
+		menuSeason.labelSeasonInfoStat = MenuText("LabelSeasonInfoStat", menuSeason.panelSeasonStat);
+		menuSeason.imageSeasonInfoTeamLeftLogo = MenuImage("ImageSeasonInfoTeamLeftLogo", menuSeason.panelSeasonStat);
+		menuSeason.imageSeasonInfoTeamRightLogo = MenuImage("ImageSeasonInfoTeamRightLogo", menuSeason.panelSeasonStat);
+		menuSeason.labelSeasonInfoTeamLeftName = MenuText("LabelSeasonInfoTeamLeftName", menuSeason.panelSeasonStat);
+		menuSeason.labelSeasonInfoTeamRightName = MenuText("LabelSeasonInfoTeamRightName", menuSeason.panelSeasonStat);
+		menuSeason.labelSeasonInfoTeamLeftStat = MenuText("LabelSeasonInfoTeamLeftStat", menuSeason.panelSeasonStat);
+		menuSeason.labelSeasonInfoTeamRightStat = MenuText("LabelSeasonInfoTeamRightStat", menuSeason.panelSeasonStat);
+		MenuButton("ButtonSimulateWin", menuSeason.panelSeasonStat, () => menuSeason.Simulate(1));
+		MenuButton("ButtonSimulateLoss", menuSeason.panelSeasonStat, () => menuSeason.Simulate(2));
+		menuSeason.panelRoundTable = Node("PanelRoundTable", pages).transform;
+		menuSeason.panelRoundTableContent = Node("PanelRoundTableContent", menuSeason.panelRoundTable).transform;
 		menuSeason.panelKnockOut = Node("PanelKnockOut", pages).transform;
 		int[] matchupDef = { 4, 2, 1, 1, 1, 2, 4 };
 		for (int round = 0; round < matchupDef.Length; round++) {

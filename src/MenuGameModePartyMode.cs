@@ -104,7 +104,7 @@ public class MenuGameModePartyMode : Menu
 	/// </summary>
 	private int FindNextPlayer(int index)
 	{
-		int num = index;
+		int start = index;
 		while (true)
 		{
 			index++;
@@ -112,7 +112,7 @@ public class MenuGameModePartyMode : Menu
 			{
 				index = 0;
 			}
-			if (index == num)
+			if (index == start)
 			{
 				break;
 			}
@@ -126,8 +126,7 @@ public class MenuGameModePartyMode : Menu
 
 	private bool IsRoundComplete()
 	{
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			if (partyModePlayer.player.isEnabled && partyModePlayer.player.lastRoundPlayed < currentRound)
 			{
@@ -139,8 +138,7 @@ public class MenuGameModePartyMode : Menu
 
 	private void SelectFirstPlayer()
 	{
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			if (partyModePlayer.player.isEnabled && partyModePlayer.player.lastRoundPlayed < currentRound)
 			{
@@ -153,16 +151,15 @@ public class MenuGameModePartyMode : Menu
 
 	private int CountPlayersActive()
 	{
-		int num = 0;
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		int count = 0;
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			if (partyModePlayer.player.isEnabled)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private void SelectNextPlayer()
@@ -186,8 +183,7 @@ public class MenuGameModePartyMode : Menu
 						// The worst rank must be read before UpdateStats and SelectFirstPlayer,
 						// while the round goals still describe the round that just ended.
 						int worstRankInRound = GetWorstRankInRound();
-						PartyModePlayer[] array = players;
-						foreach (PartyModePlayer partyModePlayer in array)
+						foreach (PartyModePlayer partyModePlayer in players)
 						{
 							if (GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player) == 1)
 							{
@@ -289,9 +285,9 @@ public class MenuGameModePartyMode : Menu
 
 	public void ShowPanelInfo()
 	{
-		panelInfo.SetActive(value: true);
-		panelOverview.SetActive(value: false);
-		buttonNext.gameObject.SetActive(value: true);
+		panelInfo.SetActive(true);
+		panelOverview.SetActive(false);
+		buttonNext.gameObject.SetActive(true);
 		buttonNextLabel.text = "开始";
 		GameEngineSingleton<GameEngineInput>.Instance.selectedGameObject = buttonNext.gameObject;
 		buttonNext.interactable = true;
@@ -299,23 +295,21 @@ public class MenuGameModePartyMode : Menu
 
 	public int GetWorstRankInRound()
 	{
-		int num = 1;
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		int worstRank = 1;
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			// Disabled players are skipped, so their round rank cannot become the worst rank.
-			if (partyModePlayer.player.isEnabled && GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player) > num)
+			if (partyModePlayer.player.isEnabled && GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player) > worstRank)
 			{
-				num = GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player);
+				worstRank = GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer.player);
 			}
 		}
-		return num;
+		return worstRank;
 	}
 
 	public void UpdatePlayers()
 	{
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			partyModePlayer.inputName.text = partyModePlayer.player.playerName;
 			partyModePlayer.labelRank.text = string.Empty;
@@ -326,16 +320,15 @@ public class MenuGameModePartyMode : Menu
 			partyModePlayer.imageBackground.color = new Color(1f, 1f, 1f, 0.3f);
 			partyModePlayer.canvasGroupContent.alpha = 0.5f;
 			partyModePlayer.buttonState.interactable = false;
-			partyModePlayer.buttonNext.gameObject.SetActive(value: false);
-			partyModePlayer.imageTrophy.gameObject.SetActive(value: false);
-			partyModePlayer.imageTrophyLoser.gameObject.SetActive(value: false);
+			partyModePlayer.buttonNext.gameObject.SetActive(false);
+			partyModePlayer.imageTrophy.gameObject.SetActive(false);
+			partyModePlayer.imageTrophyLoser.gameObject.SetActive(false);
 		}
 		if (!IsConfigurationValid())
 		{
 			return;
 		}
-		array = players;
-		foreach (PartyModePlayer partyModePlayer2 in array)
+		foreach (PartyModePlayer partyModePlayer2 in players)
 		{
 			partyModePlayer2.buttonState.interactable = true;
 			if (partyModePlayer2.player.isEnabled)
@@ -343,7 +336,7 @@ public class MenuGameModePartyMode : Menu
 				partyModePlayer2.imageBackground.color = Color.white;
 				partyModePlayer2.canvasGroupContent.alpha = 1f;
 				partyModePlayer2.labelEnable.text = "禁用";
-				partyModePlayer2.labelGoalsRound.gameObject.SetActive(value: true);
+				partyModePlayer2.labelGoalsRound.gameObject.SetActive(true);
 				switch (GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingTotal(partyModePlayer2.player))
 				{
 				case 1:
@@ -365,8 +358,8 @@ public class MenuGameModePartyMode : Menu
 				{
 					partyModePlayer2.labelRank.text = string.Empty;
 				}
-				int num = GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer2.player);
-				switch (num)
+				int rankRound = GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(partyModePlayer2.player);
+				switch (rankRound)
 				{
 				case 1:
 					partyModePlayer2.labelRankRound.text = "第一名";
@@ -387,21 +380,21 @@ public class MenuGameModePartyMode : Menu
 				if (partyModePlayer2.player.lastRoundPlayed < currentRound && !clearRoundOnStart)
 				{
 					partyModePlayer2.labelRankRound.text = string.Empty;
-					partyModePlayer2.labelGoalsRound.gameObject.SetActive(value: false);
+					partyModePlayer2.labelGoalsRound.gameObject.SetActive(false);
 				}
-				partyModePlayer2.imageLoserRound.gameObject.SetActive(value: false);
-				partyModePlayer2.imageWinnerRound.gameObject.SetActive(value: false);
+				partyModePlayer2.imageLoserRound.gameObject.SetActive(false);
+				partyModePlayer2.imageWinnerRound.gameObject.SetActive(false);
 				if (clearRoundOnStart)
 				{
 					// On a round where all tie at rank 1 nobody lost, as in the stats above, so
 					// every player shows the winner marker.
-					if (num != 1 && num == GetWorstRankInRound())
+					if (rankRound != 1 && rankRound == GetWorstRankInRound())
 					{
-						partyModePlayer2.imageLoserRound.gameObject.SetActive(value: true);
+						partyModePlayer2.imageLoserRound.gameObject.SetActive(true);
 					}
-					else if (num == 1)
+					else if (rankRound == 1)
 					{
-						partyModePlayer2.imageWinnerRound.gameObject.SetActive(value: true);
+						partyModePlayer2.imageWinnerRound.gameObject.SetActive(true);
 					}
 				}
 				partyModePlayer2.labelGoals.text = "总数  " + partyModePlayer2.player.goalsSelfTotal + " : " + partyModePlayer2.player.goalsOtherTotal;
@@ -410,28 +403,28 @@ public class MenuGameModePartyMode : Menu
 				// active one is highlighted green.
 				if (partyModePlayer2.player.lastRoundPlayed == currentRound)
 				{
-					partyModePlayer2.buttonNext.gameObject.SetActive(value: true);
+					partyModePlayer2.buttonNext.gameObject.SetActive(true);
 					partyModePlayer2.labelNext.text = "等待";
 				}
 				else if (partyModePlayer2 != activePlayer)
 				{
-					partyModePlayer2.buttonNext.gameObject.SetActive(value: true);
+					partyModePlayer2.buttonNext.gameObject.SetActive(true);
 					partyModePlayer2.labelNext.text = "选择";
 				}
 				else if (partyModePlayer2 == activePlayer)
 				{
-					partyModePlayer2.buttonNext.gameObject.SetActive(value: true);
+					partyModePlayer2.buttonNext.gameObject.SetActive(true);
 					partyModePlayer2.labelNext.text = "继续";
 					partyModePlayer2.imageBackground.color = new Color(0f, 1f, 0f, 1f);
 				}
 				if (partyModePlayer2.player.wonRounds > 0)
 				{
-					partyModePlayer2.imageTrophy.gameObject.SetActive(value: true);
+					partyModePlayer2.imageTrophy.gameObject.SetActive(true);
 					partyModePlayer2.labelTrophy.text = string.Empty + partyModePlayer2.player.wonRounds;
 				}
 				if (partyModePlayer2.player.lostRounds > 0)
 				{
-					partyModePlayer2.imageTrophyLoser.gameObject.SetActive(value: true);
+					partyModePlayer2.imageTrophyLoser.gameObject.SetActive(true);
 					partyModePlayer2.labelTrophyLoser.text = string.Empty + partyModePlayer2.player.lostRounds;
 				}
 			}
@@ -483,16 +476,16 @@ public class MenuGameModePartyMode : Menu
 	{
 		if (!IsConfigurationValid())
 		{
-			labelNotConfigured.gameObject.SetActive(value: true);
-			panelConfiguration.SetActive(value: false);
+			labelNotConfigured.gameObject.SetActive(true);
+			panelConfiguration.SetActive(false);
 			buttonConfigureLabel.text = "配置";
-			buttonReset.gameObject.SetActive(value: false);
+			buttonReset.gameObject.SetActive(false);
 			return;
 		}
-		labelNotConfigured.gameObject.SetActive(value: false);
-		panelConfiguration.SetActive(value: true);
+		labelNotConfigured.gameObject.SetActive(false);
+		panelConfiguration.SetActive(true);
 		buttonConfigureLabel.text = "更换";
-		buttonReset.gameObject.SetActive(value: true);
+		buttonReset.gameObject.SetActive(true);
 		leftTeamName.text = leftTeamSelected.nameTeam;
 		rightTeamName.text = rightTeamSelected.nameTeam;
 		leftTeamLogo.sprite = leftTeamSelected.logo;
@@ -508,8 +501,8 @@ public class MenuGameModePartyMode : Menu
 
 	public void ShowPanelOverview()
 	{
-		panelInfo.SetActive(value: false);
-		panelOverview.SetActive(value: true);
+		panelInfo.SetActive(false);
+		panelOverview.SetActive(true);
 		buttonNextLabel.text = "开始";
 		UpdateConfiguration();
 		UpdateStats();
@@ -527,15 +520,15 @@ public class MenuGameModePartyMode : Menu
 	public void OnResetClicked()
 	{
 		GameEngineSingleton<GameEngineAudio>.Instance.Click();
-		Dialog component = Object.Instantiate(prefabDialog.gameObject).GetComponent<Dialog>();
-		component.labelHeader.text = "重置起点";
-		component.labelButtonLeft.text = "取消";
-		component.labelButtonRight.text = "重置";
-		component.labelTitle.text = "请确认您想要停止统计！";
-		component.labelText.text = string.Empty;
-		component.onRightButton = OnResetConfirm;
-		component.initialSelectedGameObject = component.panelButtonRight;
-		menuManager.PushMenu(component);
+		Dialog dialog = Object.Instantiate(prefabDialog.gameObject).GetComponent<Dialog>();
+		dialog.labelHeader.text = "重置起点";
+		dialog.labelButtonLeft.text = "取消";
+		dialog.labelButtonRight.text = "重置";
+		dialog.labelTitle.text = "请确认您想要停止统计！";
+		dialog.labelText.text = string.Empty;
+		dialog.onRightButton = OnResetConfirm;
+		dialog.initialSelectedGameObject = dialog.panelButtonRight;
+		menuManager.PushMenu(dialog);
 	}
 
 	public void OnResetConfirm()
@@ -544,8 +537,7 @@ public class MenuGameModePartyMode : Menu
 		// which restarts the rotation from the first enabled player.
 		GameEngineSingleton<GameEngineStorage>.Instance.plist.Remove("PartyMode_CurrentRound");
 		GameEngineSingleton<GameEngineStorage>.Instance.plist.Remove("PartyMode_LastPlayedPlayer");
-		PartyModePlayer[] array = players;
-		foreach (PartyModePlayer partyModePlayer in array)
+		foreach (PartyModePlayer partyModePlayer in players)
 		{
 			partyModePlayer.player.Reset();
 		}
@@ -589,8 +581,7 @@ public class MenuGameModePartyMode : Menu
 			// round starts, not when the round closes.
 			if (clearRoundOnStart)
 			{
-				PartyModePlayer[] array = players;
-				foreach (PartyModePlayer partyModePlayer in array)
+				foreach (PartyModePlayer partyModePlayer in players)
 				{
 					partyModePlayer.player.goalsSelfRound = 0;
 					partyModePlayer.player.goalsOtherRound = 0;
@@ -618,7 +609,7 @@ public class MenuGameModePartyMode : Menu
 				menuManager.StartGame(menuManager.CurrentMenu);
 			}
 			UnityCallSDK.U3dCallSDKGameProgress("PartyGameNum", null, null, null, null);
-			Debug.Log((object)"执行派对埋点 =PartyGameNum");
+			Debug.Log("执行派对埋点 =PartyGameNum");
 			// The "PartyGame" progress event is sent only once per device, flagged in PlayerPrefs;
 			// "PartyGameNum" is sent on every start.
 			if (PlayerPrefs.GetInt("PartyGame") == 0)
@@ -654,13 +645,12 @@ public class MenuGameModePartyMode : Menu
 	/// </summary>
 	public void SimulateWin()
 	{
-		if (!(activePlayer == null))
+		if (activePlayer != null)
 		{
 			GameEngineSingleton<GameEngineAudio>.Instance.Click();
 			if (clearRoundOnStart)
 			{
-				PartyModePlayer[] array = players;
-				foreach (PartyModePlayer partyModePlayer in array)
+				foreach (PartyModePlayer partyModePlayer in players)
 				{
 					partyModePlayer.player.goalsSelfRound = 0;
 					partyModePlayer.player.goalsOtherRound = 0;
@@ -670,12 +660,12 @@ public class MenuGameModePartyMode : Menu
 			clearRoundOnStart = false;
 			activePlayer.player.toPlay = false;
 			activePlayer.player.lastRoundPlayed = currentRound;
-			int num = Random.Range(0, 60);
-			int num2 = Random.Range(0, 60);
-			activePlayer.player.goalsSelfRound += num;
-			activePlayer.player.goalsOtherRound += num2;
-			activePlayer.player.goalsSelfTotal += num;
-			activePlayer.player.goalsOtherTotal += num2;
+			int goalsSelf = Random.Range(0, 60);
+			int goalsOther = Random.Range(0, 60);
+			activePlayer.player.goalsSelfRound += goalsSelf;
+			activePlayer.player.goalsOtherRound += goalsOther;
+			activePlayer.player.goalsSelfTotal += goalsSelf;
+			activePlayer.player.goalsOtherTotal += goalsOther;
 			GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt("PartyMode_LastPlayedPlayer", activePlayer.index);
 			GameEngineSingleton<GameEngineStorage>.Instance.Save();
 			// Reloading storage advances the turn the same way opening the menu does after a real
