@@ -529,10 +529,10 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
     int wins2 = 0;
     int[] columns = new int[7] { 0, 6, 1, 5, 2, 4, 3 };
     int[] matchesPerColumn = new int[7] { 4, 4, 2, 2, 1, 1, 1 };
-    for (int index1 = season.KoTeams != 16 ? 2 : 0; index1 < 7; ++index1) {
-      int column = columns[index1];
-      for (int index2 = 0; index2 < matchesPerColumn[index1]; ++index2) {
-        this.loadSeasonKO(season, column, index2, ref koTeam1, ref koTeam2, ref wins1, ref wins2);
+    for (int step = season.KoTeams != 16 ? 2 : 0; step < 7; ++step) {
+      int column = columns[step];
+      for (int match = 0; match < matchesPerColumn[step]; ++match) {
+        this.loadSeasonKO(season, column, match, ref koTeam1, ref koTeam2, ref wins1, ref wins2);
         if (koTeam1 == forTeam) {
           opponent = koTeam2;
           home = true;
@@ -676,9 +676,9 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
   private void simuRR_EM(SeasonDefinition season, TeamDefinition selectedTeam1, Game.Team won) {
     int round = this.loadSeasonValue(season, SeasonManager.StorageKey.SeasonRound);
     bool[] played = new bool[999];
-    for (int index1 = 0; index1 < season.groupPhase.groups; ++index1) {
-      for (int index2 = 0; index2 < 4; ++index2) {
-        TeamDefinition groupPhaseTeam = season.GetGroupPhaseTeam(index1, index2);
+    for (int groupNo = 0; groupNo < season.groupPhase.groups; ++groupNo) {
+      for (int teamNo = 0; teamNo < 4; ++teamNo) {
+        TeamDefinition groupPhaseTeam = season.GetGroupPhaseTeam(groupNo, teamNo);
         if (!played[groupPhaseTeam.no]) {
           bool home = true;
           TeamDefinition opponent = this.getOpponent(season, groupPhaseTeam, ref home);
@@ -855,12 +855,12 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
     // bracket the scan starts at index 2 and skips the round-of-16 columns 0 and 6.
     int[] columns = new int[7] { 0, 6, 1, 5, 2, 4, 3 };
     int[] matchesPerColumn = new int[7] { 4, 4, 2, 2, 1, 1, 1 };
-    for (int index1 = season.KoTeams != 16 ? 2 : 0; index1 < 7; ++index1) {
-      int column = columns[index1];
-      for (int index2 = 0; index2 < matchesPerColumn[index1]; ++index2) {
+    for (int step = season.KoTeams != 16 ? 2 : 0; step < 7; ++step) {
+      int column = columns[step];
+      for (int match = 0; match < matchesPerColumn[step]; ++match) {
         int scoreA;
         int scoreB;
-        this.loadSeasonKO(season, column, index2, ref team1, ref team2, ref wins1, ref wins2);
+        this.loadSeasonKO(season, column, match, ref team1, ref team2, ref wins1, ref wins2);
         // A series is open only when both teams are set and neither has reached winsNeeded. With
         // best-of 5, winsNeeded is 5 / 2 + 1 = 3.
         if (team1 != null && team2 != null && wins1 != winsNeeded && wins2 != winsNeeded) {
@@ -897,13 +897,13 @@ public class SeasonManager : GameEngineSingleton<SeasonManager> {
               scoreB = scoreA + UnityEngine.Random.Range(1, 20);
             }
           }
-          this.saveSeasonKO(season, column, index2, team1, team2, wins1, wins2);
-          string str = this.loadSeasonKOscores(season, column, index2);
+          this.saveSeasonKO(season, column, match, team1, team2, wins1, wins2);
+          string str = this.loadSeasonKOscores(season, column, match);
           // Each game's score is appended to the slot's string, so a series reads like "55 : 67,
           // 60 : 58".
           if (str.Length > 0)
             str += ",  ";
-          this.saveSeasonKOscores(season, column, index2, str + scoreA.ToString() + " : " + scoreB.ToString());
+          this.saveSeasonKOscores(season, column, match, str + scoreA.ToString() + " : " + scoreB.ToString());
           ++played;
           if (wins1 == winsNeeded && team1 == selectedTeam1 || wins2 == winsNeeded && team2 == selectedTeam1)
             userAdvanced = true;
